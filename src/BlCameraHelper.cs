@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BlCameraHelper {
+    public BlCameraHelper() {
+    }
+
+    public static Camera MainCamera() {
+        return GameObject.FindWithTag ("MainCamera").GetComponent<Camera> ();
+    }
+}

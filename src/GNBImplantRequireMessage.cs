@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GNBImplantRequireMessage : GNBRequireMessage
+{
+    protected override string RequireLevel()
+    {
+        // Fills the shared tier message with the tier needed to open implants.
+        return string.Format( BlSingleton<StringDataTable>.Instance.Get( "bat003" ), BlSingleton<GameSaveDataManager>.Instance.gnb_implant.GNB_Awaken_MinimumTierIdentifierToOpen() );
+    }
+}

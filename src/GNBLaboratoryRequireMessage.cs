@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GNBLaboratoryRequireMessage : GNBRequireMessage
+{
+    protected override string RequireLevel()
+    {
+        // Fills the shared tier message with the tier needed to open the lab.
+        return string.Format( BlSingleton<StringDataTable>.Instance.Get( "bat003" ), BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_MinimumTierIdentifierToOpen() );
+    }
+}

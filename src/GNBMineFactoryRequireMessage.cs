@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GNBMineFactoryRequireMessage : GNBRequireMessage
+{
+    protected override string RequireLevel()
+    {
+        // Fills the shared tier message with the tier needed to open the factory.
+        return string.Format( BlSingleton<StringDataTable>.Instance.Get( "bat003" ), BlSingleton<GameSaveDataManager>.Instance.gnb_factory.GNB_Factory_MinimumTierIdentifierToOpen() );
+    }
+}

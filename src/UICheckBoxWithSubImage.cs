@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TZ;	// add 181230 :CoreValue
+
+/// <summary>
+/// Layer button with an extra image slot, assigned in the Inspector.
+/// </summary>
+public class UICheckBoxWithSubImage : UILayerButton {
+	public Image audioOffImage;
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TZ;	// add 181230 :CoreValue
+
+/// <summary>
+/// Pairs the first Image and first Text found on this object or its children.
+/// </summary>
+public class UIImageText : MonoBehaviour {
+	private Image image;
+	private Text text;
+
+	public Image UIImage {
+		get {
+			return image;
+		}
+	}
+
+	public Text UIText {
+		get {
+			return text;
+		}
+	}
+	
+	private void Awake() {
+		image = GetComponentInChildren<Image>();
+		text = GetComponentInChildren<Text>();
+	}
+}

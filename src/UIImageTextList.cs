@@ -1,0 +1,16 @@
+using UnityEngine;
+using TZ;	// add 181230 :CoreValue
+
+/// <summary>
+/// With getListUseScript off, the list assigned in the Inspector is kept.
+/// </summary>
+public class UIImageTextList : MonoBehaviour {
+	public UIImageText[] list;
+	public bool getListUseScript = true;
+
+	private void Awake() {
+		if (getListUseScript) {
+			list = GetComponentsInChildren<UIImageText>();
+		}
+	}
+}
