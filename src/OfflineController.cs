@@ -3,9 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using LitJson;
-using BraveRia.FlowNode;
-using BraveRia.FlowNode.Task;
 using UnityEngine.UI;
 
 /// <summary>

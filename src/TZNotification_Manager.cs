@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using BraveRia.FlowNode;
-using BraveRia.FlowNode.Task;
-using Eldarix.LocalData;
 
 /// <summary>
 /// Singleton that schedules local reminder notifications while the app is in the background and

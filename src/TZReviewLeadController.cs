@@ -2,10 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 
-using BraveRia.FlowNode;
-using BraveRia.FlowNode.Task;
 
-using Valteren.Main;
 
 /// <summary>
 /// Asks for a store review, either on the first unlock of the hero at index 5 or after a later

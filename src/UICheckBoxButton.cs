@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Base for two-state toggle buttons; subclasses choose the sprite for each state.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Layer button with an extra image slot, assigned in the Inspector.

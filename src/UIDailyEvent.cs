@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using BraveRia.FlowNode;
-using BraveRia.FlowNode.Task;
 
 /// <summary>
 /// Side button for the daily diamond, the login reward or the timed challenge. The challenge reward

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Hides its target on Awake; with no target set, it hides its own GameObject.

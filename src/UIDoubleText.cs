@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Exposes the first two child Text components, in hierarchy order.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Layer button with a second label taken from the second child Text.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// With getListUseScript off, the list assigned in the Inspector is kept.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Runs a timed effect, then turns its GameObject off when the time is up.

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Text;
 using System.Collections;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Base for a popup menu screen; controls scaling to the screen, open and close animations, and

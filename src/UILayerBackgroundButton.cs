@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TZ;	// add 181230 :CoreValue
-using Tutorial;
 
 /// <summary>
 /// Closes whatever layer is open when the background is tapped.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Tracks the open menu layer, popup count and animation state.

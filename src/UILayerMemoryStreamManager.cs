@@ -1,5 +1,4 @@
 using UnityEngine;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Passes one shared stream to the current layer on scene enter and exit, so state can carry across

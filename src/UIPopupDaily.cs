@@ -1,4 +1,3 @@
-using GameSaveData;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using BlPlayState;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections;
 using UnityEngine;

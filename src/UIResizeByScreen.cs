@@ -1,5 +1,4 @@
 using UnityEngine;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Sets the rect to the full screen size in pixels, once at Awake.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TZ;	// add 181230 :CoreValue
 
 /// <summary>
 /// Scales the rect to a height share of the screen given by sizeDelta.y/960, keeping aspect ratio.
