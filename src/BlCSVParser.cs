@@ -51,7 +51,7 @@ public class BlCSVParser {
         yield return ReferenceObject.StartCoroutine(_ParseCSVTextReader(filePath, textReader, maxParsingLinePerFrame));
     }
 
-    public IEnumerator ParseCSVTextAssetCoroutine(string filePath, string csvText, int maxParsingLinePerFrame) {
+    public IEnumerator ParseCSVTextAssetCoroutine(string filePath, string csvText, int maxParsingLinePerFrame = 0) {
         TextReader textReader = new StringReader(csvText);
         yield return ReferenceObject.StartCoroutine(_ParseCSVTextReader(filePath, textReader, maxParsingLinePerFrame));
     }

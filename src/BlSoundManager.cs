@@ -476,7 +476,7 @@ public class BlSoundManager : MonoBehaviour
 #region -
 	//+ public
 	//-
-	public int Play( BlAudioSource.Type soundType, string clipFileName, bool bLoop, float pitch = 1.0f )
+	public int Play( BlAudioSource.Type soundType, string clipFileName, bool bLoop = false, float pitch = 1.0f )
 	{
 		int index = -1;
 		BlAudioSource audioSource = SettingPlayAudioSource( clipFileName, bLoop, out index );

@@ -80,5 +80,5 @@ public interface DataTableBaseInterface
 	}
 
 	// 현재 버전에 필요한 데이터를 요청한다.
-	IEnumerator Init(int version);
+	IEnumerator Init(int version = -777);
 }
