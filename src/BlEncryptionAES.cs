@@ -2,11 +2,9 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 
-/// <summary>
-/// AES-256 (CBC, PKCS7) 암호화. 키 문자열의 SHA-256 을 암호 키로, "mac" 을 붙인 SHA-256 을 HMAC 키로 쓴다.
-/// 결과: IV(16) + 암호문 + HMAC-SHA256(IV + 암호문)(32).
-/// Decrypt256 은 키가 틀리거나 데이터가 손상되면 null 을 돌려준다.
-/// </summary>
+// AES-256 (CBC, PKCS7) 암호화. 키 문자열의 SHA-256 을 암호 키로, "mac" 을 붙인 SHA-256 을 HMAC 키로 쓴다.
+// 결과: IV(16) + 암호문 + HMAC-SHA256(IV + 암호문)(32).
+// Decrypt256 은 키가 틀리거나 데이터가 손상되면 null 을 돌려준다.
 public static class BlEncryptionAES
 {
 	#region Members

@@ -4,9 +4,7 @@ using UnityEngine;
 
 using BlFileStream = System.IO.FileStream;
 
-/// <summary>
-/// 파일 입출력. 경로는 호출하는 쪽이 PersistentDataPath() 로 만든 전체 경로를 받는다.
-/// </summary>
+// 파일 입출력. 경로는 호출하는 쪽이 PersistentDataPath() 로 만든 전체 경로를 받는다.
 public static class BlFileManager
 {
 	#region Functions

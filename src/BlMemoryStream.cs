@@ -6,11 +6,9 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using BlMemoryStreamReader = System.IO.BinaryReader;
 using BlMemoryStreamWriter = System.IO.BinaryWriter;
 
-/// <summary>
-/// 세이브 데이터용 메모리 스트림. 쓰기와 읽기가 같은 위치(Position)를 쓴다.
-/// 배열과 리스트는 개수(int) 다음에 원소를 쓴다. null 은 개수 -1 로 쓰고 null 로 읽는다.
-/// byte[] 는 길이 없이 그대로 쓰고, ReadBytes 는 현재 위치부터 끝까지 읽는다.
-/// </summary>
+// 세이브 데이터용 메모리 스트림. 쓰기와 읽기가 같은 위치(Position)를 쓴다.
+// 배열과 리스트는 개수(int) 다음에 원소를 쓴다. null 은 개수 -1 로 쓰고 null 로 읽는다.
+// byte[] 는 길이 없이 그대로 쓰고, ReadBytes 는 현재 위치부터 끝까지 읽는다.
 public class BlMemoryStream
 {
 	#region Members
@@ -101,13 +99,12 @@ public class BlMemoryStream
 		}
 	}
 
-	// 레코드(BlMemoryStreamHandler) 리스트: 개수 다음에 각 레코드의 WriteTo.
-	// BlMemoryStreamHandler 는 Defines.cs 에 있어 이름 대신 dynamic 으로 부른다.
-	public void Write<T>(List<T> list)
+	// 레코드 리스트: 개수 다음에 각 레코드의 WriteTo
+	public void Write<T>(List<T> list) where T : BlMemoryStreamHandler
 	{
 		if (WriteCount(list == null ? -1 : list.Count))
 		{
-			for (int i = 0; i < list.Count; ++i) ((dynamic)list[i]).WriteTo(this);
+			for (int i = 0; i < list.Count; ++i) list[i].WriteTo(this);
 		}
 	}
 
@@ -177,7 +174,7 @@ public class BlMemoryStream
 	}
 
 	// 레코드마다 새로 만들어 ReadFrom 한다. 하나라도 실패하면 readSuccess 는 false.
-	public List<T> ReadBlMemoryStreamHandlerList<T>(out bool readSuccess) where T : new()
+	public List<T> ReadBlMemoryStreamHandlerList<T>(out bool readSuccess) where T : BlMemoryStreamHandler, new()
 	{
 		readSuccess = true;
 		int count = ReadInt();
@@ -186,7 +183,7 @@ public class BlMemoryStream
 		for (int i = 0; i < count; ++i)
 		{
 			T record = new T();
-			if (!((dynamic)record).ReadFrom(this))
+			if (!record.ReadFrom(this))
 			{
 				readSuccess = false;
 			}
@@ -195,7 +192,7 @@ public class BlMemoryStream
 		return list;
 	}
 
-	public List<T> ReadBlMemoryStreamHandlerList<T>() where T : new()
+	public List<T> ReadBlMemoryStreamHandlerList<T>() where T : BlMemoryStreamHandler, new()
 	{
 		bool readSuccess;
 		return ReadBlMemoryStreamHandlerList<T>(out readSuccess);

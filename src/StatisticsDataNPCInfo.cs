@@ -66,8 +66,8 @@ public class StatisticsDataNPCInfo : StatisticsDataInterface
         totalDroppedNPCGold = System.Convert.ToDouble(0);
 
         totalWatchedVideoAds = System.Convert.ToInt32(0);
-        // A new record starts in PlayerState.Field.
-        playerState = System.Convert.ToInt32(PlayerState.Field);
+        // A new record starts in state None (no video ad watched yet).
+        playerState = GameSaveDataNPCInfoStatistics.eNPCInfoStatistics.None;
     }
 
     public void AwakenInitialize()

@@ -129,7 +129,7 @@ public class UIItemEnzymeBuffData : UIItemData
     /// </summary>
     private void AdRewardSuccess(string msg)
     {
-        if (BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.playerState == (int)StatisticsType.NpcTalkPlayerState.TalkAbled)
+        if (BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.playerState == GameSaveDataNPCInfoStatistics.eNPCInfoStatistics.None)
         {
             BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.SetPlayerState(1);
         }

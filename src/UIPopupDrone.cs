@@ -182,9 +182,9 @@ public class UIPopupDrone : UIPopup
         UIPopupManager.CreateGetRewardPopup(m_rewardType, m_rewardTotal);
 
         BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.SetWatchedVideoAds((1));
-        if (BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.playerState == (int)NpcInfoStatistics.NpcsControlType.Automatic)
+        if (BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.playerState == GameSaveDataNPCInfoStatistics.eNPCInfoStatistics.None)
         {
-            BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.SetPlayerState((int)NpcInfoStatistics.NpcsControlType.Manual);
+            BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.SetPlayerState(GameSaveDataNPCInfoStatistics.eNPCInfoStatistics.WatchedVideoAD);
         }
         var eventValue = new System.Collections.Generic.Dictionary<string, string>();
         eventValue.Add("total", BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.totalWatchedVideoAds.ToString());

@@ -4,29 +4,6 @@ using System.Text;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
-// A save record as the GameSaveData* records are written: version, then fields; a newer version fails.
-public class StreamTestRecord
-{
-    public int version = 1;
-    public int identifier;
-    public double value;
-
-    public void WriteTo(BlMemoryStream destination)
-    {
-        destination.Write(version);
-        destination.Write(identifier);
-        destination.Write(value);
-    }
-
-    public bool ReadFrom(BlMemoryStream source)
-    {
-        version = source.ReadInt();
-        identifier = source.ReadInt();
-        value = source.ReadDouble();
-        return version <= 1;
-    }
-}
-
 public class MemoryStreamTests
 {
     [Fact]
@@ -34,11 +11,11 @@ public class MemoryStreamTests
     {
         string folder = TestWorld.Begin();
 
-        var records = new List<StreamTestRecord>
-        {
-            new StreamTestRecord { identifier = 8, value = 1.5 },
-            new StreamTestRecord { identifier = 3, value = -2.25 },
-        };
+        // A save part holding a record list: version, list (count, each record's WriteTo), total, flag.
+        var tickets = new GameSaveDataGNBItemShopFreeTicket();
+        tickets.Initialize();
+        tickets.Add(8, 2);
+        tickets.Add(3, 1);
         var stream = new BlMemoryStream();
         stream.Write(108);
         stream.Write(System.DateTime.MaxValue.ToBinary());
@@ -54,9 +31,11 @@ public class MemoryStreamTests
         stream.Write(new ObscuredInt[] { 5, 0, 7 });
         stream.Write(new List<int> { 4, 5 });
         stream.Write(new List<string> { "a", "friend" });
-        stream.Write(records);
-        stream.Write<StreamTestRecord>(new List<StreamTestRecord> { new StreamTestRecord { version = 2 } });
-        stream.Write(new List<StreamTestRecord>());
+        tickets.WriteTo(stream);
+        // A record list of one record with a version newer than the record knows.
+        stream.Write(1);
+        stream.Write(2);
+        stream.Write<GameSaveDataGNBItemShopFreeTicketRecord>(new List<GameSaveDataGNBItemShopFreeTicketRecord>());
         stream.Write(new byte[] { 9, 8, 7 });
 
         // The file holds the whole stream whatever its position; a load starts at 0.
@@ -82,15 +61,15 @@ public class MemoryStreamTests
         Assert.Equal(new List<int> { 4, 5 }, read.ReadIntList());
         Assert.Equal(new List<string> { "a", "friend" }, read.ReadStringList());
 
+        var readTickets = new GameSaveDataGNBItemShopFreeTicket();
+        Assert.True(readTickets.ReadFrom(read));
+        Assert.Equal(2, readTickets.GetTicketCount(8));
+        Assert.Equal(1, readTickets.GetTicketCount(3));
+        Assert.Equal(3, readTickets.GetTicketCount());
         bool readSuccess;
-        List<StreamTestRecord> readRecords = read.ReadBlMemoryStreamHandlerList<StreamTestRecord>(out readSuccess);
-        Assert.True(readSuccess);
-        Assert.Equal(2, readRecords.Count);
-        Assert.Equal(3, readRecords[1].identifier);
-        Assert.Equal(-2.25, readRecords[1].value);
-        read.ReadBlMemoryStreamHandlerList<StreamTestRecord>(out readSuccess);
+        Assert.Single(read.ReadBlMemoryStreamHandlerList<GameSaveDataGNBItemShopFreeTicketRecord>(out readSuccess));
         Assert.False(readSuccess);
-        Assert.Empty(read.ReadBlMemoryStreamHandlerList<StreamTestRecord>());
+        Assert.Empty(read.ReadBlMemoryStreamHandlerList<GameSaveDataGNBItemShopFreeTicketRecord>());
         Assert.Equal(new byte[] { 9, 8, 7 }, read.ReadBytes());
 
         // Rewinding then writing overwrites from the start, as the UI layers do with one shared stream.
@@ -117,7 +96,7 @@ public class MemoryStreamTests
 
         Assert.Null(BlEncryptionAES.Decrypt256(encrypted, "OtherKey"));
         byte[] damaged = (byte[])encrypted.Clone();
-        damaged[damaged.Length / 2] ^= 1;
+        damaged[0] ^= 1;   // a changed first byte leaves the padding valid, so only an integrity check catches it
         Assert.Null(BlEncryptionAES.Decrypt256(damaged, "TempEncryptionKey"));
         Assert.Null(BlEncryptionAES.Decrypt256(new byte[] { 1, 2, 3 }, "TempEncryptionKey"));
         Assert.Null(BlEncryptionAES.Decrypt256(new byte[0], "TempEncryptionKey"));
