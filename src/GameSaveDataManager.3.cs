@@ -22,6 +22,7 @@ public enum ItemShopType
 	AwakenWarpLv5,
 	LikeReward,
 	EnzymeBuffWithAd,
+	MAX,
 }
 
 public interface GameSaveDataManagerInterface : BlMemoryStreamHandler

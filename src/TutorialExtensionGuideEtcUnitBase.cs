@@ -138,7 +138,7 @@ public abstract class TutorialExtensionGuideEtcUnitBase
                     
                     this.fingerController = TutorialExtensionGuideFingerController.Create
                                                                                   (
-                                                                                      position: this.FingerControllerPosition(),
+                                                                                      center: this.FingerControllerPosition(),
                                                                                       rotationAngle: this.FingerSpriteRotationAngle(),
                                                                                       siblingOrderInCanvas: this.FingerSpriteSiblingOrderInCanvas()
                                                                                   );

@@ -21,7 +21,8 @@ public class TutorialItem
     {
         Waiting,
         Processing,
-        Finished
+        Finished,
+        Prepared = Waiting
     }
 
     public State state { get; private set; }

@@ -13,7 +13,7 @@ public class UICheatDronePopup : MonoBehaviour
         // Advances to the next reward type and wraps to 0 at MAX, so MAX itself is never selected.
         int type = (int)rewardType;
         type++;
-        if (type >= (int)DroneAdRewardType.MAX)
+        if (type >= (int)DroneAdRewardType.Max)
             type = 0;
         rewardType = (DroneAdRewardType)type;
         rewardTypeText.text = rewardType.ToString();

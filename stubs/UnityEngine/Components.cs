@@ -94,6 +94,7 @@ namespace UnityEngine
         internal bool m_emissionEnabled = true;
         bool m_playing;
         public float time;
+        public float startSpeed = 5f;
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public bool isPlaying { get { return m_playing; } }

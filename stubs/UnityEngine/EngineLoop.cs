@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop that Unity runs inside its native code. It keeps
-// the scene's root objects, calls the MonoBehaviour messages (Awake, OnEnable, Start, Update, LateUpdate,
+// the scene's root objects, calls the MonoBehaviour messages (Awake, OnEnable, Start, FixedUpdate (once a
+// frame), Update, LateUpdate,
 // OnDisable, OnDestroy, OnApplicationPause/Quit, OnLevelWasLoaded) by name as Unity does, steps coroutines and
 // Invoke calls, destroys objects at frame end, loads scenes through builders and copies object trees for
 // Instantiate. Each frame is a fixed 1/60 s of game time. The console player and the tests drive it.
@@ -185,6 +186,9 @@ namespace UnityEngine
             }
 
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
+                if (Live(mb) && mb.m_started) Send(mb, "FixedUpdate");
+
+            foreach (MonoBehaviour mb in s_behaviours.ToArray())
                 if (Live(mb) && mb.m_started) Send(mb, "Update");
 
             StepCoroutines(false);
@@ -325,6 +329,7 @@ namespace UnityEngine
             LastException = null;
             SceneManagement.SceneManager.ResetScenes();
             Resources.ClearCache();
+            Input.Clear();
         }
         #endregion
 
