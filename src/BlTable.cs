@@ -67,7 +67,7 @@ public class BlTable : MonoBehaviour
 	{
 		if (m_built == false)
 		{
-			Reload(false);
+			Reload();
 		}
 	}
 
@@ -76,7 +76,7 @@ public class BlTable : MonoBehaviour
 	{
 		if (m_built)
 		{
-			Reload(false);
+			Reload();
 		}
 	}
 
@@ -144,7 +144,7 @@ public class BlTable : MonoBehaviour
 		int oldCount = m_cellCount;
 
 		StopAnimation();
-		Reload(true);
+		Reload();
 
 		if (wasBuilt && m_cellCount > oldCount && m_animation != null)
 		{
@@ -187,7 +187,8 @@ public class BlTable : MonoBehaviour
 		m_forceScrolling = true;
 	}
 
-	// 사용자의 드래그 스크롤을 켜고 끈다. 강제 스크롤(SetForce*)은 막지 않는다.
+	// 사용자의 드래그 스크롤을 허용할지 (튜토리얼이 끄고 켠다). 강제 스크롤(SetForce*)은 막지 않는다.
+	// 이 테이블은 아직 드래그 입력을 받지 않으므로 상태만 둔다.
 	public void SetScrollEnable(bool enable)
 	{
 		m_scrollEnable = enable;
@@ -205,7 +206,8 @@ public class BlTable : MonoBehaviour
 	#endregion
 
 	#region Table
-	private void Reload(bool reloadData)
+	// PreUpdateCellList 를 알리고 줄 수를 다시 물은 뒤, 보이는 모든 셀의 내용을 다시 받는다.
+	private void Reload()
 	{
 		if (m_user == null)
 		{
@@ -216,7 +218,7 @@ public class BlTable : MonoBehaviour
 
 		m_user.PreUpdateCellList();
 		m_cellCount = System.Math.Max(0, m_user.NumberOfCellDataInTable(this));
-		Refresh(reloadData);
+		Refresh(true);
 	}
 
 	private void Refresh(bool reloadData)

@@ -69,7 +69,7 @@ public class UINotificationTag : MonoBehaviour
 		case AnimationType.Appear:
 		{
 			// 팝업과 같은 곡선: sin(0 ~ 110도) * 1.0641 은 1.0 을 조금 넘었다가 1.0 에서 끝난다.
-			float rate = Mathf.Min(1f, m_animationTimer / AppearTime);
+			float rate = Mathf.Clamp01(m_animationTimer / AppearTime);
 			rectTransform.localScale = Vector3.one * (Mathf.Sin(rate * 110f * Mathf.Deg2Rad) * 1.0641f);
 			if (rate >= 1f)
 			{
@@ -80,7 +80,7 @@ public class UINotificationTag : MonoBehaviour
 		}
 		case AnimationType.Disappear:
 		{
-			float rate = Mathf.Min(1f, m_animationTimer / DisappearTime);
+			float rate = Mathf.Clamp01(m_animationTimer / DisappearTime);
 			rectTransform.localScale = m_disappearStartScale * (1f - rate);
 			if (rate >= 1f)
 				Stop();

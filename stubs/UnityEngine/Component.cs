@@ -11,7 +11,8 @@ namespace UnityEngine
         GameObject m_gameObject;
         internal bool m_awoken;
 
-        internal void Attach(GameObject go) { m_gameObject = go; name = go.name; }
+        internal void Attach(GameObject go) { m_gameObject = go; }
+        public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject.transform; } }
