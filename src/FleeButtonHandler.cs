@@ -4,9 +4,10 @@ using DG.Tweening;
 public class FleeButtonHandler : MonoBehaviour
 {
     /// <summary>
-    /// Left empty, so clicking this button has no effect.
+    /// Flees from the boss wave through the wave info bar (ZombieHealthBarController).
     /// </summary>
     public void Clicked()
     {
+        TZSceneHelper.Scene().GetZombieHealthBarController().OnBossFleeButtonClicked();
     }
 }
