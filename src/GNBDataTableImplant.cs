@@ -64,4 +64,9 @@ public class GNBDataTableImplant : DataTableBase<GNBDataTableImplant>
         // 없는 레벨은 KeyNotFoundException.
         return m_recordDictionary[category][level];
     }
+
+    public int GetMaxLevel(Category category)
+    {
+        return m_recordDictionary[category].Count;
+    }
 }

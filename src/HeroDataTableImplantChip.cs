@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-// 각성 때 도달한 계층(tier)에 따라 받는 바이오칩 수. 로딩 때 읽기만 하고, 지금 코드에는 읽어 가는 곳이 없다.
+// 각성 때 도달한 계층(tier)에 따라 받는 바이오칩 수 (UIAwakenLayer 가 읽는다).
 public class HeroDataTableImplantChip : DataTableBase<HeroDataTableImplantChip>
 {
     private Dictionary<int, int> m_bioChipDictionary = new Dictionary<int, int>();
@@ -20,5 +20,21 @@ public class HeroDataTableImplantChip : DataTableBase<HeroDataTableImplantChip>
     protected override string DataFileName()
     {
         return "ScriptData/TapZombie_Hero/ImplantChip.csv";
+    }
+
+    // 도달한 계층 이하의 가장 높은 행의 바이오칩 수. 첫 행보다 낮으면 0.
+    public int Get(int tierIdentifier)
+    {
+        int bestTier = int.MinValue;
+        int bioChipAmount = 0;
+        foreach (KeyValuePair<int, int> pair in m_bioChipDictionary)
+        {
+            if (pair.Key <= tierIdentifier && pair.Key > bestTier)
+            {
+                bestTier = pair.Key;
+                bioChipAmount = pair.Value;
+            }
+        }
+        return bioChipAmount;
     }
 }

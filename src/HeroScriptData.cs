@@ -16,7 +16,8 @@ public class HeroScriptData : MonoBehaviour
         Kurt = 3,
         Ed = 4,
         Larry = 5,
-        Max = 6
+        Max = 6,
+        Chick = Jason, Count = Max  // 영웅 순회 범위: 첫 영웅부터 마지막 영웅 + 1 까지 (UIItemResetSkillsData)
     }
     
     public enum Weapon

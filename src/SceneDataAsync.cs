@@ -11,6 +11,7 @@ public class SceneDataAsync : MonoBehaviour {
         yield return StartCoroutine(BlSingleton<GuideDataTable>.Instance.Reload());
         // String and guide tables are loaded one after another and fully before the play scene
         // loads, so its Awake can already read text.
+        BlSingleton<GameSaveDataManager>.Instance.awaken.introSceneWatch = true;
         yield return SceneManager.LoadSceneAsync("ScenePlay");
     }
 }

@@ -14,6 +14,7 @@ public class UIHeroLayer : UILayer
 		Upgrade,
 		Unlock,
 		SkillUp,
+		Disabled,	// 버튼 이미지 목록의 비활성 이미지 번호 (UIHeroDataView)
 	}
 
 	public UIHeroDataView m_heroDataView;

@@ -20,6 +20,14 @@ public abstract class WeaponNewController : MonoBehaviour, EffectCapsuleActionWa
         Hit,
     }
 
+    public enum EffectLayerOrder
+    {
+        Fire,
+        Bullet,
+        Target,
+        Event,
+    }
+
     /// <summary>
     /// This is read through heroController on every call, so heroController and its heroManager
     /// must be set before use.

@@ -138,7 +138,7 @@ public class ZombieWaveManagerController : MonoBehaviour
 		for (int i = 0; i < minionCount; ++i)
 		{
 			m_readyList.Add(CreateAttribute(ZombieAttribute.ZombieType.Normal, RandomItem(minionGraphicIdentifierList),
-				waveInfo.TotalHealth() * minionRatio / ratioTotal, waveInfo.TotalRewardEnzyme() * minionRatio / ratioTotal, pattern.minionScale));
+				waveInfo.TotalHealth() * minionRatio / ratioTotal, waveInfo.TotalRewardEnzyme() * minionRatio / ratioTotal, pattern.minionScale > 0f ? pattern.minionScale : 1f));
 		}
 	}
 

@@ -196,6 +196,9 @@ namespace UnityEngine
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
         public static float Round(float f) => (float)Math.Round(f);
         public static float Sin(float f) => (float)Math.Sin(f);
+        public static float Max(float a, float b) => a > b ? a : b;
+        public static int Max(int a, int b) => a > b ? a : b;
+        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static float DeltaAngle(float current, float target)
         {
             float d = (target - current) % 360f;

@@ -3,32 +3,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Starts a table's Init coroutine the way SceneLoadingManager does.
-public class DataTableTestHost : MonoBehaviour
-{
-}
-
 // Loads the shipped CSV tables through their own Init coroutine and checks the rules the game reads them by.
 public class DataTableRuleTests
 {
-    static T Load<T>() where T : DataTableBase<T>
-    {
-        T table = BlSingleton<T>.Instance;
-        int exceptionsBefore = EngineLoop.ExceptionCount;
-        DataTableTestHost host = new GameObject("host").AddComponent<DataTableTestHost>();
-        host.StartCoroutine(table.Init());
-        for (int frame = 0; frame < 600 && !table.isDoneParsing; frame++)
-            EngineLoop.RunFrame();
-        Assert.True(table.isDoneParsing, typeof(T).Name + " did not finish parsing");
-        Assert.Equal(exceptionsBefore, EngineLoop.ExceptionCount);
-        return table;
-    }
-
     [Fact]
     public void WavesWalkEveryTierAndStayOnTier3000PastTheLastStage()
     {
         TestWorld.Begin();
-        ZombieDataTableStage stage = Load<ZombieDataTableStage>();
+        ZombieDataTableStage stage = TestWorld.LoadTable<ZombieDataTableStage>();
 
         // Inside a tier the wave counts up; after wave 10 the next tier starts at wave 1.
         ZombieDataTableWaveTierInfo next = stage.GetNextWave(7, 4);
@@ -63,7 +45,7 @@ public class DataTableRuleTests
     public void QuotedCellArrivesAsOneCell()
     {
         TestWorld.Begin();
-        ZombieDataTableStage stage = Load<ZombieDataTableStage>();
+        ZombieDataTableStage stage = TestWorld.LoadTable<ZombieDataTableStage>();
 
         // Row 1 holds "1,2" for the normal wave: one cell, so the cells after it keep their columns.
         ZombieDataTableStageRecord record = stage.Get(1);
@@ -81,7 +63,7 @@ public class DataTableRuleTests
     {
         TestWorld.Begin();
         BlSingleton<GameSaveDataManager>.Instance.gnb_setting.SetLanguage("English");
-        StringDataTable strings = Load<StringDataTable>();
+        StringDataTable strings = TestWorld.LoadTable<StringDataTable>();
 
         Assert.Equal("OK", strings.Get("bat007"));
         Assert.Equal("Opens at tier 20", string.Format(strings.Get("bat003"), 20));
@@ -92,7 +74,7 @@ public class DataTableRuleTests
     public void TenAndFiftyLevelCostsStopAtTheMaxLevel()
     {
         TestWorld.Begin();
-        GNBDataTableLab lab = Load<GNBDataTableLab>();
+        GNBDataTableLab lab = TestWorld.LoadTable<GNBDataTableLab>();
         GNBDataTableLab.Type type = GNBDataTableLab.Type.ZombieResearch;
         int maxLevel = lab.GetMaxUpgradeLevel(type);
         Assert.Equal(100, maxLevel);

@@ -3,22 +3,12 @@ using Xunit;
 
 public class ExpMarkDataTableTests
 {
-    private class Host : MonoBehaviour { }
-
     [Fact]
     public void LargeNumbersShowTwoDecimalsAndTheMarkOfTheirThousandsPower()
     {
         TestWorld.Begin();
-        Host host = new GameObject("host").AddComponent<Host>();
-        ExpMarkDataTable table = BlSingleton<ExpMarkDataTable>.Instance;
-
         // The table loads the shipped ScriptData/TapZombie_System/ExpMark.csv through its Init coroutine.
-        host.StartCoroutine(table.Init());
-        for (int frame = 0; frame < 300 && table.isDoneParsing == false; frame++)
-        {
-            EngineLoop.RunFrames(1);
-        }
-        Assert.True(table.isDoneParsing);
+        ExpMarkDataTable table = TestWorld.LoadTable<ExpMarkDataTable>();
 
         Assert.Equal("K", table.Get(3).markString);
         Assert.Equal("B", table.Get(9).markString);

@@ -20,6 +20,21 @@ public static class TestWorld
         return folder;
     }
 
+    // Loads a data table from the shipped CSV through its own Init coroutine, as SceneLoadingManager starts it.
+    public static T LoadTable<T>() where T : DataTableBase<T>
+    {
+        T table = BlSingleton<T>.Instance;
+        int exceptionsBefore = EngineLoop.ExceptionCount;
+        new GameObject("TableHost").AddComponent<TableHost>().StartCoroutine(table.Init());
+        for (int frame = 0; frame < 600 && !table.isDoneParsing; frame++)
+            EngineLoop.RunFrame();
+        Assert.True(table.isDoneParsing, typeof(T).Name + " did not finish parsing");
+        Assert.Equal(exceptionsBefore, EngineLoop.ExceptionCount);
+        return table;
+    }
+
+    class TableHost : MonoBehaviour { }
+
     // Records each scene asked for that the test has not built.
     public static System.Collections.Generic.List<string> RecordMissingScenes()
     {
