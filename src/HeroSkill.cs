@@ -121,7 +121,7 @@ public class HeroSkill
 		return CoolTimeTotal(heroController.scriptData.identifier);
 	}
 
-	public void State_Set(State newState)
+	protected void State_Set(State newState)
 	{
 		GameSaveDataHeroRecord data = SaveData();
 

@@ -146,7 +146,7 @@ public class TZSoundManager : BlSingleton<TZSoundManager>
 	/// <summary>
 	/// Returns the slot index used, or -1 when the sound is throttled or all 20 slots are busy.
 	/// </summary>
-	public int Play(BlAudioSource.Type soundSpecify, int soundType, string clipFileName, bool bLoop, float pitch = 1f)
+	public int Play(BlAudioSource.Type soundSpecify, int soundType, string clipFileName, bool bLoop = false, float pitch = 1f)
 	{
         // The clip name is recorded before the playable check, so a suppressed clip still gets
         // later volume fades.

@@ -9,29 +9,25 @@ using UnityEngine;
 /// </summary>
 public abstract class WeaponNewBulletController : WeaponNewController
 {
-	public float BulletSpeed()
-	{
-		return 25f;
-	}
+	protected abstract float BulletSpeed();
+	protected abstract string BulletEffectPrefabName();
+	protected abstract string BulletEffectSpecialAmmoPrefabName();
+	protected abstract string FireSoundFileName();
 
-	private string FireEffectAutoPrefabName()
+	// No muzzle flash when null.
+	protected virtual string FireEffectAutoPrefabName()
 	{
 		return "Fire_small_wrapper.prefab";
 	}
 
-	private string FireEffectTappingPrefabName()
+	protected virtual string FireEffectTappingPrefabName()
 	{
 		return "Fire_big_wrapper.prefab";
 	}
 
-	private string BulletEffectPrefabName()
+	protected virtual bool EjectsCartridge()
 	{
-		return "WeaponNewGatlingBulletEffect.prefab";
-	}
-
-	private string BulletEffectSpecialAmmoPrefabName()
-	{
-		return "WeaponNewGatlingSpecialBulletEffect.prefab";
+		return true;
 	}
 
 	private string TargetEffectNormalPrefabName()
@@ -56,7 +52,10 @@ public abstract class WeaponNewBulletController : WeaponNewController
 
 		this.attackSource = attackSource;
 		BulletUsed();
-		GenerateEmptyCartridge();
+		if (EjectsCartridge())
+		{
+			GenerateEmptyCartridge();
+		}
 		MemoryPool_Prepare();
 
 		WeaponNewControllerAttackInfo attackInfo = GenerateAttackInfo(attackSource, target.attribute.TotalHealth());
@@ -71,14 +70,17 @@ public abstract class WeaponNewBulletController : WeaponNewController
 	}
 
 	/// <summary>
-	/// A shot with no zombie to hit: flash and bullet only, the bullet flies to a temporary point
-	/// that is destroyed when it arrives.
+	/// A shot with no zombie to hit (HeroController's immediate attack): flash and bullet only, the
+	/// bullet flies to a temporary point that is destroyed when it arrives.
 	/// </summary>
 	public override void FireNullTarget(Vector2 targetPosition)
 	{
 		attackSource = WeaponNewControllerAttackInfo.Source.Tapping;
 		BulletUsed();
-		GenerateEmptyCartridge();
+		if (EjectsCartridge())
+		{
+			GenerateEmptyCartridge();
+		}
 		MemoryPool_Prepare();
 
 		GenerateFireEffect(attackSource);
@@ -86,7 +88,7 @@ public abstract class WeaponNewBulletController : WeaponNewController
 		GameObject bulletEffect = RequestEffect(BulletEffectPrefabName());
 		bulletEffect.transform.position = heroController.WeaponPosition();
 
-		GameObject targetPoint = new GameObject("WeaponNewMachinegunNullTarget");
+		GameObject targetPoint = new GameObject("WeaponNewBulletNullTarget");
 		targetPoint.transform.position = targetPosition;
 
 		EffectCapsule effectCapsule = EffectCapsuleManager.CurrentActiveEffectCapsuleManager.Generate(EffectCapsuleSystemEventHandler);
@@ -109,7 +111,7 @@ public abstract class WeaponNewBulletController : WeaponNewController
 				GameObject bulletEffect = (GameObject)dataArray[0];
 				ZombieController target = (ZombieController)dataArray[1];
 
-				// FireNullTarget: nothing to hit.
+				// A shot fired at no zombie (dataArray[2] is its temporary target point).
 				if (target == null)
 				{
 					BlSingleton<BlGameObjectMemoryPoolManager>.Instance.Return(bulletEffect);
@@ -135,7 +137,7 @@ public abstract class WeaponNewBulletController : WeaponNewController
 				BlSingleton<BlGameObjectMemoryPoolManager>.Instance.Return(sender.CommandRelatedObjectListWithTag(EffectObjectTag()));
 
 				ZombieController target = (ZombieController)dataArray[1];
-				if (TZSceneHelper.Scene().ZombieManager_Get().ZombieList().Contains(target))
+				if (zombieManager.ZombieList().Contains(target))
 				{
 					BlShaderTextureColorBlender.SetBlendingColor((Renderer)target.spriteRenderer, BlColorHelper.Create(1, 1, 1, 0));
 				}
@@ -162,7 +164,7 @@ public abstract class WeaponNewBulletController : WeaponNewController
 		};
 		for (int index = 0; index < prefabNameArray.Length; index++)
 		{
-			if (BlSingleton<BlGameObjectMemoryPoolManager>.Instance.Exists(prefabNameArray[index]) == false)
+			if (prefabNameArray[index] != null && BlSingleton<BlGameObjectMemoryPoolManager>.Instance.Exists(prefabNameArray[index]) == false)
 			{
 				GameObject instance = (GameObject)Object.Instantiate(BlResourcesLoader.Instance.Load(prefabNameArray[index]));
 				instance.tag = EffectObjectTag();
@@ -183,7 +185,17 @@ public abstract class WeaponNewBulletController : WeaponNewController
 	// Muzzle flash for 0.1 s at the weapon, and the shot sound.
 	private void GenerateFireEffect(WeaponNewControllerAttackInfo.Source source)
 	{
-		GameObject fireEffect = RequestEffect((source == WeaponNewControllerAttackInfo.Source.Auto) ? FireEffectAutoPrefabName() : FireEffectTappingPrefabName());
+		if (SoundActive())
+		{
+			BlSingleton<TZSoundManager>.Instance.Play(BlAudioSource.Type.Effect, (int)EffectSoundEnum.WEAPON, FireSoundFileName(), false);
+		}
+
+		string fireEffectPrefabName = (source == WeaponNewControllerAttackInfo.Source.Auto) ? FireEffectAutoPrefabName() : FireEffectTappingPrefabName();
+		if (fireEffectPrefabName == null)
+		{
+			return;
+		}
+		GameObject fireEffect = RequestEffect(fireEffectPrefabName);
 		Vector3 weaponPosition = heroController.WeaponPosition();
 		fireEffect.transform.position = BlVector3Helper.Create(weaponPosition.x, weaponPosition.y, 0);
 		fireEffect.transform.rotation = Quaternion.Euler(0, 0, -heroController.rotationAngle);
@@ -196,11 +208,6 @@ public abstract class WeaponNewBulletController : WeaponNewController
 		EffectCapsule effectCapsule = EffectCapsuleManager.CurrentActiveEffectCapsuleManager.Generate(EffectCapsuleSystemEventHandler);
 		effectCapsule.CommandGenerator_Add<EffectCapsuleActionWait>((int)WeaponNewController.EffectLayerOrder.Fire).Initialize(0.1f, fireEffect);
 		effectCapsule.CommandGenerator_Add<EffectCapsuleActionTriggerEvent>((int)WeaponNewController.EffectLayerOrder.Event).Initialize(this, EffectCapsuleEventHandler, (int)WeaponNewController.Event.FireEffectFinished, fireEffect);
-
-		if (SoundActive())
-		{
-			BlSingleton<TZSoundManager>.Instance.Play(BlAudioSource.Type.Effect, (int)EffectSoundEnum.WEAPON, "machinegun_fire.wav", false);
-		}
 	}
 
 	private void GenerateBulletMotion(GameObject bulletEffect, ZombieController target, WeaponNewControllerAttackInfo attackInfo)

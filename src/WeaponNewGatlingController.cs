@@ -395,7 +395,7 @@ public class WeaponNewGatlingController : WeaponNewController {
 			targetEffect.tag = EffectObjectTag();
 			targetEffect.SetActive(true);
 
-			targetEffectCapsule.CommandGenerator_Add<EffectCapsuleActionTriggerEvent>((int)WeaponNewController.EffectLayerOrder.Event).Initialize(target, target.EffectCapsuleHeroEffectEventHandler, (int)ZombieController.EffectEvent.GetHurt, attackInfo);
+			targetEffectCapsule.CommandGenerator_Add<EffectCapsuleActionTriggerEvent>((int)WeaponNewController.EffectLayerOrder.Event).Initialize(target, target.EffectCapsuleHeroEffectEventHandler, (int)WeaponNewController.Event.Hit, attackInfo);
 			targetEffectCapsule.CommandGenerator_Add<EffectCapsuleActionAttachToTransform>((int)WeaponNewController.EffectLayerOrder.Target).Initialize(targetEffect.transform, target.zombieTransform, attackInfo.relativeHitPosition);
 			// Flashes the target white over 0.3 seconds, blending alpha from 0 to 0.5.
 			targetEffectCapsule.CommandGenerator_Add<EffectCapsuleActionBlendColor>((int)WeaponNewController.EffectLayerOrder.Target).Initialize(0.3f, target.zombieTransform, (Renderer) target.spriteRenderer, BlColorHelper.Create(1, 1, 1, 0), BlColorHelper.Create(1, 1, 1, 0.5f));

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine, UnityEditor): PlayerPrefs in a JSON file, WWW over HttpClient,
+// Stand-in for the Unity engine (UnityEngine, UnityEditor): PlayerPrefs in a JSON file, WWW over HttpClient
+// (with URL redirects to local stand-ins of outside services),
 // Ping (sends nothing), AndroidJavaObject/AndroidJavaClass (the device: calls are logged and answer defaults),
 // Caching and UnityEditor.EditorApplication.
 using System;
@@ -111,7 +112,44 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            m_task = Fetch(url);
+            m_task = Fetch(Redirect(url));
+        }
+
+        // URL redirects, so a run or a test can answer a request from a local stand-in of an outside service.
+        // A URL that starts with a "from" prefix is asked at "to" + the rest of the URL. Rules come from
+        // AddRedirect and from the environment variable UNITY_URL_REDIRECT ("from=>to", several split by ';').
+        public const string RedirectVariable = "UNITY_URL_REDIRECT";
+        private static readonly List<KeyValuePair<string, string>> s_redirects = new List<KeyValuePair<string, string>>();
+
+        public static void AddRedirect(string from, string to)
+        {
+            lock (s_redirects)
+            {
+                s_redirects.RemoveAll(p => p.Key == from);
+                s_redirects.Add(new KeyValuePair<string, string>(from, to));
+            }
+        }
+
+        public static void RemoveRedirect(string from)
+        {
+            lock (s_redirects) s_redirects.RemoveAll(p => p.Key == from);
+        }
+
+        public static string Redirect(string url)
+        {
+            var rules = new List<KeyValuePair<string, string>>();
+            lock (s_redirects) rules.AddRange(s_redirects);
+            string variable = Environment.GetEnvironmentVariable(RedirectVariable);
+            if (!string.IsNullOrEmpty(variable))
+                foreach (string rule in variable.Split(';'))
+                {
+                    int arrow = rule.IndexOf("=>", StringComparison.Ordinal);
+                    if (arrow > 0) rules.Add(new KeyValuePair<string, string>(rule.Substring(0, arrow).Trim(), rule.Substring(arrow + 2).Trim()));
+                }
+            foreach (KeyValuePair<string, string> rule in rules)
+                if (url != null && url.StartsWith(rule.Key, StringComparison.Ordinal))
+                    return rule.Value + url.Substring(rule.Key.Length);
+            return url;
         }
 
         private WWW(Task done, string error)

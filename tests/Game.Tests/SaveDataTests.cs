@@ -126,7 +126,8 @@ public class SaveDataTests
         string folder = TestWorld.Begin();
         var asked = new System.Collections.Generic.List<string>();
         UnityEngine.SceneManagement.SceneManager.RegisterBuilder("SplashScene", () => asked.Add("SplashScene"));
-        GameSaveDataManager save = Reopen();
+        GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        save = Reopen();
         Assert.True(save.FileBackUpExists());
         Assert.Equal(4, Directory.GetFiles(folder, "*.dat").Length);
 

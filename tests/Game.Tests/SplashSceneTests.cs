@@ -10,7 +10,8 @@ public class SplashSceneTests
     public void SplashFadesBothLogosThenAsksForTheLoadingScene()
     {
         TestWorld.Begin();
-        var asked = TestWorld.RecordMissingScenes();
+        var asked = new System.Collections.Generic.List<string>();
+        SceneManager.RegisterBuilder("SceneLoading", () => asked.Add("SceneLoading"));
         SceneManager.LoadNow("SplashScene");
         SplashScene splash = Object.FindObjectOfType<SplashScene>();
 

@@ -35,11 +35,4 @@ public static class TestWorld
 
     class TableHost : MonoBehaviour { }
 
-    // Records each scene asked for that the test has not built.
-    public static System.Collections.Generic.List<string> RecordMissingScenes()
-    {
-        var asked = new System.Collections.Generic.List<string>();
-        SceneManager.sceneMissing += asked.Add;
-        return asked;
-    }
 }
