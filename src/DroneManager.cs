@@ -243,6 +243,7 @@ public class DroneManager : MonoBehaviour
 		Vector3 appearPosition = BlVector2Helper.Create(screenRect.Left() - 1f, Random.Range(screenRect.Bottom() * 0.2f, screenRect.Top() * 0.6f));
 		float lifeTime = (float)SystemValue(SystemDataTableRecord.Type.PlayDroneLifeTime);
 
+		Debug.Log("drone appears: " + present);
 		m_playDrone = Drone_Request();
 		m_playDrone.Appear(DroneController.Source.Play, appearPosition, appearPosition, lifeTime, present, (float)number, exponent);
 	}

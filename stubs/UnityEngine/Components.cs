@@ -127,8 +127,17 @@ namespace UnityEngine
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
 
-        // World units are taken as screen pixels.
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
+        // An orthographic camera looking down z, as Unity's default 2D camera: the screen holds
+        // 2 * OrthographicSize world units from bottom to top, centred on the camera's position.
+        const float OrthographicSize = 5f;
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 c = transform.position;
+            float pixelsPerUnit = pixelHeight / (2f * OrthographicSize);
+            return new Vector3((position.x - c.x) * pixelsPerUnit + pixelWidth * 0.5f,
+                               (position.y - c.y) * pixelsPerUnit + pixelHeight * 0.5f, position.z - c.z);
+        }
         public void Render() { }
     }
 

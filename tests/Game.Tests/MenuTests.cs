@@ -1,0 +1,633 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The menu jobs through the menu screens' own handlers. Each test loads the tables the menus read, builds the
+// screen as the scene holds it (the layer with the children and inspector fields its script binds) in a scene
+// of its own, presses the screen's buttons and checks the save data. (Awaken and hero unlock go through
+// ScenePlayManager, so they need the ScenePlay scene and are not here.)
+public class MenuTests
+{
+    #region building
+    static GameSaveDataManager Begin()
+    {
+        TestWorld.Begin();
+        TestWorld.LoadTable<SystemDataTable>();
+        TestWorld.LoadTable<LanguageFontSizeDataTable>();
+        TestWorld.LoadTable<StringDataTable>();
+        TestWorld.LoadTable<ExpMarkDataTable>();
+        TestWorld.LoadTable<HeroDataTableCharacters>();
+        TestWorld.LoadTable<HeroDataTableSkill>();
+        TestWorld.LoadTable<HeroDataTableDefinition>();
+        TestWorld.LoadTable<GNBDataTableLab>();
+        TestWorld.LoadTable<GNBDataTableFactoryGold>();
+        TestWorld.LoadTable<GNBDataTableTrophy>();
+        TestWorld.LoadTable<GNBDataTableImplant>();
+        TestWorld.LoadTable<HeroDataTableImplantRequiredChip>();
+        TestWorld.LoadTable<ItemPriceTable>();
+        return BlSingleton<GameSaveDataManager>.Instance;
+    }
+
+    // Builds the screen as a scene load does (Awake after the whole tree is there), then starts the menu data.
+    static void Scene(Action build)
+    {
+        SceneManager.RegisterBuilder("MenuTest", build);
+        SceneManager.LoadNow("MenuTest");
+        BlSingleton<GNBDataManager>.Instance.Initialize();
+        EngineLoop.RunFrame();
+    }
+
+    static void NoExceptions()
+    {
+        Assert.True(EngineLoop.ExceptionCount == 0, EngineLoop.LastException == null ? "" : EngineLoop.LastException.ToString());
+    }
+
+    static GameObject Node(string name, Transform parent, float width = 100f, float height = 40f)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        ((RectTransform)go.transform).sizeDelta = new Vector2(width, height);
+        return go;
+    }
+
+    static Text Label(string name, Transform parent) { return Node(name, parent).AddComponent<Text>(); }
+
+    static UIImageList ImageList(GameObject go, int count)
+    {
+        go.AddComponent<Image>();
+        var list = go.AddComponent<UIImageList>();
+        list.Images = new Sprite[count];
+        return list;
+    }
+
+    // A button with its image list, the price label and the title label.
+    static UIDoubleTextButton Button(string name, Transform parent)
+    {
+        GameObject go = Node(name, parent);
+        ImageList(go, 4);
+        go.AddComponent<Button>();
+        Label("Text", go.transform);
+        Label("SecondText", go.transform);
+        return go.AddComponent<UIDoubleTextButton>();
+    }
+
+    // Inspector values of private [SerializeField] fields.
+    static void Field(object target, string name, object value)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null) { f.SetValue(target, value); return; }
+        }
+        throw new ArgumentException(name);
+    }
+
+    static Transform Canvas()
+    {
+        GameObject canvas = Node("Canvas", null, 720f, 1280f);
+        canvas.AddComponent<Canvas>();
+        return canvas.transform;
+    }
+
+    // Templates (cell prefabs) live under an inactive holder, as prefab assets do.
+    static Transform PrefabHolder()
+    {
+        GameObject holder = Node("Prefabs", null);
+        holder.SetActive(false);
+        return holder.transform;
+    }
+    #endregion
+
+    [Fact]
+    public void HeroWeaponLevelsUpBy1_10_50AndItsSkillUpPayingEnzyme()
+    {
+        GameSaveDataManager save = Begin();
+        UIHeroLayer layer = null;
+        Scene(() => layer = HeroLayer());
+        GNBDataManager data = BlSingleton<GNBDataManager>.Instance;
+        int jason = (int)HeroScriptData.Identifier.Jason;
+        save.resource.enzyme = 1e12;
+        layer.OnSelectJasonButton();
+        Assert.Equal(HeroScriptData.Identifier.Jason, layer.SelectedHero);
+
+        // One level, at the next level's price.
+        double enzyme = save.resource.enzyme;
+        double price = data.currentHeroRequireCurrency[jason];
+        Assert.Equal(UIHeroLayer.UpgradeState.Upgrade, data.heroUpgradeType[jason]);
+        layer.OnLevelButtonClicked();
+        Assert.Equal(2, (int)save.gnb_heroes.gnb_heroes_weaponLevel[jason]);
+        Assert.Equal(enzyme - price, (double)save.resource.enzyme, 6);
+
+        // Ten levels at the sum of their prices.
+        enzyme = save.resource.enzyme;
+        price = data.heroDataWeapon[jason].total10LevelUpRequiredCurrency;
+        layer.On10LevelUpButtonClicked();
+        Assert.Equal(12, (int)save.gnb_heroes.gnb_heroes_weaponLevel[jason]);
+        Assert.Equal(enzyme - price, (double)save.resource.enzyme, 6);
+
+        // Past the skill's required hero level, the main button levels the skill up.
+        Assert.Equal(UIHeroLayer.UpgradeState.SkillUp, data.heroUpgradeType[jason]);
+        enzyme = save.resource.enzyme;
+        price = data.currentHeroRequireCurrency[jason];
+        layer.OnLevelButtonClicked();
+        Assert.Equal(2, (int)save.gnb_heroes.gnb_heroes_skillLevel[jason]);
+        Assert.Equal(12, (int)save.gnb_heroes.gnb_heroes_weaponLevel[jason]);
+        Assert.Equal(enzyme - price, (double)save.resource.enzyme, 6);
+
+        enzyme = save.resource.enzyme;
+        price = data.heroDataWeapon[jason].total50LevelUpRequiredCurrency;
+        layer.On50LevelUpButtonClicked();
+        Assert.Equal(62, (int)save.gnb_heroes.gnb_heroes_weaponLevel[jason]);
+        Assert.Equal(enzyme - price, (double)save.resource.enzyme, 6);
+
+        // Without the enzyme nothing happens.
+        save.resource.enzyme = 0;
+        layer.On10LevelUpButtonClicked();
+        Assert.Equal(62, (int)save.gnb_heroes.gnb_heroes_weaponLevel[jason]);
+        NoExceptions();
+    }
+
+    static UIHeroLayer HeroLayer()
+    {
+        Transform canvas = Canvas();
+        GameObject go = Node("UIHero", canvas, 600f, 800f);
+
+        GameObject view = Node("HeroDataView", go.transform);
+        UIHeroDataView dataView = view.AddComponent<UIHeroDataView>();
+        GameObject heroImage = Node("HeroImage", view.transform);
+        Field(dataView, "m_heroImage", ImageList(heroImage, 5));
+        Field(dataView, "m_heroSkillImage", ImageList(Node("SkillImage", view.transform), 5));
+        foreach (string field in new[] { "m_heroNameText", "m_heroLevelText", "m_heroDataText", "m_heroSkillNameText", "m_heroSkillDataText" })
+            Field(dataView, field, Label(field, view.transform));
+        Field(dataView, "m_levelUpButton", Button("LevelUpButton", view.transform));
+        Field(dataView, "m_10LevelUpButton", Button("LevelUp10Button", view.transform));
+        Field(dataView, "m_50LevelUpButton", Button("LevelUp50Button", view.transform));
+        foreach (string field in new[] { "m_weaponLevelUpEffect", "m_skillLevelUpEffect" })
+        {
+            GameObject effect = Node(field, view.transform);
+            UIHeroLevelUpEffect levelUpEffect = effect.AddComponent<UIHeroLevelUpEffect>();
+            Field(levelUpEffect, "m_heroImageList", ImageList(Node("Image", effect.transform), 5));
+            GameObject glow = Node("Glow", effect.transform);
+            glow.AddComponent<Image>();
+            Field(levelUpEffect, "m_glowEffect", glow.AddComponent<UIGlowEffectOnce>());
+            Field(dataView, field, levelUpEffect);
+        }
+        GameObject texts = Node("HeroTexts", view.transform);
+        Field(dataView, "m_heroTextData", new UIHeroViewInterface[]
+        {
+            texts.AddComponent<UIHeroDataJason>(), texts.AddComponent<UIHeroDataAmy>(), texts.AddComponent<UIHeroDataKurt>(),
+            texts.AddComponent<UIHeroDataEd>(), texts.AddComponent<UIHeroDataLarry>(),
+        });
+
+        GameObject select = Node("HeroSelect", go.transform);
+        UIHeroSelectController selectController = select.AddComponent<UIHeroSelectController>();
+        selectController.selectImage = Node("SelectImage", select.transform).AddComponent<Image>();
+        selectController.unlockGlowImage = Node("UnlockGlow", select.transform).AddComponent<Image>();
+        var taps = new UIHeroSelectTap[5];
+        for (int i = 0; i < taps.Length; i++)
+        {
+            GameObject tapObject = Node("HeroTap" + i, select.transform);
+            UIHeroSelectTap tap = tapObject.AddComponent<UIHeroSelectTap>();
+            GameObject selectButton = Node("SelectButton", tapObject.transform);
+            ImageList(selectButton, 2);
+            selectButton.AddComponent<Button>();
+            Label("Text", selectButton.transform);
+            Field(tap, "m_selectButton", selectButton.AddComponent<UILayerButton>());
+            Field(tap, "m_levelText", Label("Level", tapObject.transform));
+            Field(tap, "m_unlockImage", ImageList(Node("Lock", tapObject.transform), 2));
+            taps[i] = tap;
+        }
+        Field(selectController, "m_heroSelectTaps", taps);
+
+        UIHeroLayer layer = go.AddComponent<UIHeroLayer>();
+        layer.m_heroDataView = dataView;
+        layer.m_heroSelectController = selectController;
+        layer.m_enzymeText = Label("EnzymeText", go.transform);
+        layer.m_spreadButton = go.AddComponent<UISpreadButton>();
+        return layer;
+    }
+
+    [Fact]
+    public void LaboratoryCellsLevelUpBy1_10_50PayingGoldUpToTheirMaximum()
+    {
+        GameSaveDataManager save = Begin();
+        UILaboratoryCell[] cells = null;
+        Scene(() =>
+        {
+            GameObject layer = Node("UILaboratory", Canvas(), 600f, 800f);
+            cells = new UILaboratoryCell[]
+            {
+                LabCell<UILaboratoryZombiesCell>("ZombiesCell", layer.transform),
+                LabCell<UILaboratoryMarkmanshipCell>("MarkmanshipCell", layer.transform),
+                LabCell<UILaboratoryWeaponsCell>("WeaponsCell", layer.transform),
+                LabCell<UILaboratoryEnzymesCell>("EnzymesCell", layer.transform),
+            };
+            layer.AddComponent<UILaboratoryCellController>().m_cellList = cells;
+            UILaboratoryLayer lab = layer.AddComponent<UILaboratoryLayer>();
+            lab.m_goldText = Label("GoldText", layer.transform);
+            lab.m_explainText = Label("ExplainText", layer.transform);
+        });
+
+        for (int type = 0; type < 4; type++)
+        {
+            UILaboratoryCell cell = cells[type];
+            GNBLabData data = BlSingleton<GNBDataManager>.Instance.labData[type];
+            save.resource.gold = 1e12;
+
+            // 1, then 10, then 50 levels, each paying the price shown on its button.
+            double price = data.totalRequiredCurrencyNext;
+            cell.OnLevelUpButtonClicked();
+            Assert.Equal(1, (int)save.gnb_lab.GNB_Lab_UpgradeLevel[type]);
+            Assert.Equal(1e12 - price, (double)save.resource.gold, 6);
+
+            double gold = save.resource.gold;
+            double price10 = data.total10LevelUpRequiredCurrency;
+            cell.On10LevelUpButtonClicked();
+            Assert.Equal(11, (int)save.gnb_lab.GNB_Lab_UpgradeLevel[type]);
+            Assert.Equal(gold - price10, (double)save.resource.gold, 6);
+
+            gold = save.resource.gold;
+            double price50 = data.total50LevelUpRequiredCurrency;
+            cell.On50LevelUpButtonClicked();
+            Assert.Equal(61, (int)save.gnb_lab.GNB_Lab_UpgradeLevel[type]);
+            Assert.Equal(gold - price50, (double)save.resource.gold, 6);
+
+            // Past the maximum the level stops at it, and a maxed cell takes no more gold.
+            cell.On50LevelUpButtonClicked();
+            Assert.Equal(data.maxLevel, (int)save.gnb_lab.GNB_Lab_UpgradeLevel[type]);
+            gold = save.resource.gold;
+            cell.OnLevelUpButtonClicked();
+            Assert.Equal(data.maxLevel, (int)save.gnb_lab.GNB_Lab_UpgradeLevel[type]);
+            Assert.Equal(gold, (double)save.resource.gold);
+        }
+
+        // Too little gold buys nothing.
+        save.gnb_lab.GNB_Lab_UpgradeLevel[0] = 5;
+        BlSingleton<GNBDataManager>.Instance.ReloadLabData();
+        EngineLoop.RunFrame();
+        save.resource.gold = 0;
+        cells[0].OnLevelUpButtonClicked();
+        Assert.Equal(5, (int)save.gnb_lab.GNB_Lab_UpgradeLevel[0]);
+        NoExceptions();
+    }
+
+    static T LabCell<T>(string name, Transform parent) where T : UILaboratoryCell
+    {
+        GameObject go = Node(name, parent);
+        UIDoubleTextButton button = Button("Button", go.transform);
+        var spread = go.AddComponent<UISpreadButton>();
+        Node("LevelUpEffect", go.transform).AddComponent<UILaboratoryLevelUpEffect>();
+        T cell = go.AddComponent<T>();
+        cell.m_cellButton = button;
+        cell.m_cell10LevelUpButton = Button("Button10", go.transform);
+        cell.m_cell50LevelUpButton = Button("Button50", go.transform);
+        cell.m_titleText = Label("Title", go.transform);
+        cell.m_abilityText = Label("Ability", go.transform);
+        cell.m_spreadButton = spread;
+        return cell;
+    }
+
+    [Fact]
+    public void GoldMineFillsUpToItsCapAndTheUpgradeCellRaisesTheRatePayingEnzyme()
+    {
+        GameSaveDataManager save = Begin();
+        save.gnb_factory.Is_GNB_Factory_Open = true;
+        save.tutorial.Complete(TutorialIdentifier.GuideGNB_GoldMine, true);
+        UIMineGoldCell cell = null;
+        Scene(() =>
+        {
+            GameObject layer = Node("UIMine", Canvas(), 600f, 800f);
+            GameObject mineCell = Node("MineCell", Node("Mine", layer.transform).transform);
+            cell = mineCell.AddComponent<UIMineGoldCell>();
+            cell.m_cellButton = Button("LevelUpButton", mineCell.transform);
+            cell.m_cell10LevelUpButton = Button("LevelUp10Button", mineCell.transform);
+            cell.m_cell50LevelUpButton = Button("LevelUp50Button", mineCell.transform);
+            cell.m_abilityText = Label("Ability", mineCell.transform);
+            UIMineFactoryLayer mine = layer.AddComponent<UIMineFactoryLayer>();
+            mine.m_enzymeText = Label("EnzymeText", layer.transform);
+            mine.m_goldText = Label("GoldText", layer.transform);
+            mine.m_timeText = Label("TimeText", layer.transform);
+            mine.m_slider = Node("Slider", layer.transform).AddComponent<Image>();
+        });
+        BlSingleton<UIMineFactoryManager>.Instance.Initialize();
+        UIMineManager mineManager = VelmeTo.BlSingletonNoneObject<UIMineManager>.Instance;
+
+        // Gold accrues with time at the level's rate.
+        double perSecond = mineManager.generateTotalGoldPerSecond;
+        Assert.True(perSecond > 0);
+        save.resource.gold = 0;
+        EngineLoop.RunSeconds(20.05f);
+        Assert.Equal(perSecond * 20, (double)save.resource.gold, 3);
+
+        // ... and stops at the cap.
+        save.resource.gold = mineManager.maxGoldNum - 1;
+        EngineLoop.RunSeconds(10f);
+        Assert.Equal((double)mineManager.maxGoldNum, (double)save.resource.gold);
+
+        // The upgrade cell pays the next level's enzyme and raises rate and cap.
+        double cap = mineManager.maxGoldNum;
+        GNBMineData data = BlSingleton<GNBDataManager>.Instance.mineData;
+        save.resource.enzyme = data.totalRequiredCurrencyNext;
+        cell.OnLevelUpButtonClicked();
+        Assert.Equal(2, save.gnb_factory.gnb_factory_goldLevel);
+        Assert.Equal(0, (double)save.resource.enzyme, 6);
+        Assert.True(mineManager.generateTotalGoldPerSecond > perSecond);
+        Assert.True(mineManager.maxGoldNum > cap);
+        cell.OnLevelUpButtonClicked();
+        Assert.Equal(2, save.gnb_factory.gnb_factory_goldLevel);
+
+        save.resource.enzyme = data.total10LevelUpRequiredCurrency;
+        cell.On10LevelUpButtonClicked();
+        Assert.Equal(12, save.gnb_factory.gnb_factory_goldLevel);
+        Assert.Equal(0, (double)save.resource.enzyme, 3);
+
+        // Offline gold: the rate times the time away, up to the room left under the cap.
+        save.resource.gold = 0;
+        double expected = Math.Min(mineManager.generateTotalGoldPerSecond * 30 * 60, mineManager.maxGoldNum);
+        Assert.Equal(expected, OfflineController.GetOfflineCoin(30), 3);
+        save.resource.gold = mineManager.maxGoldNum - 5;
+        Assert.Equal(5, OfflineController.GetOfflineCoin(30), 3);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void PullingUpAnImplantSpendsBioChipsAndSellingItPaysThemBack()
+    {
+        GameSaveDataManager save = Begin();
+        GameSaveDataGNBImplant implant = save.gnb_implant;
+        // Implant 21 is already open, so the pull picks another one.
+        implant.openList[21] = true;
+        implant.levelList[21] = 1;
+        implant.openImplant.Add(21);
+        implant.bioChip = 1000;
+        save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 1000);
+
+        UIImplantLayer layer = null;
+        BlTable table = null;
+        Scene(() => layer = ImplantLayer(out table));
+
+        int price = BlSingleton<HeroDataTableImplantRequiredChip>.Instance.Get(1).requiredChipAmount;
+        layer.OnPullUpImplantClick();
+        Assert.Equal(1000 - price, implant.bioChip);
+        Assert.Equal(2, implant.openImplant.Count);
+        int opened = implant.openImplant[1];
+        Assert.True(implant.openList[opened]);
+        Assert.Equal(1, implant.levelList[opened]);
+        EngineLoop.RunFrame();
+
+        // The newest implant is the table's first row; its cell levels it up for the next level's chips.
+        UIImplantCellData cell = table.CellList[0].DataTransform.GetComponent<UIImplantCellData>();
+        var category = (GNBDataTableImplant.Category)opened;
+        int levelPrice = BlSingleton<GNBDataTableImplant>.Instance.Get(category, 2).requiredBioChips;
+        int chips = implant.bioChip;
+        cell.OnLevelUpButtonClick();
+        Assert.Equal(2, implant.levelList[opened]);
+        Assert.Equal(chips - levelPrice, implant.bioChip);
+
+        // Selling: crystals by SellImplant*, bio-chips back.
+        SystemDataTable system = BlSingleton<SystemDataTable>.Instance;
+        int crystalCost = BlMath.RoundNumber((int)system.Get(SystemDataTableRecord.Type.SellImplantBasisCostCrystal).value
+            + (int)((float)system.Get(SystemDataTableRecord.Type.SellImplantIncreaseCostCrystal).value * 2), 1);
+        int returned = price + (int)(levelPrice * (float)system.Get(SystemDataTableRecord.Type.SellImplantRateOfReturnBiochip).value);
+        chips = implant.bioChip;
+        int crystals = save.resource.crystal.Get();
+        cell = table.CellList[0].DataTransform.GetComponent<UIImplantCellData>();
+        cell.OnInfoButtonClick();
+        Assert.True(layer.popupImplantInfo.gameObject.activeSelf);
+        layer.popupImplantInfo.OnButtonClicked();
+        Assert.False(implant.openList[opened]);
+        Assert.Equal(0, implant.levelList[opened]);
+        Assert.Equal(new[] { 21 }, implant.openImplant.ToArray());
+        Assert.Equal(chips + returned, implant.bioChip);
+        Assert.Equal(crystals - crystalCost, save.resource.crystal.Get());
+        NoExceptions();
+    }
+
+    static UIImplantLayer ImplantLayer(out BlTable table)
+    {
+        Transform canvas = Canvas();
+        Transform prefabs = PrefabHolder();
+
+        GameObject cellPrefab = Node("ImplantCell", prefabs, 600f, 80f);
+        UIImplantCellData cellData = cellPrefab.AddComponent<UIImplantCellData>();
+        cellData.m_iconImage = Node("Icon", cellPrefab.transform).AddComponent<Image>();
+        cellData.m_nameText = Label("Name", cellPrefab.transform);
+        cellData.m_levelText = Label("Level", cellPrefab.transform);
+        cellData.m_abilityText = Label("Ability", cellPrefab.transform);
+        cellData.m_levelUpButton = Button("LevelUpButton", cellPrefab.transform);
+
+        GameObject go = Node("UIImplant", canvas, 600f, 800f);
+        GameObject tableObject = Node("ImplantTable", go.transform, 600f, 460f);
+        ImageList(tableObject, 22);
+        table = tableObject.AddComponent<BlTable>();
+        tableObject.AddComponent<UIImplantTableUser>().m_implantCellPrefab = cellPrefab;
+
+        GameObject explain = Node("ImplantExplain", go.transform);
+        UIImplantExplain implantExplain = explain.AddComponent<UIImplantExplain>();
+        foreach (string field in new[] { "m_explainText", "m_effect1Text", "m_effect2Text", "m_effect3Text" })
+            Field(implantExplain, field, Label(field, explain.transform));
+
+        GameObject awaken = Node("Awaken", go.transform, 500f, 600f);
+        UIAwakenLayer awakenLayer = awaken.AddComponent<UIAwakenLayer>();
+        awakenLayer.m_bioChipText = Label("BioChip", awaken.transform);
+        awakenLayer.m_awakenButton = Button("AwakenButton", awaken.transform);
+        awakenLayer.m_superAwakenButton = Button("SuperAwakenButton", awaken.transform);
+
+        GameObject popup = Node("PopupImplantInfo", go.transform, 500f, 600f);
+        Node("UILayerBackground", popup.transform).AddComponent<Image>();
+        UIPopupImplantInfo info = popup.AddComponent<UIPopupImplantInfo>();
+        foreach (string field in new[] { "m_popupTitleText", "m_headContextText", "m_tailContextText", "m_implantNameText", "m_implantLevelText", "m_implantAbilityText" })
+            Field(info, field, Label(field, popup.transform));
+        Field(info, "m_implantIcon", Node("Icon", popup.transform).AddComponent<Image>());
+        Field(info, "m_button", Button("SellButton", popup.transform));
+        popup.SetActive(false);
+
+        UIImplantLayer layer = go.AddComponent<UIImplantLayer>();
+        layer.m_bioChipText = Label("BioChipText", go.transform);
+        layer.m_awakenBackground = Node("AwakenBackground", go.transform).AddComponent<Image>();
+        layer.m_awakenButton = Button("AwakenButton", go.transform);
+        layer.m_pullUpButton = Button("PullUpButton", go.transform);
+        layer.popupImplantInfo = info;
+        Field(layer, "m_awakenTitle", Label("AwakenTitle", go.transform));
+        Field(layer, "m_awakenExplainText", Label("AwakenExplain", go.transform));
+        return layer;
+    }
+
+    [Fact]
+    public void ATrophyPassedByItsStatisticPaysItsCrystalsOnce()
+    {
+        GameSaveDataManager save = Begin();
+        BlTable table = null;
+        Scene(() => table = TrophyLayer());
+
+        GNBDataTableTrophyRecord goal = BlSingleton<GNBDataTableTrophy>.Instance.Get(GNBDataTableTrophy.Category.ZombieKillCumulative, 1);
+        double goalTotal = CurrencyHelper.GetExponentialCurrencyToTotal(goal.value, goal.exponent);
+        UITrophyCellData cell = table.CellList[0].DataTransform.GetComponent<UITrophyCellData>();
+        int crystals = save.resource.crystal.Get();
+
+        // Below the goal nothing is paid.
+        BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics.SetKillZombies(goalTotal - 1);
+        EngineLoop.RunSeconds(1.1f);
+        cell.OnRewardButtonClick();
+        Assert.Equal(crystals, save.resource.crystal.Get());
+        Assert.False(cell.m_rewardButton.gameObject.activeSelf);
+
+        // Passing it makes the reward claimable, once.
+        BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics.SetKillZombies(1);
+        EngineLoop.RunSeconds(1.1f);
+        Assert.True(cell.m_rewardButton.gameObject.activeSelf);
+        cell.OnRewardButtonClick();
+        Assert.Equal(crystals + goal.rewardFactor, save.resource.crystal.Get());
+        Assert.Equal(1, save.gnb_trophy.rewardedLevelArray[0]);
+        Assert.Equal(2, save.gnb_trophy.levelArray[0]);
+        EngineLoop.RunSeconds(1.1f);
+        cell.OnRewardButtonClick();
+        Assert.Equal(crystals + goal.rewardFactor, save.resource.crystal.Get());
+        Assert.Equal(1, save.gnb_trophy.rewardedLevelArray[0]);
+        NoExceptions();
+    }
+
+    static BlTable TrophyLayer()
+    {
+        Transform canvas = Canvas();
+        Transform prefabs = PrefabHolder();
+
+        GameObject cellPrefab = Node("TrophyCell", prefabs, 580f, 60f);
+        GameObject stars = Node("Stars", cellPrefab.transform);
+        for (int i = 0; i < 5; i++) Node("Star" + i, stars.transform).AddComponent<Image>();
+        stars.AddComponent<UITrophyAchievementImage>();
+        GameObject slider = Node("Slider", cellPrefab.transform);
+        Node("Fill", slider.transform).AddComponent<Image>();
+        Label("Text", slider.transform);
+        slider.AddComponent<BlImageSlider>();
+        GameObject reward = Node("RewardButton", cellPrefab.transform);
+        ImageList(reward, 2);
+        reward.AddComponent<Button>();
+        Label("Text", reward.transform);
+        reward.AddComponent<UILayerButton>();
+        UITrophyCellData cellData = cellPrefab.AddComponent<UITrophyCellData>();
+        cellData.m_nameText = Label("Name", cellPrefab.transform);
+        cellData.m_explainText = Label("Explain", cellPrefab.transform);
+        cellData.m_rewardText = Label("Reward", cellPrefab.transform);
+
+        GameObject crystalPrefab = Node("Crystal", prefabs);
+        crystalPrefab.AddComponent<Image>();
+        crystalPrefab.AddComponent<UIDynamicCrystal>();
+
+        GameObject go = Node("UITrophy", canvas, 600f, 800f);
+        GameObject pool = Node("CrystalPool", go.transform);
+        UIDynamicCurrencyPoolManager poolManager = pool.AddComponent<UIDynamicCurrencyPoolManager>();
+        poolManager.m_crystalPrefab = crystalPrefab;
+        UIDynamicCurrencyController currency = go.AddComponent<UIDynamicCurrencyController>();
+        currency.m_crystalPoolManager = poolManager;
+        currency.m_targetTM = (RectTransform)Node("CrystalIcon", go.transform).transform;
+
+        GameObject tableObject = Node("TrophyTable", go.transform, 600f, 700f);
+        BlTable table = tableObject.AddComponent<BlTable>();
+        tableObject.AddComponent<UITrophyTableUser>().m_cellTrophyDataPrefab = cellPrefab;
+
+        UITrophyLayer layer = go.AddComponent<UITrophyLayer>();
+        layer.m_gemsText = Label("GemsText", go.transform);
+        layer.m_explainText = Label("ExplainText", go.transform);
+        return table;
+    }
+
+    [Fact]
+    public void TheBarShowsABadgeWhileTheMineCanBeUpgradedOrATrophyClaimed()
+    {
+        GameSaveDataManager save = Begin();
+        save.gnb_factory.Is_GNB_Factory_Open = true;
+        PlayerPrefs.SetInt("FBLeaderboard", 1);
+        BlSingleton<UINotificationManager>.Instance.Initialize();
+        GMBScript bar = null;
+        Scene(() => bar = Bar());
+
+        RectTransform mineButton = bar.buttonObjectArray[2];
+        RectTransform extraButton = bar.buttonObjectArray[5];
+        EngineLoop.RunSeconds(2.1f);
+        Assert.Null(Badge(mineButton));
+        Assert.Null(Badge(extraButton));
+
+        // Enough enzyme for the mine's next level lights the mine button.
+        save.resource.enzyme = BlSingleton<GNBDataManager>.Instance.mineData.totalRequiredCurrencyNext;
+        EngineLoop.RunSeconds(2.1f);
+        Assert.NotNull(Badge(mineButton));
+
+        // Spending it puts the badge away.
+        save.resource.enzyme = 0;
+        EngineLoop.RunSeconds(2.1f);
+        Assert.Null(Badge(mineButton));
+
+        // A trophy goal reached lights the extra menu button, where the trophies are.
+        BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics.SetKillZombies(1e6);
+        EngineLoop.RunSeconds(2.1f);
+        Assert.NotNull(Badge(extraButton));
+        NoExceptions();
+    }
+
+    static UINotificationTag Badge(RectTransform button)
+    {
+        UINotificationTag tag = button.GetComponentInChildren<UINotificationTag>();
+        return tag != null && tag.gameObject.activeInHierarchy ? tag : null;
+    }
+
+    class PlaceholderLayer : UILayer
+    {
+        public UILayerController.GNBLayer type;
+        public override UILayerController.GNBLayer GNBType() { return type; }
+        protected override SceneAnimation OpenAnimation() { return SceneAnimation.None; }
+        protected override SceneAnimation CloseAnimation() { return SceneAnimation.None; }
+    }
+
+    // The bottom bar: six bar buttons in order, the extra and shop pop-outs, and the layers it switches.
+    static GMBScript Bar()
+    {
+        Transform canvas = Canvas();
+        GameObject gmb = Node("GMB", canvas, 720f, 120f);
+        var buttons = new RectTransform[10];
+        string[] names = { "IconHero", "IconResearch", "IconMine", "IconImplant", "IconShop", "IconExtra" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            GameObject icon = Node(names[i], gmb.transform, 120f, 120f);
+            ImageList(icon, 3);
+            buttons[i] = (RectTransform)icon.transform;
+        }
+        GNBIconAnimation[] extraIcons = PopOut<GNBExtraIcon>("ExtraIcon", gmb.transform, "Trophy", "Setting", "LeaderBoard", "Social");
+        buttons[6] = extraIcons[1].GetComponent<RectTransform>();
+        buttons[7] = extraIcons[0].GetComponent<RectTransform>();
+        buttons[8] = extraIcons[2].GetComponent<RectTransform>();
+        buttons[9] = extraIcons[3].GetComponent<RectTransform>();
+        PopOut<GNBShopIcon>("ShopIcon", gmb.transform, "GemShop", "DataShop");
+
+        var layers = new UILayer[8];
+        for (int i = 0; i < layers.Length; i++)
+        {
+            PlaceholderLayer layer = Node("Layer" + i, canvas, 600f, 800f).AddComponent<PlaceholderLayer>();
+            layer.type = (UILayerController.GNBLayer)i;
+            layers[i] = layer;
+        }
+
+        GMBScript script = gmb.AddComponent<GMBScript>();
+        script.layerObjectArray = layers;
+        script.buttonObjectArray = buttons;
+        script.layerBackground = Node("LayerBackground", canvas);
+        script.layerLoading = Node("LayerLoading", canvas);
+        gmb.AddComponent<GMBController>();
+        return script;
+    }
+
+    static GNBIconAnimation[] PopOut<T>(string name, Transform parent, params string[] icons) where T : MonoBehaviour
+    {
+        GameObject go = Node(name, parent);
+        GameObject mask = Node("Mask", go.transform, 120f, 300f);
+        mask.AddComponent<Mask>();
+        var result = new GNBIconAnimation[icons.Length];
+        for (int i = 0; i < icons.Length; i++)
+            result[i] = Node(icons[i], mask.transform, 120f, 100f).AddComponent<GNBIconAnimation>();
+        go.AddComponent<T>();
+        return result;
+    }
+}
