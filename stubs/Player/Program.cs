@@ -17,6 +17,7 @@ public static class Program
     {
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : DefaultSeconds;
         SceneBuilders.RegisterAll();
+        TimeServer.OnlineClockServer clock = TimeServer.OnlineClockServer.Shared;
         SceneManager.sceneMissing += name => Application.Quit();
         SceneManager.LoadNow("SplashScene");
         int frames = (int)Math.Ceiling(seconds / EngineLoop.FrameTime);

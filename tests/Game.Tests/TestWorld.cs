@@ -15,9 +15,35 @@ public static class TestWorld
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         Environment.SetEnvironmentVariable("UNITY_DATA_PATH", folder);
+        TimeServer.OnlineClockServer clock = TimeServer.OnlineClockServer.Shared;
+        Restart();
+        return folder;
+    }
+
+    // A fresh engine on the same save folder: the game started again.
+    public static void Restart()
+    {
         EngineLoop.Reset();
         SceneBuilders.RegisterAll();
-        return folder;
+    }
+
+    // Runs frames until done() holds or the frames run out; returns whether it held.
+    public static bool RunUntil(Func<bool> done, int maxFrames)
+    {
+        for (int frame = 0; frame < maxFrames && !done(); frame++)
+            EngineLoop.RunFrame();
+        return done();
+    }
+
+    // Starts the game at the loading scene, as the splash leaves it, and runs it into the battle. The first
+    // start goes through the intro scene; returns the battle's ScenePlayManager once it has started.
+    public static ScenePlayManager EnterBattle()
+    {
+        SceneManager.LoadNow("SceneLoading");
+        ScenePlayManager play = null;
+        Assert.True(RunUntil(() => (play = UnityEngine.Object.FindObjectOfType<ScenePlayManager>()) != null && play.zombieManager != null, 3000), "the battle did not start");
+        EngineLoop.RunFrames(2);
+        return play;
     }
 
     // Loads a data table from the shipped CSV through its own Init coroutine, as SceneLoadingManager starts it.
