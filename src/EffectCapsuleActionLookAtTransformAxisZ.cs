@@ -16,6 +16,7 @@ public class EffectCapsuleActionLookAtTransformAxisZ : EffectCapsuleAction
 	private bool m_followTarget;
 	private float m_beginAngle;
 	private float m_endAngle;
+	private bool m_turned;
 	#endregion
 
 	public void Initialize(float playTime, Transform transform, Transform target, float angleOffset, bool followTarget)
@@ -43,9 +44,12 @@ public class EffectCapsuleActionLookAtTransformAxisZ : EffectCapsuleAction
 
 	protected override void OnUpdate()
 	{
+		// 시간이 다 되면 (그룹이 아직 돌아도) 방향을 그대로 둔다. 목표에 닿은 총알은 겨눌 방향이 없다.
+		if (m_turned) return;
 		if (m_followTarget) m_endAngle = TargetAngle();
 		float angle = m_beginAngle + Mathf.DeltaAngle(m_beginAngle, m_endAngle) * Progress();
 		m_transform.rotation = Quaternion.Euler(0f, 0f, angle);
+		m_turned = Progress() >= 1f;
 	}
 
 	private float TargetAngle()

@@ -26,6 +26,9 @@ public class HeroSkillEffectBoard : MonoBehaviour
 	{
 		float deltaTime = BlMonoBehaviourObjectManager.deltaTime;
 
+		// 저장된 아이템 효과의 남은 시간도 같이 줄인다 (다음 시작 때 그 남은 시간으로 되살린다)
+		BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.usingItem.OnUpdate();
+
 		m_expiredTypeList.Clear();
 		foreach (KeyValuePair<HeroSkill.Type, Effect> pair in m_effectDictionary)
 		{

@@ -112,6 +112,7 @@ public class SceneLoadingManager : MonoBehaviour
     #region 외부 플러그인 2차 초기화
     IEnumerator InitExternalPlugin2()
     {
+        BlSingleton<TZNotification_Manager>.Instance.Initialize();
         #region 어나운스먼트
         {
             BlSingleton<TZAct>.Instance.Initialize();

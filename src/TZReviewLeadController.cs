@@ -78,10 +78,10 @@ public class TZReviewLeadController : MonoBehaviour
             BlSingleton<StringDataTable>.Instance.Get("rvi001"),
             //bodyText : "칭찬해 주세요"
             BlSingleton<StringDataTable>.Instance.Get("rvi002"),
-            //yesText : "칭찬하기"
-            BlSingleton<StringDataTable>.Instance.Get("rvi004"),
-            //noText : "다음에 하기"
+            //noText : "다음에 하기" (left button, with afterClickEvent)
             BlSingleton<StringDataTable>.Instance.Get("rvi003"),
+            //yesText : "칭찬하기" (right button, with clickEvent)
+            BlSingleton<StringDataTable>.Instance.Get("rvi004"),
             //afterClickEvent : 버튼이 클릭된 뒤 실행되는 이벤트(팝업을 닫고 비활성화)
             OnAfterClickEvent,
             //clickEvent : '칭찬하기' 버튼을 클릭하면 실행되는 이벤트

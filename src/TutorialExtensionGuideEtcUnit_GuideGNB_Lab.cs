@@ -57,8 +57,8 @@ public class TutorialExtensionGuideEtcUnit_GuideGNB_Lab : TutorialExtensionGuide
 
         subStep = new TutorialSubStep(TutorialIdentifier.GuideGNB_Lab);
         this.subStepList.Add (subStep);
-        // A closing tip popup with no callback attached; OnRemindMe is never wired to it here.
-        subStep.result.AddResult (TutorialSubStepResult.Type.CreatePopup, TutorialPopupManager.Type.LabStep3, "tip", "backContent", "remindMe");
+        // A closing tip popup; its remind-me button turns push notifications on.
+        subStep.result.AddResult (TutorialSubStepResult.Type.CreatePopup, TutorialPopupManager.Type.LabStep3, "tip", "backContent", "remindMe", new UnityAction(OnRemindMe));
         subStep.result.AddResult (TutorialSubStepResult.Type.CompleteTutorial, TutorialIdentifier.GuideGNB_Lab);
         subStep.userAction.AddUserAction (TutorialSubStepUserAction.Type.ClosePopup);
     }

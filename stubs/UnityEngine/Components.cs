@@ -128,13 +128,13 @@ namespace UnityEngine
         public int pixelHeight { get { return Screen.height; } }
 
         // An orthographic camera looking down z, as Unity's default 2D camera: the screen holds
-        // 2 * OrthographicSize world units from bottom to top, centred on the camera's position.
-        const float OrthographicSize = 5f;
+        // 2 * orthographicSize world units from bottom to top, centred on the camera's position.
+        public float orthographicSize = 5f;
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 c = transform.position;
-            float pixelsPerUnit = pixelHeight / (2f * OrthographicSize);
+            float pixelsPerUnit = pixelHeight / (2f * orthographicSize);
             return new Vector3((position.x - c.x) * pixelsPerUnit + pixelWidth * 0.5f,
                                (position.y - c.y) * pixelsPerUnit + pixelHeight * 0.5f, position.z - c.z);
         }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.EventSystems): UIBehaviour, the EventSystem with a UI raycast over
-// the graphics under a Canvas, pointer event data, the pointer handler interfaces and ExecuteEvents.
+// the graphics under a Canvas and the touch input module's work (a tap on the UI becomes pointer down, up and
+// click), pointer event data, the pointer handler interfaces and ExecuteEvents.
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -49,6 +50,31 @@ namespace UnityEngine.EventSystems
 
         protected override void OnEnable() { current = this; }
         protected override void OnDisable() { if (current == this) current = null; }
+
+        // The input module, which Unity runs from the EventSystem's Update: each touch that began this frame
+        // is a tap on the topmost graphic under it. Pointer down goes to the first object up from it that
+        // handles it (else the press goes to the click handler), then pointer up to the pressed object, and a
+        // click when the click handler over the touch is that same object.
+        void Update()
+        {
+            if (current != this) return;
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                Touch touch = Input.GetTouch(i);
+                if (touch.phase != TouchPhase.Began) continue;
+                var data = new PointerEventData(this) { position = touch.position };
+                var hits = new List<RaycastResult>();
+                RaycastAll(data, hits);
+                if (hits.Count == 0) continue;
+                GameObject over = hits[0].gameObject;
+                GameObject pressed = ExecuteEvents.ExecuteHierarchy(over, data, ExecuteEvents.pointerDownHandler)
+                                     ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
+                if (pressed == null) continue;
+                ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerUpHandler);
+                if (pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(over))
+                    ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
+            }
+        }
 
         // Every active graphic under a Canvas whose rect holds the pointer position, topmost (drawn last) first.
         // Canvas corners are taken as screen pixels, as for an overlay canvas; a CanvasGroup with blocksRaycasts
@@ -102,11 +128,38 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, e) => h.OnPointerUp((PointerEventData)e);
 
         // Calls the function on each component of target that implements T and is active and enabled;
-        // true when at least one did.
+        // true when at least one did. An exception in a handler is logged and the others still run.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
-            if (target == null) return false;
+            List<T> handlers = Handlers<T>(target);
+            foreach (T handler in handlers)
+            {
+                try { functor(handler, eventData); }
+                catch (System.Exception e) { EngineLoop.Report(e); }
+            }
+            return handlers.Count > 0;
+        }
+
+        // Executes on the first object from root up through its parents that handles T; returns that object.
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            GameObject handler = GetEventHandler<T>(root);
+            if (handler != null) Execute(handler, eventData, callbackFunction);
+            return handler;
+        }
+
+        // The first object from root up through its parents with an active, enabled component that handles T.
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (Transform t = root == null ? null : root.transform; t != null; t = t.parent)
+                if (Handlers<T>(t.gameObject).Count > 0) return t.gameObject;
+            return null;
+        }
+
+        static List<T> Handlers<T>(GameObject target) where T : IEventSystemHandler
+        {
             var handlers = new List<T>();
+            if (target == null) return handlers;
             foreach (Component c in target.GetComponents<Component>())
             {
                 if (!(c is T handler)) continue;
@@ -114,8 +167,7 @@ namespace UnityEngine.EventSystems
                 if (b != null && !(b.enabled && b.gameObject.activeInHierarchy)) continue;
                 handlers.Add(handler);
             }
-            foreach (T handler in handlers) functor(handler, eventData);
-            return handlers.Count > 0;
+            return handlers;
         }
     }
 }

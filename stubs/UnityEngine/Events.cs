@@ -1,7 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine.Events): UnityAction and UnityEvent, a list of runtime listeners
-// that Invoke calls in the order they were added.
+// Stand-in for the Unity engine (UnityEngine.Events): UnityAction and UnityEvent. An event holds the calls set
+// in the inspector (persistent calls: a target object and the name of its method, serialized with the event,
+// so Instantiate copies them pointing into the copy), invoked first, then the runtime listeners in the order
+// they were added. UnityEditor.Events.UnityEventTools adds a persistent call, as the inspector does.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -10,6 +14,29 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
+        [Serializable]
+        internal class PersistentCall
+        {
+            public Object target;
+            public string methodName;
+        }
+
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
+
+        // A call whose target is gone does nothing, as in Unity.
+        protected void InvokePersistentCalls()
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (call.target == null) continue;
+                MethodInfo method = EngineLoop.FindMethod(call.target.GetType(), call.methodName, 0);
+                if (method == null) throw new MissingMethodException(call.target.GetType().Name, call.methodName);
+                try { method.Invoke(call.target, null); }
+                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
     }
 
     [Serializable]
@@ -24,8 +51,25 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentCalls();
             // A listener may add or remove listeners; this call uses the list as it was.
             foreach (UnityAction call in Calls.ToArray()) call();
+        }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    using UnityEngine.Events;
+
+    // The inspector's part: a persistent call to a method of a scene or prefab object.
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call)
+        {
+            var target = call.Target as UnityEngine.Object;
+            if (target == null) throw new ArgumentException("a persistent call needs a method of a UnityEngine.Object");
+            unityEvent.m_PersistentCalls.Add(new UnityEventBase.PersistentCall { target = target, methodName = call.Method.Name });
         }
     }
 }

@@ -49,6 +49,15 @@ namespace UnityEngine
             return null;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (GameObject root in EngineLoop.Roots())
+                foreach (Component c in root.GetComponentsInChildren<Component>(false))
+                    if (c is T) found.Add((T)(Object)c);
+            return found.ToArray();
+        }
+
         public static Object Instantiate(Object original) { return EngineLoop.Clone(original, null, false, null, null); }
         public static Object Instantiate(Object original, Transform parent) { return EngineLoop.Clone(original, parent, false, null, null); }
         public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return EngineLoop.Clone(original, parent, worldPositionStays, null, null); }

@@ -113,6 +113,8 @@ namespace UnityEngine.Purchasing
     {
         // Test switch: when a test sets it, a purchase pays (ProcessPurchase with a small JSON receipt).
         public static bool PayForTests;
+        // Test switch: a paid purchase hands back the product's previous receipt instead of a new one (a replayed receipt).
+        public static bool ReplayReceiptForTests;
 
         private readonly IStoreListener m_listener;
 
@@ -132,6 +134,11 @@ namespace UnityEngine.Purchasing
                 {
                     Debug.Log("[billing stand-in] purchase of " + product.definition.id + " not paid");
                     m_listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
+                    return;
+                }
+                if (ReplayReceiptForTests && product.receipt != null)
+                {
+                    m_listener.ProcessPurchase(new PurchaseEventArgs(product));
                     return;
                 }
                 product.transactionID = Guid.NewGuid().ToString("N");

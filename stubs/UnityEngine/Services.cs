@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine, UnityEditor): PlayerPrefs in a JSON file, WWW over HttpClient
 // (with URL redirects to local stand-ins of outside services),
-// Ping (sends nothing), AndroidJavaObject/AndroidJavaClass (the device: calls are logged and answer defaults),
+// Ping (sends nothing), AndroidJavaObject/AndroidJavaClass (the device: calls are logged, recorded and answer defaults),
 // Caching and UnityEditor.EditorApplication.
 using System;
 using System.Collections.Generic;
@@ -207,8 +207,12 @@ namespace UnityEngine
             Log("new", args);
         }
 
+        // The calls made on the device, in order ("Class.Method" and the arguments), for tests to read.
+        public static readonly List<KeyValuePair<string, object[]>> RecordedCalls = new List<KeyValuePair<string, object[]>>();
+
         protected void Log(string method, object[] args)
         {
+            RecordedCalls.Add(new KeyValuePair<string, object[]>(m_className + "." + method, args ?? new object[0]));
             Debug.Log("[device stand-in] " + m_className + "." + method + "(" + (args == null ? "" : string.Join(", ", args)) + ")");
         }
 

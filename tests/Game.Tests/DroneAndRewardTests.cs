@@ -8,17 +8,16 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 9 through the classes as the game joins them, outside the battle scene: the daily check against the
-// stand-in online clock and the month-card diamond, the daily drone challenge, the drone ad popup played
-// through the TGSDK stand-in, and coupon gift drones. (The drone spawn timer, the reward pay-out and the
-// offline reward need ScenePlay.)
+// Issue 9 through the classes as the game joins them. In the battle (TestWorld.EnterBattle): the drone present
+// on its timer behind the ad, the offline reward, the login spin and coupon gift drones. In a plain scene: the
+// daily check against the stand-in online clock and the month-card diamond, the daily drone challenge and the
+// popup prefabs.
 public class DroneAndRewardTests
 {
-    // A plain scene with the canvas that popups hang under, the tables the popups read and the local clock.
+    // A plain scene with the canvas that popups hang under and the tables the popups read.
     static GameSaveDataManager Begin()
     {
         TestWorld.Begin();
-        OnlineClockServer unused = OnlineClockServer.Shared;
         SceneManager.RegisterBuilder("RewardTestScene", () => new GameObject("Canvas").AddComponent<Canvas>());
         SceneManager.LoadNow("RewardTestScene");
         TestWorld.LoadTable<StringDataTable>();
@@ -27,6 +26,24 @@ public class DroneAndRewardTests
         TestWorld.LoadTable<ExpMarkDataTable>();
         return BlSingleton<GameSaveDataManager>.Instance;
     }
+
+    // The battle as a player reaches it, the save set up first (the battle tutorial done) and saved.
+    internal static ScenePlayManager Battle(Action<GameSaveDataManager> setup)
+    {
+        TestWorld.Begin();
+        GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        save.tutorial.Complete(TutorialIdentifier.GuideBattle, true);
+        setup(save);
+        save.FileSave();
+        return TestWorld.EnterBattle();
+    }
+
+    internal static void NoExceptions()
+    {
+        Assert.True(EngineLoop.ExceptionCount == 0, EngineLoop.LastException == null ? "" : EngineLoop.LastException.ToString());
+    }
+
+    static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
     // Runs frames until done() holds, waiting on real time too (the clock answers over HTTP).
     static void RunUntil(Func<bool> done, double realSeconds)
@@ -45,10 +62,7 @@ public class DroneAndRewardTests
             .Where(d => d != null && d.source == source).ToList();
     }
 
-    static UIDailyEvent DailyEventButton()
-    {
-        return UnityEngine.Object.FindObjectOfType<UIDailyEvent>();
-    }
+    static UIDailyEvent DailyEventButton() { return Find<UIDailyEvent>(); }
 
     // Asks the online clock and waits until OfflineController has read the answer (a frame later).
     static void CheckOnlineClock()
@@ -82,7 +96,7 @@ public class DroneAndRewardTests
         Assert.Equal(UIDailyEvent.DailyEventType.DailyDiamond, DailyEventButton().type);
         DailyEventButton().OnClick();
         EngineLoop.RunFrames(2);
-        UnityEngine.Object.FindObjectOfType<UIPopupDaily>().OnRewardButtonClicked();
+        Find<UIPopupDaily>().OnRewardButtonClicked();
         Assert.Equal(crystals + 30, save.resource.crystal.Get());
         Assert.Equal(2, (int)save.systemInfo.leftDiamondDays);
         Assert.False(save.systemInfo.hasDailyDiamond);
@@ -96,7 +110,7 @@ public class DroneAndRewardTests
         Assert.False(save.systemInfo.hasDailyDiamond);
         Assert.Equal(2, (int)save.systemInfo.leftDiamondDays);
         Assert.Equal(crystals + 30, save.resource.crystal.Get());
-        Assert.Equal(0, EngineLoop.ExceptionCount);
+        NoExceptions();
     }
 
     static void StartChallengeFromTheSideButton(GameSaveDataManager save)
@@ -133,7 +147,7 @@ public class DroneAndRewardTests
         Assert.False(save.systemInfo.hasDailyChallenge);
         // The drones nobody caught fly off.
         Assert.All(Drones(DroneController.Source.Challenge), d => Assert.Equal(DroneController.State.OutOfScreen, d.state));
-        Assert.Equal(0, EngineLoop.ExceptionCount);
+        NoExceptions();
     }
 
     [Fact]
@@ -153,28 +167,7 @@ public class DroneAndRewardTests
         Assert.True(drones.ChallengeLeftTime > 17);
         Assert.Equal(crystals + 9, save.resource.crystal.Get());
         Assert.False(save.systemInfo.hasDailyChallenge);
-        Assert.Equal(0, EngineLoop.ExceptionCount);
-    }
-
-    [Fact]
-    public void ConfirmingTheDronePopupPlaysTheAdAndOpensTheRewardPopup()
-    {
-        Begin();
-        StatisticsDataNPCInfo npcInfo = BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics;
-        int watched = npcInfo.totalWatchedVideoAds;
-
-        UIPopupManager.CreateRewardPopup(DroneAdRewardType.Crystal, 5);
-        EngineLoop.RunFrames(2);
-        UIPopupDrone offer = UnityEngine.Object.FindObjectOfType<UIPopupDrone>();
-        Assert.Null(UnityEngine.Object.FindObjectOfType<UIPopupDroneReward>());
-
-        offer.OnConfirmButtonClicked();
-        EngineLoop.RunSeconds(1f);
-
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<UIPopupDroneReward>());
-        Assert.Null(UnityEngine.Object.FindObjectOfType<UIPopupDrone>());
-        Assert.Equal(watched + 1, npcInfo.totalWatchedVideoAds);
-        Assert.Equal(0, EngineLoop.ExceptionCount);
+        NoExceptions();
     }
 
     [Fact]
@@ -216,7 +209,7 @@ public class DroneAndRewardTests
             .Last(p => p != null);
         dailyAd.OnRewardButtonClicked();
         EngineLoop.RunFrames(3);
-        Assert.Equal(0, EngineLoop.ExceptionCount);
+        NoExceptions();
     }
 
     // A coupon as the push sends it: "Coupon+<type>+<value>+<eventCode>" put through the inverse of
@@ -245,30 +238,123 @@ public class DroneAndRewardTests
     static void Swap(char[] c, int i, int j) { char t = c[i]; c[i] = c[j]; c[j] = t; }
 
     [Fact]
-    public void ACouponSendsGiftDronesOncePerEventCode()
+    public void ACouponsGiftDronesPayItsCrystalsOncePerEventCode()
     {
-        GameSaveDataManager save = Begin();
-        new GameObject("DeeplinkGift").AddComponent<TZDeeplinkGiftController>();
+        Battle(s => { });
+        GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        int crystals = save.resource.crystal.Get();
 
-        BlSingleton<TZNotificationReceiver>.Instance.OnRemotePushClicked(Coupon(2, 7, "SPRING7"));
-        EngineLoop.RunSeconds(1f);
-        Assert.True(save.eventReward.CheckEventCode("SPRING7"));
-        List<DroneController> gifts = Drones(DroneController.Source.DeeplinkGift);
-        Assert.Equal(3, gifts.Count);
-        Assert.All(gifts, d => Assert.Equal(DroneController.Present.Crystal, d.present));
-
-        // The same coupon again, on the next return to the app, sends nothing.
-        BlSingleton<TZNotificationReceiver>.Instance.OnRemotePushClicked(Coupon(2, 7, "SPRING7"));
-        EngineLoop.SendToAll("OnApplicationPause", false);
-        EngineLoop.RunSeconds(1f);
-        Assert.Equal(3, Drones(DroneController.Source.DeeplinkGift).Count);
-
-        // Another event code is paid.
-        BlSingleton<TZNotificationReceiver>.Instance.OnRemotePushClicked(Coupon(2, 2, "SUMMER2"));
-        EngineLoop.SendToAll("OnApplicationPause", false);
-        EngineLoop.RunSeconds(1f);
-        Assert.True(save.eventReward.CheckEventCode("SUMMER2"));
+        // The app opened from the push: the battle's gift controller reads the queue for five seconds.
+        foreach (string coupon in new[] { Coupon(2, 7, "SPRING7"), Coupon(2, 7, "SPRING7"), Coupon(2, 2, "SUMMER2") })
+            BlSingleton<TZNotificationReceiver>.Instance.OnRemotePushClicked(coupon);
+        EngineLoop.RunSeconds(2f);
         Assert.Equal(5, Drones(DroneController.Source.DeeplinkGift).Count);
-        Assert.Equal(0, EngineLoop.ExceptionCount);
+
+        // The drones come down, drop their boxes and the crystals fly into the counter.
+        EngineLoop.RunSeconds(8f);
+        Assert.Equal(crystals + 9, save.resource.crystal.Get());
+        Assert.True(save.eventReward.CheckEventCode("SPRING7") && save.eventReward.CheckEventCode("SUMMER2"));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ADroneComesOnItsTimerAndItsPresentPaysAfterTheAd()
+    {
+        // From tier 3 the enzyme ad drone is open (NpcReward.csv); a save that never had the ad reward gets it first.
+        ScenePlayManager play = Battle(s => s.stage.currentTier = 3);
+        GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        save.drone.droneAppearTime = play.droneInterval - 1;
+        EngineLoop.RunSeconds(0.9f);
+        Assert.Empty(Drones(DroneController.Source.Play));
+        EngineLoop.RunSeconds(0.2f);
+        DroneController drone = Drones(DroneController.Source.Play).Single();
+        Assert.Equal(DroneController.Present.EnzymeWithAd, drone.present);
+        double present = BlSingleton<ZombieDataTableStage>.Instance.TotalEnzymeReward(3, (int)save.stage.currentWave)
+            * BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.PlayDroneRewardEnzymeWithAdMultiplier).value;
+
+        // Tapping the drone drops its box, which offers the present behind an ad.
+        Assert.True(TestWorld.RunUntil(() =>
+        {
+            Input.SimulateTouch(Camera.main.WorldToScreenPoint(drone.transform.position));
+            return Find<UIPopupDrone>() != null;
+        }, 300));
+        double enzyme = save.resource.enzyme;
+        Find<UIPopupDrone>().OnConfirmButtonClicked();
+        EngineLoop.RunSeconds(1f);
+        Find<UIPopupDroneReward>().OnRewardButtonClicked();
+        EngineLoop.RunSeconds(3f);
+        // (The zombies that the heroes kill meanwhile add a little.)
+        Assert.InRange((double)save.resource.enzyme - enzyme, present * 0.999, present * 1.5);
+        Assert.True(save.drone.initialAdRewardReceived);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TimeAwayPaysOfflineEnzymeAndGoldFromTheSideButtonDoubledAfterTheAd()
+    {
+        // Three days away count as OffLineEnzymeMaxValidTimeMinutes, one day. (Past tier 10 the menu guides are skipped.)
+        ScenePlayManager play = Battle(s =>
+        {
+            s.stage.currentTier = 11;
+            s.tutorial.Complete(TutorialIdentifier.GuideGNB_GoldMine, true);
+            s.systemInfo.lastPlayTime = DateTime.UtcNow.AddDays(-3);
+        });
+        GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        UIOfflineEnzyme button = null;
+        Assert.True(TestWorld.RunUntil(() => (button = Find<UIOfflineEnzyme>()) != null, 600));
+        ZombieWaveManagerController wave = play.ZombieManager_Get().waveManager;
+        double offlineEnzyme = CurrencyHelper.GetExponentialCurrencyToTotal(wave.minimumRewardEnzymeValue, wave.minimumRewardExponent) * 1440;
+        Assert.Equal(offlineEnzyme, button.Enzyme, 3);
+        UIMineManager mine = VelmeTo.BlSingletonNoneObject<UIMineManager>.Instance;
+        Assert.True(button.Gold > 0 && button.Gold <= mine.maxGoldNum - save.resource.gold);
+
+        // The popup's button plays the ad first, then pays double: the gold up to the mine's cap.
+        double enzyme = save.resource.enzyme;
+        button.GetEnzymeClick();
+        EngineLoop.RunSeconds(1f);
+        UIPopupOfflineReward popup = Find<UIPopupOfflineReward>();
+        popup.OnRewardButtonClicked();
+        EngineLoop.RunSeconds(0.5f);
+        Assert.Equal(enzyme, (double)save.resource.enzyme);
+        popup.OnRewardButtonClicked();
+        EngineLoop.RunSeconds(2f);
+        Assert.InRange((double)save.resource.enzyme - enzyme, 2 * offlineEnzyme * 0.999, 2 * offlineEnzyme * 1.01);
+        Assert.Equal(mine.maxGoldNum, (double)save.resource.gold, 3);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheLoginSpinOfANewDayPaysOneRewardOnce()
+    {
+        // Tier 2 and a day past the last online check: the battle asks the clock as it starts.
+        Battle(s =>
+        {
+            s.stage.currentTier = 2;
+            s.systemInfo.firstSaveTime = DateTime.UtcNow.AddDays(-3);
+            s.systemInfo.lastNetTime = DateTime.Now.AddDays(-2);
+        });
+        GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        RunUntil(() => DailyEventButton() != null, 20);
+        Assert.Equal(UIDailyEvent.DailyEventType.DailyReward, DailyEventButton().type);
+
+        Func<double[]> wallet = () => new double[] { save.resource.enzyme, save.resource.gold, save.resource.crystal.Get(), save.gnb_itemShop.freeTicket.GetTicketCount() };
+        double[] before = wallet();
+        DailyEventButton().OnClick();
+        EngineLoop.RunSeconds(1f);
+        UIPopupLoginReward spin = Find<UIPopupLoginReward>();
+        spin.OnRewardButtonClicked();
+        Assert.True(TestWorld.RunUntil(() => !save.systemInfo.hasLoginReward, 1200));
+        double[] after = wallet();
+        Assert.Equal(1, Enumerable.Range(0, 4).Count(i => after[i] > before[i]));
+        spin.OnRewardButtonClicked();
+        EngineLoop.RunSeconds(1f);
+        Assert.Null(Find<UIPopupLoginReward>());
+
+        // The same day again: the spin is not offered again.
+        CheckOnlineClock();
+        EngineLoop.RunSeconds(6f);
+        Assert.False(save.systemInfo.hasLoginReward);
+        Assert.NotEqual(UIDailyEvent.DailyEventType.DailyReward, DailyEventButton().type);
+        NoExceptions();
     }
 }

@@ -4,11 +4,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static DroneAndRewardTests;
 
 // The menu jobs through the menu screens' own handlers. Each test loads the tables the menus read, builds the
 // screen as the scene holds it (the layer with the children and inspector fields its script binds) in a scene
-// of its own, presses the screen's buttons and checks the save data. (Awaken and hero unlock go through
-// ScenePlayManager, so they need the ScenePlay scene and are not here.)
+// of its own, presses the screen's buttons and checks the save data. Hero unlock and awaken go through
+// ScenePlayManager, so they run in the battle, opened from its bottom bar (the implant screen, which the battle's
+// builder leaves empty, is built into it).
 public class MenuTests
 {
     #region building
@@ -40,9 +42,19 @@ public class MenuTests
         EngineLoop.RunFrame();
     }
 
-    static void NoExceptions()
+    // A menu layer built into the running battle's canvas and handed to the bar's layer controller in its slot,
+    // as the scene holds it: built under an inactive holder so that Awake sees the whole tree, then closed.
+    static T InBattle<T>(Func<Transform, T> build) where T : UILayer
     {
-        Assert.True(EngineLoop.ExceptionCount == 0, EngineLoop.LastException == null ? "" : EngineLoop.LastException.ToString());
+        GameObject canvas = GameObject.Find("Canvas");
+        GameObject holder = Node("Menu", canvas.transform, 720f, 1280f);
+        holder.SetActive(false);
+        T layer = build(holder.transform);
+        layer.m_mainCanvas = canvas.GetComponent<Canvas>();
+        holder.SetActive(true);
+        layer.gameObject.SetActive(false);
+        BlSingleton<UILayerController>.Instance.LayerArray[(int)layer.GNBType()] = layer;
+        return layer;
     }
 
     static GameObject Node(string name, Transform parent, float width = 100f, float height = 40f)
@@ -106,7 +118,7 @@ public class MenuTests
     {
         GameSaveDataManager save = Begin();
         UIHeroLayer layer = null;
-        Scene(() => layer = HeroLayer());
+        Scene(() => layer = HeroLayer(Canvas()));
         GNBDataManager data = BlSingleton<GNBDataManager>.Instance;
         int jason = (int)HeroScriptData.Identifier.Jason;
         save.resource.enzyme = 1e12;
@@ -150,9 +162,8 @@ public class MenuTests
         NoExceptions();
     }
 
-    static UIHeroLayer HeroLayer()
+    static UIHeroLayer HeroLayer(Transform canvas)
     {
-        Transform canvas = Canvas();
         GameObject go = Node("UIHero", canvas, 600f, 800f);
 
         GameObject view = Node("HeroDataView", go.transform);
@@ -366,8 +377,8 @@ public class MenuTests
         save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 1000);
 
         UIImplantLayer layer = null;
-        BlTable table = null;
-        Scene(() => layer = ImplantLayer(out table));
+        Scene(() => layer = ImplantLayer(Canvas()));
+        BlTable table = layer.GetComponentInChildren<BlTable>();
 
         int price = BlSingleton<HeroDataTableImplantRequiredChip>.Instance.Get(1).requiredChipAmount;
         layer.OnPullUpImplantClick();
@@ -406,9 +417,8 @@ public class MenuTests
         NoExceptions();
     }
 
-    static UIImplantLayer ImplantLayer(out BlTable table)
+    static UIImplantLayer ImplantLayer(Transform canvas)
     {
-        Transform canvas = Canvas();
         Transform prefabs = PrefabHolder();
 
         GameObject cellPrefab = Node("ImplantCell", prefabs, 600f, 80f);
@@ -422,7 +432,7 @@ public class MenuTests
         GameObject go = Node("UIImplant", canvas, 600f, 800f);
         GameObject tableObject = Node("ImplantTable", go.transform, 600f, 460f);
         ImageList(tableObject, 22);
-        table = tableObject.AddComponent<BlTable>();
+        tableObject.AddComponent<BlTable>();
         tableObject.AddComponent<UIImplantTableUser>().m_implantCellPrefab = cellPrefab;
 
         GameObject explain = Node("ImplantExplain", go.transform);
@@ -629,5 +639,84 @@ public class MenuTests
             result[i] = Node(icons[i], mask.transform, 120f, 100f).AddComponent<GNBIconAnimation>();
         go.AddComponent<T>();
         return result;
+    }
+
+    [Fact]
+    public void ANewHeroUnlocksInOrderPayingEnzymeAndJoinsTheBattle()
+    {
+        // Jason at Amy_unlock_level (10) makes Amy the next hero to unlock.
+        ScenePlayManager play = Battle(s => s.gnb_heroes.gnb_heroes_weaponLevel[(int)HeroScriptData.Identifier.Jason] = 10);
+        GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        BlSingleton<UILayerController>.Instance.GNBController.OnHeroClicked();
+        UIHeroLayer layer = (UIHeroLayer)BlSingleton<UILayerController>.Instance.LayerArray[0];
+        EngineLoop.RunSeconds(0.5f);
+        Assert.True(layer.gameObject.activeSelf);
+        save.resource.enzyme = 1e12;
+
+        // Kurt comes after Amy: not yet.
+        layer.OnSelectKurtButton();
+        layer.OnLevelButtonClicked();
+        Assert.False(save.gnb_heroes.gnb_heroes_opened[(int)HeroScriptData.Identifier.Kurt]);
+        Assert.Equal(1e12, (double)save.resource.enzyme);
+
+        int amy = (int)HeroScriptData.Identifier.Amy;
+        layer.OnSelectAmyButton();
+        Assert.Equal(UIHeroLayer.UpgradeState.Unlock, BlSingleton<GNBDataManager>.Instance.heroUpgradeType[amy]);
+        double price = BlSingleton<GNBDataManager>.Instance.currentHeroRequireCurrency[amy];
+        layer.OnLevelButtonClicked();
+        Assert.True(save.gnb_heroes.gnb_heroes_opened[amy]);
+        Assert.Equal(1e12 - price, (double)save.resource.enzyme, 3);
+        Assert.Equal(2, play.HeroManager_Get().HeroCount());
+        Assert.Equal(HeroScriptData.Identifier.Amy, play.HeroManager_Get().Hero(1).scriptData.identifier);
+        EngineLoop.RunSeconds(1f);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AwakeningFromTheImplantScreenResetsTheRunKeepsWhatItKeepsAndReturnsThroughSceneAwaken()
+    {
+        int jason = (int)HeroScriptData.Identifier.Jason;
+        ScenePlayManager play = Battle(s =>
+        {
+            s.stage.currentTier = 40;
+            s.resource.enzyme = 1e9;
+            s.resource.gold = 1e9;
+            s.gnb_heroes.gnb_heroes_weaponLevel[jason] = 100;
+            s.gnb_lab.GNB_Lab_UpgradeLevel[0] = 10;
+            s.gnb_implant.bioChip = 3;
+            s.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 50);
+        });
+        GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        int crystals = save.resource.crystal.Get();
+        // The awaken warp bought at level 2: the next run starts AwakenWarp_Lv2 (20) tiers on.
+        BlSingleton<ItemManager>.Instance.Activate(HeroSkill.Type.Item_AwakenWarp_Level2);
+
+        UIImplantLayer implant = InBattle(ImplantLayer);
+        BlSingleton<UILayerController>.Instance.GNBController.OnImplantClicked();
+        EngineLoop.RunSeconds(0.5f);
+        implant.OnAwakenClick();
+        EngineLoop.RunSeconds(0.5f);
+        Assert.True(implant.IsAwakenLayerOpened);
+        implant.GetComponentInChildren<UIAwakenLayer>().OnAwakenButtonClick();
+
+        // Reset as GameSaveDataBlock.AwakenInitialize says, the bio-chips for tier 40 paid; crystals, warp and tutorial kept.
+        Assert.Equal(1 + 20, (int)save.stage.currentTier);
+        Assert.Equal(0, (double)save.resource.enzyme);
+        Assert.Equal(0, (double)save.resource.gold);
+        Assert.Equal(1, (int)save.gnb_heroes.gnb_heroes_weaponLevel[jason]);
+        Assert.Equal(0, (int)save.gnb_lab.GNB_Lab_UpgradeLevel[0]);
+        Assert.Equal(3 + BlSingleton<HeroDataTableImplantChip>.Instance.Get(40), save.gnb_implant.bioChip);
+        Assert.Equal(crystals, save.resource.crystal.Get());
+        Assert.NotNull(save.gnb_itemShop.usingItem.Get((int)HeroSkill.Type.Item_AwakenWarp_Level2));
+        Assert.True(save.tutorial.Complete(TutorialIdentifier.GuideBattle));
+        Assert.Equal(1, (int)BlSingleton<StatisticsDataManager>.Instance.implantStatistics.totalAwakenCount);
+
+        Assert.True(TestWorld.RunUntil(() => SceneManager.GetActiveScene().name == "SceneAwaken", 120));
+        ScenePlayManager next = null;
+        Assert.True(TestWorld.RunUntil(() => (next = UnityEngine.Object.FindObjectOfType<ScenePlayManager>()) != null && next.zombieManager != null, 1200));
+        EngineLoop.RunSeconds(1f);
+        Assert.NotSame(play, next);
+        Assert.Equal(21, (int)save.stage.currentTier);
+        NoExceptions();
     }
 }
