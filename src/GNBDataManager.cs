@@ -114,7 +114,7 @@ public class GNBDataManager : BlSingleton<GNBDataManager>
         for( int i = 0; i < 15; i++ )
         {
             trophyData[i] = new GNBTrophyData();
-            trophyData[i].LoadData( (GNBDataTableTrophy.Category)i, BlSingleton<GameSaveDataManager>.Instance.gnb_trophy.levelArray[i] );
+            trophyData[i].LoadData( (TrophyType)i, BlSingleton<GameSaveDataManager>.Instance.gnb_trophy.levelArray[i] );
 
             // Trophy badges are seeded here without sending the trophy event, so trophies already
             // affordable at startup do not announce themselves.
@@ -196,7 +196,7 @@ public class GNBDataManager : BlSingleton<GNBDataManager>
 
         for( int i = 0; i < 15; i++ )
         {
-            trophyData[i].LoadData( (GNBDataTableTrophy.Category)i, BlSingleton<GameSaveDataManager>.Instance.gnb_trophy.levelArray[i] );
+            trophyData[i].LoadData( (TrophyType)i, BlSingleton<GameSaveDataManager>.Instance.gnb_trophy.levelArray[i] );
 
             if( trophyData[i].CheckCurrency() == true && trophyData[i].IsMaxLevel( BlSingleton<GameSaveDataManager>.Instance.gnb_trophy.rewardedLevelArray[i] ) == false )
             {

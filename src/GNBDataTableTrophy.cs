@@ -2,32 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Trophy goals and crystal rewards by category and level (levels start at 1). The category value
-/// is the trophy id that indexes the trophy save arrays; the order is TrophyType's.
+/// Trophy goals and crystal rewards by trophy (TrophyType) and level (levels start at 1). The trophy
+/// value indexes the trophy save arrays.
 /// </summary>
 public class GNBDataTableTrophy : DataTableBase<GNBDataTableTrophy>
 {
-    public enum Category
-    {
-        ZombieKillCumulative,
-        BossKillCumulative,
-        MaxReachedTier,
-        EnzymeAcquireCumulative,
-        TappingCumulative,
-        CriticalCumulative,
-        PenetrationCumulative,
-        WeaponLevelUpCumulative,
-        SkillLevelUpCumulative,
-        GoldGainCumulative,
-        LabLevelUpCumulative,
-        NPCClickCumulative,
-        AwakenCountCumulative,
-        BiochipOwnCumulative,
-        ImplantLevelUpCumulative,
-    }
-
     #region Members
-    private Dictionary<Category, Dictionary<int, GNBDataTableTrophyRecord>> recordDictionary = new Dictionary<Category, Dictionary<int, GNBDataTableTrophyRecord>>();
+    private Dictionary<TrophyType, Dictionary<int, GNBDataTableTrophyRecord>> recordDictionary = new Dictionary<TrophyType, Dictionary<int, GNBDataTableTrophyRecord>>();
     #endregion
 
     #region Data Parsing
@@ -37,7 +18,7 @@ public class GNBDataTableTrophy : DataTableBase<GNBDataTableTrophy>
         if (data.row >= 1)
         {
             GNBDataTableTrophyRecord record = new GNBDataTableTrophyRecord(
-                    (Category)System.Enum.Parse(typeof(Category), data.Read()),  // category
+                    (TrophyType)System.Enum.Parse(typeof(TrophyType), data.Read()),  // category
                     data.Read().ToInt32(),                                      // level
                     data.Read().ToDouble(),                                     // value
                     data.Read().ToInt32(),                                      // exponent
@@ -55,7 +36,7 @@ public class GNBDataTableTrophy : DataTableBase<GNBDataTableTrophy>
     #region Public Interface
     // A level past the last one gives the last level's row (the trophy stays on its final goal once
     // every level is rewarded); an unknown level below it throws KeyNotFoundException.
-    public GNBDataTableTrophyRecord Get(Category category, int level)
+    public GNBDataTableTrophyRecord Get(TrophyType category, int level)
     {
         int maxLevel = GetMaxUpgradeLevel(category);
         if (level > maxLevel)
@@ -65,7 +46,7 @@ public class GNBDataTableTrophy : DataTableBase<GNBDataTableTrophy>
         return recordDictionary[category][level];
     }
 
-    public int GetMaxUpgradeLevel(Category category)
+    public int GetMaxUpgradeLevel(TrophyType category)
     {
         int maxLevel = 0;
         foreach (int level in recordDictionary[category].Keys)

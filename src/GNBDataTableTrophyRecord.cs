@@ -3,13 +3,13 @@
 /// </summary>
 public class GNBDataTableTrophyRecord
 {
-    public GNBDataTableTrophy.Category category { get; private set; }
+    public TrophyType category { get; private set; }
     public int level { get; private set; }
     public double value { get; private set; }
     public int exponent { get; private set; }
     public int rewardFactor { get; private set; }   // crystals
 
-    public GNBDataTableTrophyRecord(GNBDataTableTrophy.Category _category, int _level, double _value, int _exponent, int _rewardFactor)
+    public GNBDataTableTrophyRecord(TrophyType _category, int _level, double _value, int _exponent, int _rewardFactor)
     {
         this.category = _category;
         this.level = _level;

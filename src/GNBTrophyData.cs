@@ -7,9 +7,9 @@ public class GNBTrophyData : GNBDataInterface
     public double totalRequiredCurrency;
     public int maxLevel = -1;
 
-    private GNBDataTableTrophy.Category m_category;
+    private TrophyType m_category;
 
-    public void LoadData( GNBDataTableTrophy.Category category, int level )
+    public void LoadData( TrophyType category, int level )
     {
         m_category = category;
         if( maxLevel < 0 )

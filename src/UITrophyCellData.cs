@@ -124,7 +124,7 @@ public class UITrophyCellData : MonoBehaviour
         // the next level's goal.
         BlSingleton<GameSaveDataManager>.Instance.gnb_trophy.levelArray[m_trophyID] = m_trophyLevel;
         BlSingleton<StatisticsDataManager>.Instance.trophyData.SetTrophyAchievementLevel(1);
-        BlSingleton<GNBDataManager>.Instance.trophyData[m_trophyID].LoadData((GNBDataTableTrophy.Category)m_trophyID, m_trophyLevel);
+        BlSingleton<GNBDataManager>.Instance.trophyData[m_trophyID].LoadData((TrophyType)m_trophyID, m_trophyLevel);
 
         // 갱신된 정보 저장
         BlSingleton<GameSaveDataManager>.Instance.FileSave();

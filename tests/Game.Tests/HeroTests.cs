@@ -131,12 +131,10 @@ public class HeroTests
         foreach (HeroScriptData.Identifier id in skillTypes.Keys)
         {
             HeroSkill skill = Hero(play, id).skill;
-            Assert.Equal(HeroSkill.State.Ready, skill.state);
             Tap(Hero(play, id).PositionInMainCamera());
             EngineLoop.RunFrame();
-            Assert.Equal(HeroSkill.State.UsingSkill, skill.state);
             used[id] = Time.time;
-            Assert.Equal(skillTypes.Keys.SkipWhile(other => other != id).Skip(1).Select(other => HeroSkill.State.Ready), skillTypes.Keys.SkipWhile(other => other != id).Skip(1).Select(other => Hero(play, other).skill.state));
+            Assert.All(skillTypes.Keys, other => Assert.Equal(used.ContainsKey(other) ? HeroSkill.State.UsingSkill : HeroSkill.State.Ready, Hero(play, other).skill.state));
             playTimes[id] = HeroSkill.SkillPlayTime(id) * (id == Jason ? skill.EffectValue() : 1f);
             Assert.InRange(Board.RemainingTime(skillTypes[id]), playTimes[id] - 0.05f, playTimes[id]);
             Assert.Equal(id == Jason ? 0.1 : skill.EffectValue(), Board.GetValue(skillTypes[id]), 5);
@@ -175,11 +173,11 @@ public class HeroTests
 
     static StatisticsDataBattleScene BattleStatistics { get { return BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics; } }
 
-    // The first zombie that can be attacked (other than one already chosen), given health for many shots.
-    static ZombieController Zombie(ScenePlayManager play, double health, ZombieController other = null)
+    // The first zombie that can be attacked (other than those already chosen), given health for many shots.
+    static ZombieController Zombie(ScenePlayManager play, double health, params ZombieController[] chosen)
     {
         ZombieController zombie = null;
-        Assert.True(TestWorld.RunUntil(() => (zombie = play.zombieManager.ZombieList().FirstOrDefault(z => z != other && z.AttackPossible())) != null, 900));
+        Assert.True(TestWorld.RunUntil(() => (zombie = play.zombieManager.ZombieList().FirstOrDefault(z => !chosen.Contains(z) && z.AttackPossible())) != null, 900));
         zombie.health = health;
         return zombie;
     }
@@ -202,6 +200,7 @@ public class HeroTests
         // A penetration chance of 100% (Ed's skill): Amy's shot at the nearest zombie flies on to the one behind it.
         play = Battle(Amy);
         HeroController amy = Hero(play, Amy);
+        amy.UpdateValid(false); // she waits while two zombies are set in her line of fire
         double damage = amy.weaponNew.GetDamageNormal();
         Board.Add(HeroSkill.Type.IncreaseHeroPenetrationChance, 60f, 100.0);
         ZombieController front = Zombie(play, 100 * damage);
@@ -209,12 +208,57 @@ public class HeroTests
         Vector3 amyPosition = amy.PositionInMainCamera();
         foreach (ZombieController other in play.zombieManager.ZombieList().Where(z => z != front && z != behind))
             other.zombieTransform.position = new Vector3(other.zombieTransform.position.x, 5.5f, 0f);
+        front.UpdateValid(false); // the two stand still
+        behind.UpdateValid(false);
         front.zombieTransform.position = new Vector3(amyPosition.x, 0f, 0f);
         behind.zombieTransform.position = new Vector3(amyPosition.x, 1.5f, 0f);
-        Assert.True(TestWorld.RunUntil(() => behind.health < 100 * damage, 120));
-        Assert.Equal(damage, 100 * damage - behind.health);
-        Assert.True(front.health < 100 * damage);
+        amy.UpdateValid(true);
+        Assert.True(TestWorld.RunUntil(() => behind.health < 100 * damage || front.health < 99 * damage, 240));
+        Assert.Equal(99 * damage, front.health); // her first shot
+        Assert.Equal(99 * damage, behind.health);
         Assert.Equal(1, BattleStatistics.currentPenetratedCount);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    // Fires the weapon once at the zombie and returns the health the zombie loses.
+    static double Hit(WeaponNewController weapon, ZombieController zombie, WeaponNewControllerAttackInfo.Source source)
+    {
+        Assert.True(TestWorld.RunUntil(() => !weapon.firing, 180)); // Ed's flame refuses a shot while it burns
+        double before = zombie.health;
+        weapon.Fire(source, zombie);
+        Assert.True(TestWorld.RunUntil(() => zombie.health < before, 180), weapon.name + " did not hit");
+        return before - zombie.health;
+    }
+
+    [Fact]
+    public void EachWeaponsHitTakesItsLevelsDamageRaisedByASpecialRoundAndEdsTappedFlameBurnsTheZombiesNearItsTarget()
+    {
+        ScenePlayManager play = Battle(Amy, Kurt, Ed, Larry);
+        var levelOneDamage = new Dictionary<HeroScriptData.Identifier, double> { { Jason, 2 }, { Amy, 5 }, { Kurt, 12 }, { Ed, 30 }, { Larry, 80 } };
+        foreach (HeroScriptData.Identifier id in levelOneDamage.Keys) Hero(play, id).UpdateValid(false); // the heroes hold their own fire
+        GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        ZombieController zombie = Zombie(play, 1e6);
+        foreach (HeroScriptData.Identifier id in levelOneDamage.Keys)
+        {
+            WeaponNewController weapon = Hero(play, id).weaponNew;
+            Assert.Equal(levelOneDamage[id], Hit(weapon, zombie, WeaponNewControllerAttackInfo.Source.Auto), 5);
+            // A special round adds 30% (and 1 more when that is under 1) and is spent.
+            save.resource.ammo = 1;
+            Assert.Equal(levelOneDamage[id] * 1.3 + (levelOneDamage[id] * 0.3 < 1 ? 1 : 0), Hit(weapon, zombie, WeaponNewControllerAttackInfo.Source.Auto), 3);
+            Assert.Equal(0, (double)save.resource.ammo);
+        }
+
+        // Ed's tapped flame also burns the zombies within SplashDistance of its target, with the same damage.
+        float splashDistance = Hero(play, Ed).scriptData.definitionRecord.SplashDistance;
+        ZombieController near = Zombie(play, 1e6, zombie), far = Zombie(play, 1e6, zombie, near);
+        foreach (ZombieController standing in new[] { zombie, near, far }) standing.UpdateValid(false); // they stand still
+        near.zombieTransform.position = zombie.zombieTransform.position + new Vector3(splashDistance * 0.8f, 0f, 0f);
+        far.zombieTransform.position = zombie.zombieTransform.position + new Vector3(-splashDistance * 1.2f, 0f, 0f);
+        Board.Add(HeroSkill.Type.IncreaseHeroCriticalChance, 60f, -1000.0); // no critical hit
+        Assert.Equal(levelOneDamage[Ed], Hit(Hero(play, Ed).weaponNew, zombie, WeaponNewControllerAttackInfo.Source.Tapping), 5);
+        EngineLoop.RunFrame();
+        Assert.Equal(1e6 - levelOneDamage[Ed], near.health);
+        Assert.Equal(1e6, far.health);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 }

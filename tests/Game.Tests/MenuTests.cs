@@ -473,7 +473,7 @@ public class MenuTests
         BlTable table = null;
         Scene(() => table = TrophyLayer());
 
-        GNBDataTableTrophyRecord goal = BlSingleton<GNBDataTableTrophy>.Instance.Get(GNBDataTableTrophy.Category.ZombieKillCumulative, 1);
+        GNBDataTableTrophyRecord goal = BlSingleton<GNBDataTableTrophy>.Instance.Get(TrophyType.ZombieKillCumulative, 1);
         double goalTotal = CurrencyHelper.GetExponentialCurrencyToTotal(goal.value, goal.exponent);
         UITrophyCellData cell = table.CellList[0].DataTransform.GetComponent<UITrophyCellData>();
         int crystals = save.resource.crystal.Get();

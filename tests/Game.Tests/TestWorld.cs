@@ -20,10 +20,13 @@ public static class TestWorld
         return folder;
     }
 
-    // A fresh engine on the same save folder: the game started again.
+    // A fresh engine on the same save folder: the game started again, with the game's own static speed and
+    // pause back at their start values as in a new process.
     public static void Restart()
     {
         EngineLoop.Reset();
+        BlMonoBehaviourObjectManager.timeScale = 1f;
+        BlSystemInfo.PauseOff();
         SceneBuilders.RegisterAll();
     }
 
