@@ -1,11 +1,46 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // Loads the shipped CSV tables through their own Init coroutine and checks the rules the game reads them by.
 public class DataTableRuleTests
 {
+    class Host : MonoBehaviour { }
+
+    // The loading scene starts all 28 tables at once and waits for every one (SceneLoadingManager.InitGameData1).
+    [Fact]
+    public void AllTwentyEightTablesLoadTogetherFromTheirShippedFiles()
+    {
+        TestWorld.Begin();
+        DataTableBaseInterface[] tables =
+        {
+            BlSingleton<SystemDataTable>.Instance, BlSingleton<LanguageFontSizeDataTable>.Instance, BlSingleton<AdvertisementDataTable>.Instance,
+            BlSingleton<PriceDataTable>.Instance, BlSingleton<DroneDataTable>.Instance, BlSingleton<NotificationDataTable>.Instance,
+            BlSingleton<ExpMarkDataTable>.Instance, BlSingleton<StringDataTable>.Instance, BlSingleton<GNBDataTableTrophy>.Instance,
+            BlSingleton<GNBDataTableImplant>.Instance, BlSingleton<GNBDataTableItemEnzymePack>.Instance, BlSingleton<GNBDataTableItemGoldPack>.Instance,
+            BlSingleton<GNBDataTableItemSkillCoolTimePack>.Instance, BlSingleton<GNBDataTableLab>.Instance, BlSingleton<GNBDataTableFactoryGold>.Instance,
+            BlSingleton<ZombieDataTableGraphic>.Instance, BlSingleton<ZombieDataTablePatternNormal>.Instance, BlSingleton<ZombieDataTablePatternBoss>.Instance,
+            BlSingleton<ZombieDataTableStage>.Instance, BlSingleton<HeroDataTableDefinition>.Instance, BlSingleton<HeroDataTableImplantChip>.Instance,
+            BlSingleton<HeroDataTableImplantRequiredChip>.Instance, BlSingleton<HeroDataTableCharacters>.Instance, BlSingleton<HeroDataTableSkill>.Instance,
+            BlSingleton<StageDataTable>.Instance, BlSingleton<GuideDataTable>.Instance, BlSingleton<GiftboxDataTable>.Instance, BlSingleton<ItemPriceTable>.Instance,
+        };
+        Host host = new GameObject("Host").AddComponent<Host>();
+        foreach (DataTableBaseInterface table in tables) host.StartCoroutine(table.Init());
+        Assert.True(TestWorld.RunUntil(() => tables.All(t => t.isDoneParsing), 600));
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+
+        foreach (DataTableBaseInterface table in tables)
+        {
+            // Each table parsed rows of its own file: a header and at least one record.
+            var file = (string)table.GetType().GetMethod("DataFileName", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(table, null);
+            TextAsset csv = Resources.Load<TextAsset>(file.Substring(0, file.IndexOf('.')));
+            Assert.True(csv != null && csv.text.Split('\n').Count(l => l.Trim().Length > 0) >= 2, file);
+        }
+    }
+
     [Fact]
     public void WavesWalkEveryTierAndStayOnTier3000PastTheLastStage()
     {
