@@ -158,12 +158,16 @@ public class BlTable : MonoBehaviour
 		}
 	}
 
-	// 그 줄이 마스크 맨 위에 오도록 바로 옮긴다.
+	// 그 줄이 마스크 맨 위에 오도록 바로 옮긴다. 아직 Start 전이면 (막 열린 레이어) 먼저 줄을 만든다.
 	public void SetForceOffsetPosition(int cellIndex)
 	{
 		if (m_built)
 		{
 			Layout();
+		}
+		else
+		{
+			Reload();
 		}
 		int index = Mathf.Clamp(cellIndex, 0, System.Math.Max(0, m_rowPositionList.Count - 1));
 		SetForceOffsetPosition(index < m_rowPositionList.Count ? m_rowPositionList[index] : Vector2.zero);

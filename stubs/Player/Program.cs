@@ -49,7 +49,7 @@ public static class Program
     // The person holding the device. When the tutorial's finger points at something on the screen they tap
     // it; when a popup with a button is open they read it for about a second and tap its first button;
     // otherwise in the battle they tap a zombie five times a second.
-    class Person
+    public class Person
     {
         object m_reading;
         float m_readUntil;

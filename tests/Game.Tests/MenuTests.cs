@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -7,10 +6,9 @@ using Xunit;
 using static DroneAndRewardTests;
 
 // The menu jobs through the menu screens' own handlers. Each test loads the tables the menus read, builds the
-// screen as the scene holds it (the layer with the children and inspector fields its script binds) in a scene
-// of its own, presses the screen's buttons and checks the save data. Hero unlock and awaken go through
-// ScenePlayManager, so they run in the battle, opened from its bottom bar (the implant screen, which the battle's
-// builder leaves empty, is built into it).
+// screen as the battle scene holds it (SceneBuilders' layer) in a scene of its own, presses the screen's buttons
+// and checks the save data. Hero unlock and awaken go through ScenePlayManager, so they run in the battle, opened
+// from its bottom bar.
 public class MenuTests
 {
     #region building
@@ -42,21 +40,6 @@ public class MenuTests
         EngineLoop.RunFrame();
     }
 
-    // A menu layer built into the running battle's canvas and handed to the bar's layer controller in its slot,
-    // as the scene holds it: built under an inactive holder so that Awake sees the whole tree, then closed.
-    static T InBattle<T>(Func<Transform, T> build) where T : UILayer
-    {
-        GameObject canvas = GameObject.Find("Canvas");
-        GameObject holder = Node("Menu", canvas.transform, 720f, 1280f);
-        holder.SetActive(false);
-        T layer = build(holder.transform);
-        layer.m_mainCanvas = canvas.GetComponent<Canvas>();
-        holder.SetActive(true);
-        layer.gameObject.SetActive(false);
-        BlSingleton<UILayerController>.Instance.LayerArray[(int)layer.GNBType()] = layer;
-        return layer;
-    }
-
     static GameObject Node(string name, Transform parent, float width = 100f, float height = 40f)
     {
         var go = new GameObject(name);
@@ -64,8 +47,6 @@ public class MenuTests
         ((RectTransform)go.transform).sizeDelta = new Vector2(width, height);
         return go;
     }
-
-    static Text Label(string name, Transform parent) { return Node(name, parent).AddComponent<Text>(); }
 
     static UIImageList ImageList(GameObject go, int count)
     {
@@ -75,28 +56,6 @@ public class MenuTests
         return list;
     }
 
-    // A button with its image list, the price label and the title label.
-    static UIDoubleTextButton Button(string name, Transform parent)
-    {
-        GameObject go = Node(name, parent);
-        ImageList(go, 4);
-        go.AddComponent<Button>();
-        Label("Text", go.transform);
-        Label("SecondText", go.transform);
-        return go.AddComponent<UIDoubleTextButton>();
-    }
-
-    // Inspector values of private [SerializeField] fields.
-    static void Field(object target, string name, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new ArgumentException(name);
-    }
-
     static Transform Canvas()
     {
         GameObject canvas = Node("Canvas", null, 720f, 1280f);
@@ -104,13 +63,6 @@ public class MenuTests
         return canvas.transform;
     }
 
-    // Templates (cell prefabs) live under an inactive holder, as prefab assets do.
-    static Transform PrefabHolder()
-    {
-        GameObject holder = Node("Prefabs", null);
-        holder.SetActive(false);
-        return holder.transform;
-    }
     #endregion
 
     [Fact]
@@ -118,7 +70,7 @@ public class MenuTests
     {
         GameSaveDataManager save = Begin();
         UIHeroLayer layer = null;
-        Scene(() => layer = HeroLayer(Canvas()));
+        Scene(() => layer = SceneBuilders.HeroLayer(Canvas()));
         GNBDataManager data = BlSingleton<GNBDataManager>.Instance;
         int jason = (int)HeroScriptData.Identifier.Jason;
         save.resource.enzyme = 1e12;
@@ -162,85 +114,12 @@ public class MenuTests
         NoExceptions();
     }
 
-    static UIHeroLayer HeroLayer(Transform canvas)
-    {
-        GameObject go = Node("UIHero", canvas, 600f, 800f);
-
-        GameObject view = Node("HeroDataView", go.transform);
-        UIHeroDataView dataView = view.AddComponent<UIHeroDataView>();
-        GameObject heroImage = Node("HeroImage", view.transform);
-        Field(dataView, "m_heroImage", ImageList(heroImage, 5));
-        Field(dataView, "m_heroSkillImage", ImageList(Node("SkillImage", view.transform), 5));
-        foreach (string field in new[] { "m_heroNameText", "m_heroLevelText", "m_heroDataText", "m_heroSkillNameText", "m_heroSkillDataText" })
-            Field(dataView, field, Label(field, view.transform));
-        Field(dataView, "m_levelUpButton", Button("LevelUpButton", view.transform));
-        Field(dataView, "m_10LevelUpButton", Button("LevelUp10Button", view.transform));
-        Field(dataView, "m_50LevelUpButton", Button("LevelUp50Button", view.transform));
-        foreach (string field in new[] { "m_weaponLevelUpEffect", "m_skillLevelUpEffect" })
-        {
-            GameObject effect = Node(field, view.transform);
-            UIHeroLevelUpEffect levelUpEffect = effect.AddComponent<UIHeroLevelUpEffect>();
-            Field(levelUpEffect, "m_heroImageList", ImageList(Node("Image", effect.transform), 5));
-            GameObject glow = Node("Glow", effect.transform);
-            glow.AddComponent<Image>();
-            Field(levelUpEffect, "m_glowEffect", glow.AddComponent<UIGlowEffectOnce>());
-            Field(dataView, field, levelUpEffect);
-        }
-        GameObject texts = Node("HeroTexts", view.transform);
-        Field(dataView, "m_heroTextData", new UIHeroViewInterface[]
-        {
-            texts.AddComponent<UIHeroDataJason>(), texts.AddComponent<UIHeroDataAmy>(), texts.AddComponent<UIHeroDataKurt>(),
-            texts.AddComponent<UIHeroDataEd>(), texts.AddComponent<UIHeroDataLarry>(),
-        });
-
-        GameObject select = Node("HeroSelect", go.transform);
-        UIHeroSelectController selectController = select.AddComponent<UIHeroSelectController>();
-        selectController.selectImage = Node("SelectImage", select.transform).AddComponent<Image>();
-        selectController.unlockGlowImage = Node("UnlockGlow", select.transform).AddComponent<Image>();
-        var taps = new UIHeroSelectTap[5];
-        for (int i = 0; i < taps.Length; i++)
-        {
-            GameObject tapObject = Node("HeroTap" + i, select.transform);
-            UIHeroSelectTap tap = tapObject.AddComponent<UIHeroSelectTap>();
-            GameObject selectButton = Node("SelectButton", tapObject.transform);
-            ImageList(selectButton, 2);
-            selectButton.AddComponent<Button>();
-            Label("Text", selectButton.transform);
-            Field(tap, "m_selectButton", selectButton.AddComponent<UILayerButton>());
-            Field(tap, "m_levelText", Label("Level", tapObject.transform));
-            Field(tap, "m_unlockImage", ImageList(Node("Lock", tapObject.transform), 2));
-            taps[i] = tap;
-        }
-        Field(selectController, "m_heroSelectTaps", taps);
-
-        UIHeroLayer layer = go.AddComponent<UIHeroLayer>();
-        layer.m_heroDataView = dataView;
-        layer.m_heroSelectController = selectController;
-        layer.m_enzymeText = Label("EnzymeText", go.transform);
-        layer.m_spreadButton = go.AddComponent<UISpreadButton>();
-        return layer;
-    }
-
     [Fact]
     public void LaboratoryCellsLevelUpBy1_10_50PayingGoldUpToTheirMaximum()
     {
         GameSaveDataManager save = Begin();
         UILaboratoryCell[] cells = null;
-        Scene(() =>
-        {
-            GameObject layer = Node("UILaboratory", Canvas(), 600f, 800f);
-            cells = new UILaboratoryCell[]
-            {
-                LabCell<UILaboratoryZombiesCell>("ZombiesCell", layer.transform),
-                LabCell<UILaboratoryMarkmanshipCell>("MarkmanshipCell", layer.transform),
-                LabCell<UILaboratoryWeaponsCell>("WeaponsCell", layer.transform),
-                LabCell<UILaboratoryEnzymesCell>("EnzymesCell", layer.transform),
-            };
-            layer.AddComponent<UILaboratoryCellController>().m_cellList = cells;
-            UILaboratoryLayer lab = layer.AddComponent<UILaboratoryLayer>();
-            lab.m_goldText = Label("GoldText", layer.transform);
-            lab.m_explainText = Label("ExplainText", layer.transform);
-        });
+        Scene(() => cells = SceneBuilders.LaboratoryLayer(Canvas()).GetComponent<UILaboratoryCellController>().m_cellList);
 
         for (int type = 0; type < 4; type++)
         {
@@ -285,22 +164,6 @@ public class MenuTests
         NoExceptions();
     }
 
-    static T LabCell<T>(string name, Transform parent) where T : UILaboratoryCell
-    {
-        GameObject go = Node(name, parent);
-        UIDoubleTextButton button = Button("Button", go.transform);
-        var spread = go.AddComponent<UISpreadButton>();
-        Node("LevelUpEffect", go.transform).AddComponent<UILaboratoryLevelUpEffect>();
-        T cell = go.AddComponent<T>();
-        cell.m_cellButton = button;
-        cell.m_cell10LevelUpButton = Button("Button10", go.transform);
-        cell.m_cell50LevelUpButton = Button("Button50", go.transform);
-        cell.m_titleText = Label("Title", go.transform);
-        cell.m_abilityText = Label("Ability", go.transform);
-        cell.m_spreadButton = spread;
-        return cell;
-    }
-
     [Fact]
     public void GoldMineFillsUpToItsCapAndTheUpgradeCellRaisesTheRatePayingEnzyme()
     {
@@ -308,21 +171,7 @@ public class MenuTests
         save.gnb_factory.Is_GNB_Factory_Open = true;
         save.tutorial.Complete(TutorialIdentifier.GuideGNB_GoldMine, true);
         UIMineGoldCell cell = null;
-        Scene(() =>
-        {
-            GameObject layer = Node("UIMine", Canvas(), 600f, 800f);
-            GameObject mineCell = Node("MineCell", Node("Mine", layer.transform).transform);
-            cell = mineCell.AddComponent<UIMineGoldCell>();
-            cell.m_cellButton = Button("LevelUpButton", mineCell.transform);
-            cell.m_cell10LevelUpButton = Button("LevelUp10Button", mineCell.transform);
-            cell.m_cell50LevelUpButton = Button("LevelUp50Button", mineCell.transform);
-            cell.m_abilityText = Label("Ability", mineCell.transform);
-            UIMineFactoryLayer mine = layer.AddComponent<UIMineFactoryLayer>();
-            mine.m_enzymeText = Label("EnzymeText", layer.transform);
-            mine.m_goldText = Label("GoldText", layer.transform);
-            mine.m_timeText = Label("TimeText", layer.transform);
-            mine.m_slider = Node("Slider", layer.transform).AddComponent<Image>();
-        });
+        Scene(() => cell = SceneBuilders.MineLayer(Canvas()).GetComponentInChildren<UIMineGoldCell>());
         BlSingleton<UIMineFactoryManager>.Instance.Initialize();
         UIMineManager mineManager = VelmeTo.BlSingletonNoneObject<UIMineManager>.Instance;
 
@@ -377,7 +226,7 @@ public class MenuTests
         save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 1000);
 
         UIImplantLayer layer = null;
-        Scene(() => layer = ImplantLayer(Canvas()));
+        Scene(() => layer = SceneBuilders.ImplantLayer(Canvas()));
         BlTable table = layer.GetComponentInChildren<BlTable>();
 
         int price = BlSingleton<HeroDataTableImplantRequiredChip>.Instance.Get(1).requiredChipAmount;
@@ -417,61 +266,12 @@ public class MenuTests
         NoExceptions();
     }
 
-    static UIImplantLayer ImplantLayer(Transform canvas)
-    {
-        Transform prefabs = PrefabHolder();
-
-        GameObject cellPrefab = Node("ImplantCell", prefabs, 600f, 80f);
-        UIImplantCellData cellData = cellPrefab.AddComponent<UIImplantCellData>();
-        cellData.m_iconImage = Node("Icon", cellPrefab.transform).AddComponent<Image>();
-        cellData.m_nameText = Label("Name", cellPrefab.transform);
-        cellData.m_levelText = Label("Level", cellPrefab.transform);
-        cellData.m_abilityText = Label("Ability", cellPrefab.transform);
-        cellData.m_levelUpButton = Button("LevelUpButton", cellPrefab.transform);
-
-        GameObject go = Node("UIImplant", canvas, 600f, 800f);
-        GameObject tableObject = Node("ImplantTable", go.transform, 600f, 460f);
-        ImageList(tableObject, 22);
-        tableObject.AddComponent<BlTable>();
-        tableObject.AddComponent<UIImplantTableUser>().m_implantCellPrefab = cellPrefab;
-
-        GameObject explain = Node("ImplantExplain", go.transform);
-        UIImplantExplain implantExplain = explain.AddComponent<UIImplantExplain>();
-        foreach (string field in new[] { "m_explainText", "m_effect1Text", "m_effect2Text", "m_effect3Text" })
-            Field(implantExplain, field, Label(field, explain.transform));
-
-        GameObject awaken = Node("Awaken", go.transform, 500f, 600f);
-        UIAwakenLayer awakenLayer = awaken.AddComponent<UIAwakenLayer>();
-        awakenLayer.m_bioChipText = Label("BioChip", awaken.transform);
-        awakenLayer.m_awakenButton = Button("AwakenButton", awaken.transform);
-        awakenLayer.m_superAwakenButton = Button("SuperAwakenButton", awaken.transform);
-
-        GameObject popup = Node("PopupImplantInfo", go.transform, 500f, 600f);
-        Node("UILayerBackground", popup.transform).AddComponent<Image>();
-        UIPopupImplantInfo info = popup.AddComponent<UIPopupImplantInfo>();
-        foreach (string field in new[] { "m_popupTitleText", "m_headContextText", "m_tailContextText", "m_implantNameText", "m_implantLevelText", "m_implantAbilityText" })
-            Field(info, field, Label(field, popup.transform));
-        Field(info, "m_implantIcon", Node("Icon", popup.transform).AddComponent<Image>());
-        Field(info, "m_button", Button("SellButton", popup.transform));
-        popup.SetActive(false);
-
-        UIImplantLayer layer = go.AddComponent<UIImplantLayer>();
-        layer.m_bioChipText = Label("BioChipText", go.transform);
-        layer.m_awakenBackground = Node("AwakenBackground", go.transform).AddComponent<Image>();
-        layer.m_awakenButton = Button("AwakenButton", go.transform);
-        layer.m_pullUpButton = Button("PullUpButton", go.transform);
-        layer.popupImplantInfo = info;
-        Field(layer, "m_awakenTitle", Label("AwakenTitle", go.transform));
-        Field(layer, "m_awakenExplainText", Label("AwakenExplain", go.transform));
-        return layer;
-    }
-
     [Fact]
     public void ATrophyPassedByItsStatisticPaysItsCrystalsOnce()
     {
         GameSaveDataManager save = Begin();
         BlTable table = null;
-        Scene(() => table = TrophyLayer());
+        Scene(() => table = SceneBuilders.TrophyLayer(Canvas()).GetComponentInChildren<BlTable>());
 
         GNBDataTableTrophyRecord goal = BlSingleton<GNBDataTableTrophy>.Instance.Get(TrophyType.ZombieKillCumulative, 1);
         double goalTotal = CurrencyHelper.GetExponentialCurrencyToTotal(goal.value, goal.exponent);
@@ -498,51 +298,6 @@ public class MenuTests
         Assert.Equal(crystals + goal.rewardFactor, save.resource.crystal.Get());
         Assert.Equal(1, save.gnb_trophy.rewardedLevelArray[0]);
         NoExceptions();
-    }
-
-    static BlTable TrophyLayer()
-    {
-        Transform canvas = Canvas();
-        Transform prefabs = PrefabHolder();
-
-        GameObject cellPrefab = Node("TrophyCell", prefabs, 580f, 60f);
-        GameObject stars = Node("Stars", cellPrefab.transform);
-        for (int i = 0; i < 5; i++) Node("Star" + i, stars.transform).AddComponent<Image>();
-        stars.AddComponent<UITrophyAchievementImage>();
-        GameObject slider = Node("Slider", cellPrefab.transform);
-        Node("Fill", slider.transform).AddComponent<Image>();
-        Label("Text", slider.transform);
-        slider.AddComponent<BlImageSlider>();
-        GameObject reward = Node("RewardButton", cellPrefab.transform);
-        ImageList(reward, 2);
-        reward.AddComponent<Button>();
-        Label("Text", reward.transform);
-        reward.AddComponent<UILayerButton>();
-        UITrophyCellData cellData = cellPrefab.AddComponent<UITrophyCellData>();
-        cellData.m_nameText = Label("Name", cellPrefab.transform);
-        cellData.m_explainText = Label("Explain", cellPrefab.transform);
-        cellData.m_rewardText = Label("Reward", cellPrefab.transform);
-
-        GameObject crystalPrefab = Node("Crystal", prefabs);
-        crystalPrefab.AddComponent<Image>();
-        crystalPrefab.AddComponent<UIDynamicCrystal>();
-
-        GameObject go = Node("UITrophy", canvas, 600f, 800f);
-        GameObject pool = Node("CrystalPool", go.transform);
-        UIDynamicCurrencyPoolManager poolManager = pool.AddComponent<UIDynamicCurrencyPoolManager>();
-        poolManager.m_crystalPrefab = crystalPrefab;
-        UIDynamicCurrencyController currency = go.AddComponent<UIDynamicCurrencyController>();
-        currency.m_crystalPoolManager = poolManager;
-        currency.m_targetTM = (RectTransform)Node("CrystalIcon", go.transform).transform;
-
-        GameObject tableObject = Node("TrophyTable", go.transform, 600f, 700f);
-        BlTable table = tableObject.AddComponent<BlTable>();
-        tableObject.AddComponent<UITrophyTableUser>().m_cellTrophyDataPrefab = cellPrefab;
-
-        UITrophyLayer layer = go.AddComponent<UITrophyLayer>();
-        layer.m_gemsText = Label("GemsText", go.transform);
-        layer.m_explainText = Label("ExplainText", go.transform);
-        return table;
     }
 
     [Fact]
@@ -691,7 +446,7 @@ public class MenuTests
         // The awaken warp bought at level 2: the next run starts AwakenWarp_Lv2 (20) tiers on.
         BlSingleton<ItemManager>.Instance.Activate(HeroSkill.Type.Item_AwakenWarp_Level2);
 
-        UIImplantLayer implant = InBattle(ImplantLayer);
+        var implant = (UIImplantLayer)BlSingleton<UILayerController>.Instance.LayerArray[(int)UILayerController.GNBLayer.Implant];
         BlSingleton<UILayerController>.Instance.GNBController.OnImplantClicked();
         EngineLoop.RunSeconds(0.5f);
         implant.OnAwakenClick();

@@ -1,12 +1,11 @@
 using System;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The shops through their own handlers, in the battle (the items' effects act on it): the crystal item shop
-// and the points (data) shop as the bottom bar opens them, built as the scene holds them (the layer with its
-// table, cell prefabs and inspector fields), and the crystal packs bought in-app through the billing stand-in.
+// and the points (data) shop as the bottom bar opens them (the battle scene's layers, with their tables, cell
+// prefabs and inspector fields), and the crystal packs bought in-app through the billing stand-in.
 public class ShopTests
 {
     #region building
@@ -28,157 +27,12 @@ public class ShopTests
             TestWorld.Restart();
         }
         TestWorld.EnterBattle();
-        ItemShopLayer();
-        DataShopLayer();
         return BlSingleton<GameSaveDataManager>.Instance;
     }
 
     static void NoExceptions()
     {
         Assert.True(EngineLoop.ExceptionCount == 0, EngineLoop.LastException == null ? "" : EngineLoop.LastException.ToString());
-    }
-
-    static GameObject Node(string name, Transform parent, float width = 100f, float height = 40f)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        ((RectTransform)go.transform).sizeDelta = new Vector2(width, height);
-        return go;
-    }
-
-    static Text Label(string name, Transform parent) { return Node(name, parent).AddComponent<Text>(); }
-
-    static UIImageList ImageList(GameObject go, int count)
-    {
-        go.AddComponent<Image>();
-        var list = go.AddComponent<UIImageList>();
-        list.Images = new Sprite[count];
-        return list;
-    }
-
-    // A price button: its image list, the price label and the title label.
-    static UIDoubleTextButton Button(string name, Transform parent)
-    {
-        GameObject go = Node(name, parent);
-        ImageList(go, 4);
-        go.AddComponent<Button>();
-        Text price = Label("Text", go.transform);
-        Text title = Label("SecondText", go.transform);
-        UIDoubleTextButton button = go.AddComponent<UIDoubleTextButton>();
-        button.buttonTextTM = (RectTransform)price.transform;
-        button.secondTextTM = (RectTransform)title.transform;
-        return button;
-    }
-
-    // Inspector values of private [SerializeField] fields.
-    static void Field(object target, string name, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new ArgumentException(name);
-    }
-
-    // An item row: background, icon, name and explanation, then the price button and its currency icon.
-    static GameObject ItemCellPrefab(Transform prefabs)
-    {
-        GameObject cell = Node("ItemCell", prefabs, 580f, 100f);
-        cell.AddComponent<Image>();
-        Node("Icon", cell.transform).AddComponent<Image>();
-        Label("Name", cell.transform);
-        Label("Explain", cell.transform);
-        UIItemCellData data = cell.AddComponent<UIItemCellData>();
-        data.m_cellButton = Button("UseButton", cell.transform);
-        data.m_buttonCurrencyIcon = ImageList(Node("CurrencyIcon", cell.transform), 1);
-        return cell;
-    }
-
-    // A crystal pack row: background, sale tag, icon, info tag, strike line, name and explanation, price button.
-    static GameObject GemCellPrefab(Transform prefabs)
-    {
-        GameObject cell = Node("GemCell", prefabs, 580f, 100f);
-        cell.AddComponent<Image>();
-        Image saleTag = Node("SaleTag", cell.transform).AddComponent<Image>();
-        Node("Icon", cell.transform).AddComponent<Image>();
-        UIImageList infoTag = ImageList(Node("InfoTag", cell.transform), 3);
-        GameObject strike = Node("StrikeLine", cell.transform);
-        strike.AddComponent<Image>();
-        UIStrikeLine strikeLine = strike.AddComponent<UIStrikeLine>();
-        Label("Name", cell.transform);
-        Label("Explain", cell.transform);
-        UIGemsCellData data = cell.AddComponent<UIGemsCellData>();
-        data.m_cellSaleTag = saleTag;
-        data.m_cellInfoTag = infoTag;
-        data.m_strikeLine = strikeLine;
-        data.m_cellButton = Button("BuyButton", cell.transform);
-        return cell;
-    }
-
-    // The layer under the battle's canvas, put in the bar's slot for it (the builder's slot holds a bare layer).
-    static T Layer<T>(string name, UILayerController.GNBLayer slot) where T : UILayer
-    {
-        GameObject canvas = GameObject.Find("Canvas");
-        GMBScript bar = UnityEngine.Object.FindObjectOfType<GMBScript>();
-        GameObject go = Node(name, canvas.transform, 600f, 800f);
-        go.AddComponent<Image>();
-        go.SetActive(false);
-        T layer = go.AddComponent<T>();
-        layer.m_mainCanvas = canvas.GetComponent<Canvas>();
-        UnityEngine.Object.Destroy(bar.layerObjectArray[(int)slot].gameObject);
-        bar.layerObjectArray[(int)slot] = layer;
-        return layer;
-    }
-
-    static Transform PrefabHolder()
-    {
-        GameObject holder = Node("ShopPrefabs", null);
-        holder.SetActive(false);
-        return holder.transform;
-    }
-
-    static GameObject CrystalFly(Transform parent)
-    {
-        GameObject fly = Node("CrystalFly", parent, 40f, 40f);
-        fly.AddComponent<Image>();
-        fly.AddComponent<UIMineGoldFlyEffect>();
-        fly.SetActive(false);
-        return fly;
-    }
-
-    static void ItemShopLayer()
-    {
-        Transform prefabs = PrefabHolder();
-        UIItemShopLayer layer = Layer<UIItemShopLayer>("UIItemShop", UILayerController.GNBLayer.ItemShop);
-        layer.m_gemsText = Label("GemsText", layer.transform);
-        Field(layer, "m_explainText", Label("ExplainText", layer.transform));
-        layer.crystalFlyPrefeb = CrystalFly(layer.transform);
-
-        GameObject table = Node("ItemShopTable", layer.transform, 600f, 700f);
-        table.AddComponent<BlTable>();
-        UIItemShopTableUser user = table.AddComponent<UIItemShopTableUser>();
-        user.m_cellItemDataPrefab = ItemCellPrefab(prefabs);
-        user.m_cellGemDataPrefab = GemCellPrefab(prefabs);
-        user.m_cellItemBackgroundPrefab = Node("ItemBackground", prefabs, 600f, 700f);
-        Field(user, "m_itemImageList", ImageList(Node("ItemIcons", prefabs), (int)ItemShopType.MAX));
-        Field(user, "m_crystalImageList", ImageList(Node("CrystalIcons", prefabs), 9));
-    }
-
-    static void DataShopLayer()
-    {
-        Transform prefabs = PrefabHolder();
-        UIItemShopDataLayer layer = Layer<UIItemShopDataLayer>("UIItemShopData", UILayerController.GNBLayer.ItemShopData);
-        layer.m_gemsText = Label("DataText", layer.transform);
-        Field(layer, "m_explainText", Label("ExplainText", layer.transform));
-        layer.crystalFlyPrefeb = CrystalFly(layer.transform);
-
-        GameObject table = Node("ItemShopDataTable", layer.transform, 600f, 700f);
-        table.AddComponent<BlTable>();
-        UIItemShopDataTableUser user = table.AddComponent<UIItemShopDataTableUser>();
-        user.m_cellItemDataPrefab = ItemCellPrefab(prefabs);
-        user.m_cellItemBackgroundPrefab = Node("ItemBackground", prefabs, 600f, 700f);
-        Field(user, "m_itemImageList", ImageList(Node("ItemIcons", prefabs), (int)ItemShopType.MAX));
     }
 
     static GMBController Bar() { return BlSingleton<UILayerController>.Instance.GNBController; }
