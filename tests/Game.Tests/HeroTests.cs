@@ -182,6 +182,14 @@ public class HeroTests
         return zombie;
     }
 
+    // No more zombies come, and the others wait above the screen, so the shots can only meet the chosen ones.
+    static void Alone(ScenePlayManager play, params ZombieController[] chosen)
+    {
+        play.zombieManager.EnableZombieSpawn(false);
+        foreach (ZombieController other in play.zombieManager.ZombieList().Where(z => !chosen.Contains(z)))
+            other.zombieTransform.position = new Vector3(other.zombieTransform.position.x, 5.5f, 0f);
+    }
+
     [Fact]
     public void CriticalAndPenetrationChancesOnTheBoardComeThroughToTheDamage()
     {
@@ -191,6 +199,7 @@ public class HeroTests
         double normal = jason.weaponNew.GetDamageNormal();
         Board.Add(HeroSkill.Type.IncreaseHeroCriticalChance, 60f, 100.0);
         ZombieController zombie = Zombie(play, 100 * normal);
+        Alone(play, zombie);
         Tap(zombie.zombieTransform.position);
         Assert.True(TestWorld.RunUntil(() => zombie.health < 100 * normal, 120));
         SystemDataTable system = BlSingleton<SystemDataTable>.Instance;
@@ -206,8 +215,7 @@ public class HeroTests
         ZombieController front = Zombie(play, 100 * damage);
         ZombieController behind = Zombie(play, 100 * damage, front);
         Vector3 amyPosition = amy.PositionInMainCamera();
-        foreach (ZombieController other in play.zombieManager.ZombieList().Where(z => z != front && z != behind))
-            other.zombieTransform.position = new Vector3(other.zombieTransform.position.x, 5.5f, 0f);
+        Alone(play, front, behind);
         front.UpdateValid(false); // the two stand still
         behind.UpdateValid(false);
         front.zombieTransform.position = new Vector3(amyPosition.x, 0f, 0f);
