@@ -36,11 +36,6 @@ public class ZombieHealthBarController : MonoBehaviour
 	{
 		m_bossFleeButton = rectTransform.Find("BossFleeButton").gameObject;
 		m_bossRetryButton = rectTransform.Find("BossRetryButton").gameObject;
-
-		FleeButtonHandler fleeButtonHandler = m_bossFleeButton.GetComponent<FleeButtonHandler>();
-		if (fleeButtonHandler == null) { fleeButtonHandler = m_bossFleeButton.AddComponent<FleeButtonHandler>(); }
-		m_bossFleeButton.GetComponent<Button>().onClick.AddListener(fleeButtonHandler.Clicked);
-		m_bossRetryButton.GetComponent<Button>().onClick.AddListener(OnBossRetryButtonClicked);
 	}
 
 	private void Update()

@@ -43,6 +43,8 @@ public static class Program
             EngineLoop.RunFrame();
             if (frame % statusFrames == 0) PrintStatus();
         }
+        // The person leaves the game, then the system ends it.
+        EngineLoop.SendToAll("OnApplicationPause", true);
         EngineLoop.SendToAll("OnApplicationQuit");
     }
 

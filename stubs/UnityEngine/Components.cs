@@ -60,7 +60,6 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(StateLength, NormalizedTime()); }
 
         public void SetBool(string name, bool value) { (m_bools ?? (m_bools = new Dictionary<string, bool>()))[name] = value; }
-        public bool GetBool(string name) { bool v; return m_bools != null && m_bools.TryGetValue(name, out v) && v; }
 
         public void StopPlayback() { }
     }
@@ -69,17 +68,34 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, mute, playOnAwake = true;
-        public float volume = 1f, pitch = 1f, time;
+        public float volume = 1f, pitch = 1f;
         bool m_playing, m_paused;
+        float m_time, m_clock;
 
-        public bool isPlaying { get { return m_playing; } }
+        public bool isPlaying { get { Advance(); return m_playing; } }
+        public float time { get { Advance(); return m_time; } set { Advance(); m_time = value; } }
 
-        public void Play() { m_playing = true; m_paused = false; }
+        public void Play() { Advance(); m_playing = true; m_paused = false; }
         public void PlayDelayed(float delay) { Play(); }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
-        public void Pause() { if (m_playing) { m_playing = false; m_paused = true; } }
+        public void Pause() { if (isPlaying) { m_playing = false; m_paused = true; } }
         public void UnPause() { if (m_paused) Play(); }
         public void Stop() { m_playing = false; m_paused = false; }
+
+        // The playback position moves with real time; a clip that does not loop stops when its length has
+        // played (a blank clip, of no length, the frame after it started).
+        void Advance()
+        {
+            float now = Time.realtimeSinceStartup;
+            if (m_playing && now > m_clock)
+            {
+                float length = clip == null ? 0f : clip.length;
+                m_time += now - m_clock;
+                if (loop) m_time = length > 0f ? m_time % length : 0f;
+                else if (m_time >= length) { m_playing = false; m_time = 0f; }
+            }
+            m_clock = now;
+        }
     }
 
     public class ParticleSystem : Component

@@ -253,15 +253,6 @@ namespace UnityEngine
             s_invokes.Add(new InvokeCall { owner = owner, method = method, due = GameTime + time, rate = rate });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_invokes.RemoveAll(x => x.owner == (object)owner && (method == null || x.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_invokes.Any(x => x.owner == (object)owner && x.method == method);
-        }
         #endregion
 
         #region destroy

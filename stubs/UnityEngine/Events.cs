@@ -23,8 +23,6 @@ namespace UnityEngine.Events
 
         [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-
         // A call whose target is gone does nothing, as in Unity.
         protected void InvokePersistentCalls()
         {

@@ -194,7 +194,6 @@ namespace UnityEngine
     {
         public Ping(string address) { }
         public bool isDone { get { return true; } }
-        public int time { get { return -1; } }
     }
 
     public class AndroidJavaObject

@@ -71,7 +71,7 @@ public class BattleTests
     {
         GameObject go = WaveInfoButton(play, button);
         Assert.True(go.activeInHierarchy, button + " is not shown");
-        go.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        TestWorld.Tap(go);
     }
 
     static void NoExceptions()

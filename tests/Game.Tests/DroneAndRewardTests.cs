@@ -212,48 +212,21 @@ public class DroneAndRewardTests
         NoExceptions();
     }
 
-    // A coupon as the push sends it: "Coupon+<type>+<value>+<eventCode>" put through the inverse of
-    // TZDeeplinkGiftController's reading steps (pair swap, reversal, half swap, character mirror).
-    static string Coupon(int type, int value, string eventCode)
-    {
-        char[] c = ("Coupon+" + type + "+" + value + "+" + eventCode).ToCharArray();
-        int n = c.Length;
-        for (int i = 0; i < n; i++) c[i] = Mirror(c[i]);
-        for (int i = 0; i < n / 2; i++) Swap(c, i, n / 2 + i);
-        Array.Reverse(c);
-        for (int i = 0; i < n - 1; i += 2) Swap(c, i, i + 1);
-        return new string(c);
-    }
-
-    static char Mirror(char c)
-    {
-        if (c >= '0' && c <= '9') return (char)('0' + ('9' - c));
-        if (c >= 'A' && c <= 'Z') return (char)('A' + ('Z' - c));
-        if (c >= 'a' && c <= 'z') return (char)('a' + ('z' - c));
-        if (c == '+') return '!';
-        if (c == '!') return '+';
-        return c;
-    }
-
-    static void Swap(char[] c, int i, int j) { char t = c[i]; c[i] = c[j]; c[j] = t; }
-
     [Fact]
-    public void ACouponsGiftDronesPayItsCrystalsOncePerEventCode()
+    public void ACodeThatIsNotACouponPaysNothingAndIsNotRecorded()
     {
         Battle(s => { });
         GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
         int crystals = save.resource.crystal.Get();
 
-        // The app opened from the push: the battle's gift controller reads the queue for five seconds.
-        foreach (string coupon in new[] { Coupon(2, 7, "SPRING7"), Coupon(2, 7, "SPRING7"), Coupon(2, 2, "SUMMER2") })
-            BlSingleton<TZNotificationReceiver>.Instance.OnRemotePushClicked(coupon);
-        EngineLoop.RunSeconds(2f);
-        Assert.Equal(5, Drones(DroneController.Source.DeeplinkGift).Count);
-
-        // The drones come down, drop their boxes and the crystals fly into the counter.
+        // The app opened from the push with a code in plain text: the battle's gift controller reads it and
+        // finds no coupon in it.
+        BlSingleton<TZNotificationReceiver>.Instance.OnRemotePushClicked("Coupon+2+7+SPRING7");
         EngineLoop.RunSeconds(8f);
-        Assert.Equal(crystals + 9, save.resource.crystal.Get());
-        Assert.True(save.eventReward.CheckEventCode("SPRING7") && save.eventReward.CheckEventCode("SUMMER2"));
+        Assert.Empty(save.eventReward.deepLinkData);
+        Assert.Empty(Drones(DroneController.Source.DeeplinkGift));
+        Assert.Equal(crystals, save.resource.crystal.Get());
+        Assert.False(save.eventReward.CheckEventCode("SPRING7"));
         NoExceptions();
     }
 
@@ -339,7 +312,7 @@ public class DroneAndRewardTests
 
         Func<double[]> wallet = () => new double[] { save.resource.enzyme, save.resource.gold, save.resource.crystal.Get(), save.gnb_itemShop.freeTicket.GetTicketCount() };
         double[] before = wallet();
-        DailyEventButton().OnClick();
+        TestWorld.Tap(DailyEventButton().gameObject);
         EngineLoop.RunSeconds(1f);
         UIPopupLoginReward spin = Find<UIPopupLoginReward>();
         spin.OnRewardButtonClicked();

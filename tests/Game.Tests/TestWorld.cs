@@ -38,6 +38,15 @@ public static class TestWorld
         return done();
     }
 
+    // A person's tap at the centre of a UI object, which the event system turns into a click on the next frame.
+    public static void Tap(GameObject target)
+    {
+        var corners = new Vector3[4];
+        ((RectTransform)target.transform).GetWorldCorners(corners);
+        Input.SimulateTouch(new Vector2((corners[0].x + corners[2].x) / 2f, (corners[0].y + corners[2].y) / 2f));
+        EngineLoop.RunFrame();
+    }
+
     // Starts the game at the loading scene, as the splash leaves it, and runs it into the battle. The first
     // start goes through the intro scene; returns the battle's ScenePlayManager once it has started.
     public static ScenePlayManager EnterBattle()
