@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -11,8 +12,9 @@ using UnityEngine.UI;
 /// 없으면 앞 줄 바로 아래에 붙이며 크기는 내용의 sizeDelta + 셀 사이 거리로 잰다.
 /// 위치의 y 와 스크롤 오프셋은 내용의 맨 위에서 아래로 커진다 (세로 테이블이라 x 오프셋은 쓰지 않는다).
 /// 자신이나 부모에 BlTableAnimation 이 있으면 UpdateCellList 로 줄이 늘었을 때 맨 윗줄(0번)을 그 애니메이션으로 보여 준다.
+/// 사용자가 끌면 내용이 손가락을 따라 움직인다 (줄의 버튼 위에서 시작한 드래그도 이 테이블로 온다).
 /// </summary>
-public class BlTable : MonoBehaviour
+public class BlTable : MonoBehaviour, IDragHandler
 {
 	#region Members
 	private const float FORCE_SCROLLING_SPEED = 10f;	// 남은 거리 중 1초에 움직이는 비율 (velocityMultiply 배)
@@ -192,10 +194,22 @@ public class BlTable : MonoBehaviour
 	}
 
 	// 사용자의 드래그 스크롤을 허용할지 (튜토리얼이 끄고 켠다). 강제 스크롤(SetForce*)은 막지 않는다.
-	// 이 테이블은 아직 드래그 입력을 받지 않으므로 상태만 둔다.
 	public void SetScrollEnable(bool enable)
 	{
 		m_scrollEnable = enable;
+	}
+
+	// 사용자의 드래그: 내용이 손가락을 따라 움직인다 (위로 끌면 아래 줄이 보인다). 내용의 범위 안에서 멈추고,
+	// 진행 중인 강제 스크롤은 멈춘다. 스크롤이 꺼져 있으면 무시한다.
+	public void OnDrag(PointerEventData eventData)
+	{
+		if (m_scrollEnable == false)
+		{
+			return;
+		}
+		m_forceScrolling = false;
+		m_offset += eventData.delta.y / m_contentLayer.lossyScale.y;
+		Refresh(false);
 	}
 
 	public void SaveTableAllInfo(BlMemoryStream memoryStream)
@@ -450,7 +464,8 @@ public class BlTable : MonoBehaviour
 			return;
 		}
 
-		m_maskLayer = new GameObject("MaskLayer", typeof(RectTransform), typeof(Mask)).GetComponent<RectTransform>();
+		// 마스크의 이미지가 보이는 영역 전체에서 드래그를 받는다 (줄 사이의 빈 곳에서도).
+		m_maskLayer = new GameObject("MaskLayer", typeof(RectTransform), typeof(Image), typeof(Mask)).GetComponent<RectTransform>();
 		m_maskLayer.SetParent(transform, false);
 
 		m_contentLayer = new GameObject("ContentLayer", typeof(RectTransform)).GetComponent<RectTransform>();

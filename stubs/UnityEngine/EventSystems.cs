@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.EventSystems): UIBehaviour, the EventSystem with a UI raycast over
 // the graphics under a Canvas and the touch input module's work (a tap on the UI becomes pointer down, up and
-// click), pointer event data, the pointer handler interfaces and ExecuteEvents.
+// click; a touch that moves drags the first object up from it that handles a drag), pointer event data, the
+// pointer and drag handler interfaces and ExecuteEvents.
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -28,6 +29,7 @@ namespace UnityEngine.EventSystems
 
         public InputButton button = InputButton.Left;
         public Vector2 position;
+        public Vector2 delta;   // the pointer's move since the last frame, in screen pixels
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
@@ -43,6 +45,7 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
     public class EventSystem : UIBehaviour
     {
@@ -51,29 +54,94 @@ namespace UnityEngine.EventSystems
         protected override void OnEnable() { current = this; }
         protected override void OnDisable() { if (current == this) current = null; }
 
-        // The input module, which Unity runs from the EventSystem's Update: each touch that began this frame
-        // is a tap on the topmost graphic under it. Pointer down goes to the first object up from it that
-        // handles it (else the press goes to the click handler), then pointer up to the pressed object, and a
-        // click when the click handler over the touch is that same object.
+        // A finger moves this far from where it went down before it drags; short of it, it still taps.
+        const float DragThreshold = 10f;
+
+        // A finger that is down: what it pressed and the click handler under it then, and what it may drag.
+        class Pointer
+        {
+            public PointerEventData data;
+            public GameObject over, pressed, drag;
+            public Vector2 pressPosition;
+            public bool dragging;
+        }
+
+        readonly Dictionary<int, Pointer> m_pointers = new Dictionary<int, Pointer>();
+
+        // The input module, which Unity runs from the EventSystem's Update: a touch that begins presses the
+        // topmost graphic under it. Pointer down goes to the first object up from it that handles it (else the
+        // press goes to the click handler). When the finger lifts (a tap lifts in the frame it began), pointer
+        // up goes to the pressed object, and a click when the click handler under the finger is that same
+        // object. A finger that moves past the drag threshold drags the first object up from where it went
+        // down that handles a drag: the press ends there without a click, and each move is a drag with its delta.
         void Update()
         {
             if (current != this) return;
             for (int i = 0; i < Input.touchCount; i++)
             {
                 Touch touch = Input.GetTouch(i);
-                if (touch.phase != TouchPhase.Began) continue;
-                var data = new PointerEventData(this) { position = touch.position };
-                var hits = new List<RaycastResult>();
-                RaycastAll(data, hits);
-                if (hits.Count == 0) continue;
-                GameObject over = hits[0].gameObject;
-                GameObject pressed = ExecuteEvents.ExecuteHierarchy(over, data, ExecuteEvents.pointerDownHandler)
-                                     ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
-                if (pressed == null) continue;
-                ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerUpHandler);
-                if (pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(over))
-                    ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
+                Pointer pointer;
+                if (touch.phase == TouchPhase.Began)
+                {
+                    pointer = Press(touch.position);
+                    if (pointer == null) continue;
+                    if (Input.StaysDown(touch.fingerId)) m_pointers[touch.fingerId] = pointer;
+                    else Release(pointer, touch.position);
+                }
+                else if (m_pointers.TryGetValue(touch.fingerId, out pointer))
+                {
+                    Move(pointer, touch.position);
+                    if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+                    {
+                        m_pointers.Remove(touch.fingerId);
+                        Release(pointer, touch.position);
+                    }
+                }
             }
+        }
+
+        GameObject TopmostAt(PointerEventData data)
+        {
+            var hits = new List<RaycastResult>();
+            RaycastAll(data, hits);
+            return hits.Count == 0 ? null : hits[0].gameObject;
+        }
+
+        Pointer Press(Vector2 position)
+        {
+            var data = new PointerEventData(this) { position = position };
+            GameObject over = TopmostAt(data);
+            if (over == null) return null;
+            GameObject pressed = ExecuteEvents.ExecuteHierarchy(over, data, ExecuteEvents.pointerDownHandler)
+                                 ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
+            return new Pointer { data = data, over = over, pressed = pressed, pressPosition = position,
+                                 drag = ExecuteEvents.GetEventHandler<IDragHandler>(over) };
+        }
+
+        void Move(Pointer pointer, Vector2 position)
+        {
+            pointer.data.delta = position - pointer.data.position;
+            pointer.data.position = position;
+            if (!pointer.dragging && pointer.drag != null && (position - pointer.pressPosition).magnitude >= DragThreshold)
+            {
+                pointer.dragging = true;
+                if (pointer.pressed != null && pointer.pressed != pointer.drag)
+                    ExecuteEvents.Execute(pointer.pressed, pointer.data, ExecuteEvents.pointerUpHandler);
+                pointer.pressed = null;
+            }
+            if (pointer.dragging && pointer.data.delta != Vector2.zero)
+                ExecuteEvents.Execute(pointer.drag, pointer.data, ExecuteEvents.dragHandler);
+        }
+
+        // The click handler compared is the one under the finger where it lifts (where it went down, if it
+        // did not move).
+        void Release(Pointer pointer, Vector2 position)
+        {
+            if (pointer.pressed == null) return;
+            ExecuteEvents.Execute(pointer.pressed, pointer.data, ExecuteEvents.pointerUpHandler);
+            GameObject over = position == pointer.pressPosition ? pointer.over : TopmostAt(pointer.data);
+            if (pointer.pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(over))
+                ExecuteEvents.Execute(pointer.pressed, pointer.data, ExecuteEvents.pointerClickHandler);
         }
 
         // Every active graphic under a Canvas whose rect holds the pointer position, topmost (drawn last) first.
@@ -126,6 +194,7 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, e) => h.OnPointerClick((PointerEventData)e);
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, e) => h.OnPointerDown((PointerEventData)e);
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, e) => h.OnPointerUp((PointerEventData)e);
+        public static EventFunction<IDragHandler> dragHandler { get; } = (h, e) => h.OnDrag((PointerEventData)e);
 
         // Calls the function on each component of target that implements T and is active and enabled;
         // true when at least one did. An exception in a handler is logged and the others still run.
