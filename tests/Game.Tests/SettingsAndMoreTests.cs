@@ -7,9 +7,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 12 through the classes' own handlers in the battle that TestWorld.EnterBattle starts: the settings
-// layer and its pages (built under the scene's UISettingLayer as the scene holds them), statistics, cheats,
-// the battle guide, local notifications, language, review prompt and like reward, back button and sound.
+// Issue 12 in the battle that TestWorld.EnterBattle starts: the settings layer and its pages reached by taps
+// from the bar's extra menu (statistics, cheats, language), the battle guide, local notifications, review
+// prompt and like reward, back button and sound.
 public class SettingsAndMoreTests
 {
     #region building
@@ -32,16 +32,6 @@ public class SettingsAndMoreTests
         Assert.True(EngineLoop.ExceptionCount == 0, EngineLoop.LastException == null ? "" : EngineLoop.LastException.ToString());
     }
 
-    static void Field(object target, string name, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new ArgumentException(name);
-    }
-
     static GameObject Node(string name, Transform parent, float width = 100f, float height = 40f)
     {
         var go = new GameObject(name);
@@ -52,110 +42,26 @@ public class SettingsAndMoreTests
 
     static Text Label(string name, Transform parent) { return Node(name, parent).AddComponent<Text>(); }
 
-    // A layer button: image list, Button, caption.
-    static T Button<T>(string name, Transform parent) where T : UILayerButton
-    {
-        GameObject go = Node(name, parent);
-        go.AddComponent<Image>();
-        go.AddComponent<UIImageList>().Images = new Sprite[2];
-        go.AddComponent<Button>();
-        Label("Text", go.transform);
-        return go.AddComponent<T>();
-    }
-
     static UISettingLayer SettingLayer { get { return (UISettingLayer)BlSingleton<UILayerController>.Instance.LayerArray[(int)UILayerController.GNBLayer.Setting]; } }
 
-    // The settings layer as the scene holds it: title, then its pages in ContextType order.
-    static void BuildSettingLayer()
-    {
-        UISettingLayer layer = SettingLayer;
-        Transform root = layer.transform;
-        GameObject title = Node("Title", root);
-        title.AddComponent<Image>();
-        layer.m_titleImage = title.AddComponent<UIImageList>();
-        layer.m_titleImage.Images = Enumerable.Range(0, 5).Select(i => Resources.Load<Sprite>("Art/Setting/Title" + i)).ToArray();
-        layer.m_titleText = Label("TitleText", root);
+    // Taps a button of the settings layer by its path under the layer.
+    static void Tap(string path) { TestWorld.Tap(SettingLayer.transform.Find(path).gameObject); }
 
-        // Setting page: sound, music, push check boxes, language and statistics buttons, version.
-        GameObject setting = Node("UISetting", root);
-        var buttons = new List<UILayerButton>();
-        foreach (string name in new[] { "Sound", "Music", "Push" })
-        {
-            var box = Button<UICheckBoxWithSubImage>(name, setting.transform);
-            box.audioOffImage = Node("Off", box.transform).AddComponent<Image>();
-            buttons.Add(box);
-        }
-        buttons.Add(Button<UILayerButton>("Language", setting.transform));
-        buttons.Add(Button<UILayerButton>("Statistics", setting.transform));
-        UISettingContext context = setting.AddComponent<UISettingContext>();
-        Field(context, "m_settingButtons", buttons.ToArray());
-        Field(context, "m_versionText", Label("Version", setting.transform));
+    static bool SettledOpen() { return SettingLayer.ButtonInteractable && !BlSingleton<UILayerController>.Instance.IsLayerAnimating; }
 
-        Node("UILanguage", root).AddComponent<UILanguageContext>();
-
-        // Statistics page: a scroll layer holding the current and total cells.
-        GameObject analytics = Node("UIAnalytics", root);
-        GameObject scroll = Node("ScrollLayer", analytics.transform, 600f, 700f);
-        foreach (Type cellType in new[] { typeof(UIAnalyticsCurrent), typeof(UIAnalyticsTotal) })
-        {
-            GameObject cell = Node(cellType.Name, scroll.transform, 600f, 100f);
-            Component analyticsCell = cell.AddComponent(cellType);
-            Field(analyticsCell, "m_titleText", Label("Title", cell.transform));
-            Field(analyticsCell, "m_entryText", Label("Entry", cell.transform));
-            Field(analyticsCell, "m_valueText", Label("Value", cell.transform));
-        }
-        Node("Empty", scroll.transform, 600f, 50f).AddComponent<UIAnalyticsEmptyCell>();
-        scroll.AddComponent<UIAnalyticsScrollLayer>();
-        analytics.AddComponent<UIAnalyticsContext>();
-
-        Node("UIFacebook", root).AddComponent<UIFacebookContext>();
-
-        // Cheat page: one cell per cheat.
-        GameObject cheat = Node("UICheat", root);
-        GameObject cheatScroll = Node("ScrollLayer", cheat.transform, 600f, 700f);
-        Func<string, GameObject> cheatCell = name =>
-        {
-            GameObject cell = Node(name, cheatScroll.transform, 600f, 80f);
-            cell.AddComponent<UICheatCell>();
-            return cell;
-        };
-        cheatCell("Currency").AddComponent<UICheatCurrency>().exponentText = Label("Exponent", cheatScroll.transform.Find("Currency"));
-        cheatCell("Crystal").AddComponent<UICheatCrystal>().crystalText = Label("Count", cheatScroll.transform.Find("Crystal"));
-        cheatCell("Biochip").AddComponent<UICheatBiochip>().biochipText = Label("Count", cheatScroll.transform.Find("Biochip"));
-        GameObject ticket = cheatCell("ItemTicket");
-        UICheatItemTicket itemTicket = ticket.AddComponent<UICheatItemTicket>();
-        itemTicket.itemText = Label("Item", ticket.transform);
-        itemTicket.ticketCountText = Label("Count", ticket.transform);
-        cheatCell("Stage").AddComponent<UICheatStage>().stageText = Label("Tier", cheatScroll.transform.Find("Stage"));
-        GameObject reset = cheatCell("DataReset");
-        Field(reset.AddComponent<UICheatDataReset>(), "refreshOnOffText", Label("Refresh", reset.transform));
-        cheatCell("ClearCash").AddComponent<UICheatClearCash>();
-        GameObject wave = cheatCell("InfiniteWaveEnzyme");
-        wave.AddComponent<UICheatInfiniteWaveEnzyme>().tenTimesClearWaveText = Label("Enzyme", wave.transform);
-        GameObject drone = cheatCell("DronePopup");
-        UICheatDronePopup dronePopup = drone.AddComponent<UICheatDronePopup>();
-        dronePopup.rewardTypeText = Label("Reward", drone.transform);
-        dronePopup.adsTypeText = Label("Ads", drone.transform);
-        cheatScroll.AddComponent<UIScrollLayer>();
-        cheat.AddComponent<UICheatContext>();
-    }
-
-    // Opens the settings layer from the bar's extra menu and waits for its open animation.
+    // Opens the settings layer by its icon in the bar's extra menu and waits for its open animation.
     static UISettingLayer OpenSettings()
     {
-        BuildSettingLayer();
-        GMBController bar = BlSingleton<UILayerController>.Instance.GNBController;
-        bar.OnExtraClicked();
-        bar.OnSettingClicked();
-        Assert.True(TestWorld.RunUntil(() => SettingLayer.ButtonInteractable && !BlSingleton<UILayerController>.Instance.IsLayerAnimating, 120));
+        TestWorld.TapPopOut("IconExtra", "Setting");
+        Assert.True(TestWorld.RunUntil(SettledOpen, 120));
         return SettingLayer;
     }
 
-    // Switches the settings layer to a page by its own button and waits for the page to open.
-    static T Page<T>(Action<UISettingLayer> click) where T : UISettingInterface
+    // Switches the settings layer to a page by its button on the settings page and waits for the page to open.
+    static T Page<T>(string button) where T : UISettingInterface
     {
-        click(SettingLayer);
-        Assert.True(TestWorld.RunUntil(() => SettingLayer.ButtonInteractable && !BlSingleton<UILayerController>.Instance.IsLayerAnimating, 120));
+        Tap("Setting/" + button);
+        Assert.True(TestWorld.RunUntil(SettledOpen, 120));
         T page = SettingLayer.GetComponentInChildren<T>();
         Assert.True(page != null && page.buttonInteractable, typeof(T).Name + " is not open");
         return page;
@@ -194,11 +100,10 @@ public class SettingsAndMoreTests
         ScenePlayManager play = Battle();
         GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
         OpenSettings();
-        UISettingContext page = SettingLayer.GetComponentInChildren<UISettingContext>();
         Assert.True(BlSoundManager.Instance.IsPlaying("BGM_ingame.wav"));
 
-        page.OnSoundOnOffButtonClicked();
-        page.OnMusicOnOffButtonClicked();
+        Tap("Setting/Sound");
+        Tap("Setting/Music");
         Assert.False(save.gnb_setting.soundPlay);
         Assert.False(save.gnb_setting.musicPlay);
         Assert.False(BlSoundManager.Instance.IsEnableEffectPlay);
@@ -207,14 +112,14 @@ public class SettingsAndMoreTests
 
         // Push on registers the device with the notification plugin.
         AndroidJavaObject.RecordedCalls.Clear();
-        page.OnPushOnOffButtonClicked();
+        Tap("Setting/Push");
         Assert.True(save.gnb_setting.pushState);
         Assert.NotEmpty(DeviceCalls("UnregistNoti"));
 
         // Music back on starts the battle music again.
-        page.OnMusicOnOffButtonClicked();
+        Tap("Setting/Music");
         Assert.True(BlSoundManager.Instance.IsPlaying("BGM_ingame.wav"));
-        page.OnMusicOnOffButtonClicked();
+        Tap("Setting/Music");
         NoExceptions();
 
         // Leaving the app saves; the next start reads the settings back into the sound manager.
@@ -226,6 +131,33 @@ public class SettingsAndMoreTests
         Assert.True(save.gnb_setting.pushState);
         Assert.False(BlSoundManager.Instance.IsEnableEffectPlay);
         Assert.False(BlSoundManager.Instance.IsEnableBGMPlay);
+    }
+
+    [Fact]
+    public void TheExtraMenuIconsOpenTheTrophiesTheLeaderboardAndTheSocialPage()
+    {
+        Battle();
+        TestWorld.TapPopOut("IconExtra", "Trophy");
+        EngineLoop.RunSeconds(0.6f);
+        Assert.True(BlSingleton<UILayerController>.Instance.CurrentLayer is UITrophyLayer, "the trophies are not open");
+        TestWorld.Tap(GameObject.Find("GMB").transform.Find("IconExtra").gameObject);
+        EngineLoop.RunSeconds(0.6f);
+
+        // The leaderboard asks to sign in first (never signed in here); the social page opens in the browser and
+        // its badge is put away for good.
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            TestWorld.TapPopOut("IconExtra", "LeaderBoard");
+            TestWorld.TapPopOut("IconExtra", "Social");
+        }
+        finally { Console.SetOut(console); }
+        Assert.Contains("TZGameCenterManager.Authenticate : False", log.ToString());
+        Assert.Contains("OpenURL: https://www.facebook.com/", log.ToString());
+        Assert.Equal(1, PlayerPrefs.GetInt("FBLeaderboard", 0));
+        NoExceptions();
     }
 
     [Fact]
@@ -342,7 +274,7 @@ public class SettingsAndMoreTests
         stats.itemStatistics.SetAcquiredCrystal(40);
         double kills = stats.battleSceneStatistics.currentKillZombies, allKills = stats.battleSceneStatistics.totalKillZombies;
 
-        UIAnalyticsContext page = Page<UIAnalyticsContext>(layer => layer.OnStasticsClicked());
+        UIAnalyticsContext page = Page<UIAnalyticsContext>("Statistics");
         UIAnalyticsCell current = page.GetComponentInChildren<UIAnalyticsCurrent>(), total = page.GetComponentInChildren<UIAnalyticsTotal>();
         string[] currentValues = Lines(current, "m_valueText"), totalValues = Lines(total, "m_valueText");
         StringDataTable strings = BlSingleton<StringDataTable>.Instance;
@@ -378,74 +310,68 @@ public class SettingsAndMoreTests
         Battle(s => { s.resource.enzyme = 100; s.resource.gold = 100; });
         GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
         OpenSettings();
-        UICheatContext page = Page<UICheatContext>(layer => layer.OnCheatClicked());
-        Transform cells = page.transform.Find("ScrollLayer");
+        Page<UICheatContext>("Cheat");
+        Action<string> tap = button => Tap("Cheat/ScrollLayer/Content/UICheat" + button);
         switch (cheat)
         {
             case "Currency":
                 // The exponent steps by 3: 10^6 enzyme and gold.
-                var currency = cells.GetComponentInChildren<UICheatCurrency>();
-                currency.OnIncreaseExponentCount();
-                currency.OnGetCurrency();
+                tap("Currency/OnIncreaseExponentCount");
+                tap("Currency/OnGetCurrency");
                 Assert.Equal(100 + 1e6, (double)save.resource.enzyme);
                 Assert.Equal(100 + 1e6, (double)save.resource.gold);
                 break;
             case "Crystal":
                 int crystals = save.resource.crystal.Get();
-                var crystal = cells.GetComponentInChildren<UICheatCrystal>();
-                crystal.OnIncreaseCrystal();
-                crystal.OnGetCrystal();
+                tap("Crystal/OnIncreaseCrystal");
+                tap("Crystal/OnGetCrystal");
                 Assert.Equal(crystals + 10, save.resource.crystal.Get());
                 break;
             case "Biochip":
                 int chips = save.gnb_implant.bioChip;
-                var biochip = cells.GetComponentInChildren<UICheatBiochip>();
-                biochip.OnIncreaseBiochip();
-                biochip.OnIncreaseBiochip();
-                biochip.OnGetBiochip();
+                tap("Biochip/OnIncreaseBiochip");
+                tap("Biochip/OnIncreaseBiochip");
+                tap("Biochip/OnGetBiochip");
                 Assert.Equal(chips + 100, save.gnb_implant.bioChip);
                 break;
             case "ItemTicket":
                 int tickets = save.gnb_itemShop.freeTicket.GetTicketCount(1);
-                var ticket = cells.GetComponentInChildren<UICheatItemTicket>();
-                ticket.OnTypeButton();
-                ticket.OnCountButton();
-                ticket.OnGetTicket();
+                tap("ItemTicket/OnTypeButton");
+                tap("ItemTicket/OnCountButton");
+                tap("ItemTicket/OnGetTicket");
                 Assert.Equal(tickets + 2, save.gnb_itemShop.freeTicket.GetTicketCount(1));
                 break;
             case "Stage":
                 // Twenty tiers on, past that tier's last wave: the battle goes on from the next one.
                 int tier = (int)save.stage.currentTier;
-                var stage = cells.GetComponentInChildren<UICheatStage>();
-                stage.OnIncreaseTier();
-                stage.OnMoveTier();
+                tap("Stage/OnIncreaseTier");
+                tap("Stage/OnMoveTier");
                 Assert.Equal(BlSingleton<ZombieDataTableStage>.Instance.GetNextWave(tier + 20, 10).tierIdentifier, (int)save.stage.currentTier);
                 Assert.Equal(1, (int)save.stage.currentWave);
                 break;
             case "InfiniteWaveEnzyme":
                 double reward = ZombieWaveManagerController.TotalRewardEnzyme((int)save.stage.currentTier, (int)save.stage.currentWave) * 10;
-                cells.GetComponentInChildren<UICheatInfiniteWaveEnzyme>().OnGetTenTimesClearEnzyme();
+                tap("InfiniteWaveEnzyme/OnGetTenTimesClearEnzyme");
                 Assert.True(reward > 0);
                 Assert.Equal(100 + reward, (double)save.resource.enzyme, 6);
                 break;
             case "DronePopup":
-                var drone = cells.GetComponentInChildren<UICheatDronePopup>();
-                drone.OnRewardTypeChange();
-                drone.OnPopup();
+                tap("DronePopup/OnRewardTypeChange");
+                tap("DronePopup/OnPopup");
                 UIPopupDrone popup = UnityEngine.Object.FindObjectOfType<UIPopupDrone>();
                 Assert.NotNull(popup);
                 Assert.Equal((DroneAdRewardType)1, (DroneAdRewardType)typeof(UIPopupDrone).GetField("m_rewardType", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup));
                 break;
             case "ClearCash":
                 PlayerPrefs.SetInt("FBLeaderboard", 1);
-                cells.GetComponentInChildren<UICheatClearCash>().OnClearCach();
+                tap("ClearCash/OnClearCach");
                 Assert.False(PlayerPrefs.HasKey("FBLeaderboard"));
                 break;
             case "DataReset":
                 // A new game, saved, and the battle started again through the awaken scene.
                 save.stage.currentTier = 9;
                 BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics.SetKillZombies(500);
-                cells.GetComponentInChildren<UICheatDataReset>().OnDataReset();
+                tap("DataReset/OnDataReset");
                 Assert.True(TestWorld.RunUntil(() => SceneManager.GetActiveScene().name == "ScenePlay" && UnityEngine.Object.FindObjectOfType<ScenePlayManager>() != null, 600));
                 EngineLoop.RunSeconds(1f);
                 Assert.Equal(1, (int)save.stage.currentTier);
@@ -468,9 +394,9 @@ public class SettingsAndMoreTests
         Assert.Equal("English", BlSingleton<GameSaveDataManager>.Instance.gnb_setting.language);
         Assert.Equal(Csv("TapZombie_String/English", "set002"), strings.Get("set002"));
         OpenSettings();
-        UILanguageContext page = Page<UILanguageContext>(layer => layer.OnLangaugeClicked());
+        Page<UILanguageContext>("Language");
 
-        page.OnLanguageButtonClicked((int)StringDataTable.LanguageType.ChineseSimplified);
+        Tap("Language/ChineseSimplified");
         Assert.True(TestWorld.RunUntil(() => SceneManager.GetActiveScene().name == "ScenePlay" && UnityEngine.Object.FindObjectOfType<ScenePlayManager>() != null, 600));
         EngineLoop.RunSeconds(1f);
         Assert.Equal("ChineseSimplified", BlSingleton<GameSaveDataManager>.Instance.gnb_setting.language);
@@ -545,7 +471,7 @@ public class SettingsAndMoreTests
     {
         Battle();
         GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
-        BlSingleton<UILayerController>.Instance.GNBController.OnGemMarketClicked();
+        TestWorld.TapPopOut("IconShop", "GemShop");
         EngineLoop.RunSeconds(1f);
         UIItemCellData cell = LikeRewardRow(BlSingleton<UILayerController>.Instance.CurrentLayer.transform);
         int crystals = (int)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.LikeRewardCrystal).value;

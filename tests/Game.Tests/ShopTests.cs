@@ -35,8 +35,6 @@ public class ShopTests
         Assert.True(EngineLoop.ExceptionCount == 0, EngineLoop.LastException == null ? "" : EngineLoop.LastException.ToString());
     }
 
-    static GMBController Bar() { return BlSingleton<UILayerController>.Instance.GNBController; }
-
     // The shown row of an item, on the open layer.
     static UIItemCellData ItemCell(UILayer layer, ItemShopType type)
     {
@@ -52,10 +50,10 @@ public class ShopTests
         else save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, amount - now);
     }
 
-    // Opens a shop from the bar and waits out its opening.
+    // Opens a shop by its icon in the bar's shop menu and waits out its opening.
     static UILayer Open(bool dataShop = false)
     {
-        if (dataShop) Bar().OnDtaMarketClicked(); else Bar().OnGemMarketClicked();
+        TestWorld.TapPopOut("IconShop", dataShop ? "DataShop" : "GemShop");
         EngineLoop.RunSeconds(0.6f);
         return BlSingleton<UILayerController>.Instance.CurrentLayer;
     }

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -63,5 +66,31 @@ public static class TestWorld
     }
 
     class TableHost : MonoBehaviour { }
+
+    // A finger on the screen at the centre of a UI object, then two frames: the event system clicks what lies
+    // topmost there, which must be the object (or what takes its clicks).
+    public static void Tap(GameObject target)
+    {
+        var corners = new Vector3[4];
+        ((RectTransform)target.transform).GetWorldCorners(corners);
+        var centre = new Vector2((corners[0].x + corners[2].x) / 2f, (corners[0].y + corners[2].y) / 2f);
+        var hits = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = centre }, hits);
+        GameObject top = hits.Count > 0 ? hits[0].gameObject : null;
+        Assert.True(top != null && ExecuteEvents.GetEventHandler<IPointerClickHandler>(top) == target, target.name + " lies under " + (top == null ? "nothing" : top.name));
+        Input.SimulateTouch(centre);
+        EngineLoop.RunFrames(2);
+    }
+
+    // Pops out the bottom bar's extra or shop menu by its button (IconExtra, IconShop), waits for the icons to
+    // slide up, taps one and waits for them to slide away.
+    public static void TapPopOut(string barButton, string icon)
+    {
+        Transform bar = GameObject.Find("GMB").transform;
+        Tap(bar.Find(barButton).gameObject);
+        EngineLoop.RunSeconds(0.3f);
+        Tap(bar.GetComponentsInChildren<Transform>().First(t => t.name == icon).gameObject);
+        EngineLoop.RunSeconds(0.3f);
+    }
 
 }
