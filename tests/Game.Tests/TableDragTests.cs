@@ -45,7 +45,7 @@ public class TableDragTests
         TestWorld.EnterBattle();
         save = BlSingleton<GameSaveDataManager>.Instance;
         save.resource.crystal.Add(GameSaveDataCrystal.CrystalSource.InPlay, 10000);
-        BlSingleton<UILayerController>.Instance.GNBController.OnGemMarketClicked();
+        TestWorld.TapPopOut("IconShop", "GemShop");
         EngineLoop.RunSeconds(1f);
         BlTable table = BlSingleton<UILayerController>.Instance.CurrentLayer.GetComponentInChildren<BlTable>();
         Assert.Null(GemRow(table, CrystalType.Crystal_648));
