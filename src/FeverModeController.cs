@@ -90,7 +90,7 @@ public class FeverModeController : BlMonoBehaviourObject {
 
 	public void TouchedBarricade(){
 
-		if(m_bFeverMode == false && TZSceneHelper.Scene().ZombieManager_Get().waveManager.bossWave){
+		if(TZSceneHelper.Scene().ZombieManager_Get().waveManager.bossWave){
 			StartFeverMode();
 		}
 	}

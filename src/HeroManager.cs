@@ -149,6 +149,7 @@ public class HeroManager : MonoBehaviour
   private void UpdateDPSInStatistics()
   {
     double value = 0.0;
+    double tapDamage = 0.0;
     int count = this.heroControllerList.Count;
     for (int index = 0; index < count; ++index)
     {
@@ -176,7 +177,9 @@ public class HeroManager : MonoBehaviour
           break;
       }
       value += heroDPS;
+      tapDamage += heroController.weaponNew.GetDamageNormal();
     }
+    BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics.SetTapDamage(tapDamage);
     BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics.SetHeroesAllDPS(value);
   }
 

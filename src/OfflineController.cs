@@ -199,12 +199,12 @@ public class OfflineController : BlSingleton<OfflineController>
     {
 		if(BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideBattle) == false)
 		    yield break;
-        // The span is measured before SaveCurrentTime overwrites lastPlayTime. Changing this order
-        // would make the span always close to zero.
+        // The span is measured, and the clock checked, before SaveCurrentTime overwrites
+        // lastPlayTime. Changing this order would make both always close to zero.
         DateTime nowTime = System.DateTime.UtcNow;
         double deltaTime = (nowTime - BlSingleton<GameSaveDataManager>.Instance.systemInfo.lastPlayTime).TotalSeconds;
-        SaveCurrentTime();
         BlSingleton<GameSaveDataManager>.Instance.CheckAbuse();
+        SaveCurrentTime();
         if (deltaTime < 1)
         {
             yield break;

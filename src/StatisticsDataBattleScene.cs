@@ -68,6 +68,10 @@ public class StatisticsDataBattleScene : StatisticsDataInterface
     #region 터치 데미지, 총 DPS
     public double currentTapDamage { get; private set; }
     public double heroesAllDPS { get; private set; }
+    public void SetTapDamage(double value)
+    {
+        currentTapDamage = value;
+    }
     public void SetHeroesAllDPS(double value)
     {
         heroesAllDPS = value;

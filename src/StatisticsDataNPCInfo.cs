@@ -106,7 +106,7 @@ public class StatisticsDataNPCInfo : StatisticsDataInterface
         for (int i = 1; i <= readedVersion && i <= latestVersion; i++)
         {
             // A version-1 file runs only Version1Read, so totalWatchedVideoAds stays 0 and
-            // playerState stays Field from Initialize. A file newer than version 2 has only its
+            // playerState stays None from Initialize. A file newer than version 2 has only its
             // known sections read.
             switch (i)
             {

@@ -36,6 +36,7 @@ public class TZLoginProcess : MonoBehaviour
 	public void OnClearAccount()
 	{
 		// 각 매니저 인스턴스 삭제하고 씬 다시 로드한다.
+		BlSingleton<TutorialManager>.Instance.Reset();
 		BlSingleton<GameSaveDataManager>.Instance.FileRemove();
 		BlSingleton<GameSaveDataManager>.Instance.FileBackUpRemove();
 		BlSingleton<GameSaveDataManager>.DisableInstance();

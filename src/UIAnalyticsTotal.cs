@@ -48,8 +48,6 @@ public class UIAnalyticsTotal : UIAnalyticsCell
         strBuilder.AppendLine();
         strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt022")); // 연구 강화 수
         strBuilder.AppendLine();
-        strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt029")); // 처리한 NPC 수
-        strBuilder.AppendLine();
         strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt030")); // 누적 기어 수익
         strBuilder.AppendLine();
         strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt031")); // 채굴 공장 계층 진화
@@ -64,9 +62,11 @@ public class UIAnalyticsTotal : UIAnalyticsCell
         strBuilder.AppendLine();
         strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt036")); // 사용한 크리스탈
         strBuilder.AppendLine();
-        strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt037")); // 획득한 NPC 효소
+        strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt029")); // 처리한 NPC 수
         strBuilder.AppendLine();
         strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt038")); // 획득한 NPC 기어
+        strBuilder.AppendLine();
+        strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt037")); // 획득한 NPC 효소
         strBuilder.AppendLine();
     }
 

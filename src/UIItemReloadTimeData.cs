@@ -170,9 +170,7 @@ public class UIItemReloadTimeData : UIItemData
             m_requireGems = BlSingleton<ItemPriceTable>.Instance.Get(Market.Google, (int)m_itemType + 1).crystalPrice * 250;
         }
 
-        // This item never reads the free ticket store, so the ticket branches stay inactive after
-        // every refresh.
-        m_ticket = 0;
+        m_ticket = BlSingleton<GameSaveDataManager>.Instance.gnb_itemShop.freeTicket.GetTicketCount((int)ItemShopType.DecreaseReloadTime);
     }
 
     /// <summary>

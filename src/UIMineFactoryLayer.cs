@@ -16,8 +16,8 @@ public class UIMineFactoryLayer : UILayer
     
     private float m_updateTimer = 1f;
     /// <summary>
-    /// Disable copies this into m_updateTimer. OnUpdate is empty, so neither timer drives any
-    /// refresh.
+    /// Disable copies this into m_updateTimer, so the first update after reopening refreshes at
+    /// once.
     /// </summary>
     private float m_updateLatency = 5f;
 
@@ -58,6 +58,12 @@ public class UIMineFactoryLayer : UILayer
 
     protected override void OnUpdate()
     {
+        m_updateTimer += Time.deltaTime;
+        if (m_updateTimer >= m_updateLatency)
+        {
+            RefreshCurrency();
+            m_updateTimer -= m_updateLatency;
+        }
     }
 
     public void OnEnable()

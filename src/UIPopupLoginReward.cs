@@ -188,7 +188,7 @@ public class UIPopupLoginReward : UIPopup
 	{
 		yield return new WaitForSeconds(0.1f);
 
-        if (m_type == UIDailyEvent.DailyEventType.DailyReward && !TGSDK.CouldShowAd("YOUR_REWARD_AD_SCENE_ID"))
+        if (m_type == UIDailyEvent.DailyEventType.DailyReward && TGSDK.CouldShowAd("YOUR_REWARD_AD_SCENE_ID"))
         {
             Debug.Log("CreateDailyADReward ");
             UIPopupManager.CreateDailyADReward();

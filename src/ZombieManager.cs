@@ -19,6 +19,8 @@ public class ZombieManager : MonoBehaviour
 
 	private ZombieWaveManagerController m_waveManager;
 	private ZombieControllerList m_zombieList = new ZombieControllerList();
+	// 바리케이드에 이미 닿은 좀비 (좀비마다 한 번만 알린다)
+	private HashSet<ZombieController> m_barricadeReached = new HashSet<ZombieController>();
 	private bool m_prepared;
 	private int m_preparedTier = -1;
 	#endregion
@@ -45,11 +47,10 @@ public class ZombieManager : MonoBehaviour
 
 		for (int i = 0; i < m_zombieList.Count; ++i)
 		{
-			if (m_zombieList[i].zombieTransform.position.y <= barricade.position.y)
+			if (m_zombieList[i].zombieTransform.position.y <= barricade.position.y && m_barricadeReached.Add(m_zombieList[i]))
 			{
-				// 보스 웨이브일 때만 피버 모드가 시작된다 (FeverModeController 가 판단).
+				// 보스 웨이브일 때만 피버 모드가 시작되고, 닿는 좀비마다 레벨이 오른다 (FeverModeController 가 판단).
 				TZSceneHelper.Scene().feverModeController.TouchedBarricade();
-				break;
 			}
 		}
 	}
@@ -120,6 +121,7 @@ public class ZombieManager : MonoBehaviour
 			screenRect.Left() + screenRect.size.x * Random.Range(generationAreaMin.x, generationAreaMax.x),
 			screenRect.Bottom() + screenRect.size.y * Random.Range(generationAreaMin.y, generationAreaMax.y), 0f);
 		zombieTransform.localScale = BlVector3Helper.Create(attribute.scale, attribute.scale, 1f);
+		m_barricadeReached.Remove(zombieController);
 
 		zombieController.HPBar_Initialize(attribute.zombieGraphicIdentifier);
 		// 체력은 목록에 넣을 때 더해지고, 목록이 ReleaseMe 를 받아야 죽을 수 있다.

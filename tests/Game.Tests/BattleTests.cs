@@ -226,12 +226,28 @@ public class BattleTests
 
         ClearWave(play);
         Assert.Equal(5, Save.stage.currentWave);
+        // A boss without minions brings no second zombie: flee and retry until its pattern has them.
+        while (((ZombieControllerList)Zombies(play)).maxCount < 2)
+        {
+            Press(play, "BossFleeButton");
+            EngineLoop.RunFrames(2);
+            Press(play, "BossRetryButton");
+            EngineLoop.RunFrames(2);
+        }
         Assert.True(TestWorld.RunUntil(atTheBarricade, 60 * 20), "no zombie of the boss wave reached the barricade");
         EngineLoop.RunFrames(2);
         Assert.True(fever.IsFeverMode());
         Assert.Equal(1, fever.GetFeverLevel());
         Assert.Equal((float)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.FeverMode_Level1Speed).value, BlMonoBehaviourObjectManager.timeScale);
         Assert.True(fever.m_feverBackgroundImage.gameObject.activeSelf);
+
+        // Each further zombie at the barricade raises the fever a level, once, up to 4.
+        Func<int> reached = () => Zombies(play).FindAll(z => z.zombieTransform.position.y <= barricade).Count;
+        Assert.True(TestWorld.RunUntil(() => reached() >= 2, 60 * 20), "no second zombie of the boss wave reached the barricade");
+        EngineLoop.RunFrames(2);
+        int level = fever.GetFeverLevel();
+        Assert.Equal(Math.Min(4, reached()), level);
+        Assert.Equal((float)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.FeverMode_Level1Speed + level - 1).value, BlMonoBehaviourObjectManager.timeScale);
 
         ClearWave(play);
         Assert.Equal(6, Save.stage.currentWave);

@@ -348,7 +348,13 @@ public class DroneAndRewardTests
         Assert.Equal(1, Enumerable.Range(0, 4).Count(i => after[i] > before[i]));
         spin.OnRewardButtonClicked();
         EngineLoop.RunSeconds(1f);
-        Assert.Null(Find<UIPopupLoginReward>());
+
+        // The daily-ad popup follows, and its button plays an ad.
+        UIPopupLoginReward dailyAd = Find<UIPopupLoginReward>();
+        Assert.True(dailyAd != null && dailyAd != spin, "the daily-ad popup did not open");
+        dailyAd.OnRewardButtonClicked();
+        EngineLoop.RunFrames(3);
+        Assert.Equal(GameSaveDataNPCInfoStatistics.eNPCInfoStatistics.WatchedVideoAD, BlSingleton<StatisticsDataManager>.Instance.npcInfoStatistics.playerState);
 
         // The same day again: the spin is not offered again.
         CheckOnlineClock();

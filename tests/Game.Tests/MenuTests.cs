@@ -186,6 +186,10 @@ public class MenuTests
         save.resource.gold = mineManager.maxGoldNum - 1;
         EngineLoop.RunSeconds(10f);
         Assert.Equal((double)mineManager.maxGoldNum, (double)save.resource.gold);
+        // The open mine screen follows it: full.
+        UIMineFactoryLayer layer = cell.GetComponentInParent<UIMineFactoryLayer>();
+        Assert.Equal("100 %", layer.m_goldText.text);
+        Assert.Equal(BlSingleton<StringDataTable>.Instance.Get("goldMineFull"), layer.m_timeText.text);
 
         // The upgrade cell pays the next level's enzyme and raises rate and cap.
         double cap = mineManager.maxGoldNum;

@@ -121,42 +121,52 @@ public class SaveDataTests
     }
 
     [Fact]
-    public void ClearingTheAccountDeletesTheFilesAndRestartsFromTheSplash()
+    public void ClearingTheAccountDeletesTheFilesAndTheNewGameFromTheSplashRunsItsBattleGuide()
     {
         string folder = TestWorld.Begin();
-        var asked = new System.Collections.Generic.List<string>();
-        UnityEngine.SceneManagement.SceneManager.RegisterBuilder("SplashScene", () => asked.Add("SplashScene"));
         GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        save.tutorial.Complete(TutorialIdentifier.GuideBattle, true);
+        save.FileSave();
         save = Reopen();
         Assert.True(save.FileBackUpExists());
-        Assert.Equal(4, Directory.GetFiles(folder, "*.dat").Length);
+        string[] files = Directory.GetFiles(folder, "*.dat");
+        Assert.Equal(4, files.Length);
+        TestWorld.EnterBattle();
 
         new GameObject("Login").AddComponent<TZLoginProcess>().OnClearAccount();
+        Assert.All(files, file => Assert.False(File.Exists(file), file));
         EngineLoop.RunFrame();
+        Assert.Equal("SplashScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
-        Assert.Empty(Directory.GetFiles(folder, "*.dat"));
-        Assert.Equal(new[] { "SplashScene" }, asked.ToArray());
+        // The new game reaches the battle and its guide runs to the end.
+        Assert.True(TestWorld.RunUntil(() => BlSingleton<GameSaveDataManager>.Instance.tutorial.Complete(TutorialIdentifier.GuideBattle), 60 * 120), "the guide did not finish");
+        Assert.Equal("ScenePlay", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.True(EngineLoop.ExceptionCount == 0, EngineLoop.LastException == null ? "" : EngineLoop.LastException.ToString());
     }
 
     [Fact]
-    public void AClockSetBackIsCountedAsAbuse()
+    public void AClockSetBackIsCountedAsAbuseAtTheNextStart()
     {
         TestWorld.Begin();
-        TestWorld.LoadTable<SystemDataTable>();
         GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        save.tutorial.Complete(TutorialIdentifier.GuideBattle, true);
 
+        // The clock less than a minute behind the last play time: not counted.
         save.systemInfo.lastPlayTime = DateTime.UtcNow.AddSeconds(30);
-        save.CheckAbuse();
+        save.FileSave();
+        TestWorld.EnterBattle();
         Assert.Equal(0, save.systemInfo.abuseCount);
 
+        // Two hours behind: counted at the start, and the battle warns.
         save.systemInfo.lastPlayTime = DateTime.UtcNow.AddHours(2);
-        save.CheckAbuse();
+        save.FileSave();
+        TestWorld.Restart();
+        TestWorld.EnterBattle();
+        save = BlSingleton<GameSaveDataManager>.Instance;
         Assert.Equal(1, save.systemInfo.abuseCount);
         Assert.Equal(1, save.systemInfo.accumulatedAbuseCount);
-        Assert.True(save.systemInfo.bAbused);
-
-        // Once marked, no further checks count.
-        save.CheckAbuse();
-        Assert.Equal(1, save.systemInfo.abuseCount);
+        Assert.False(save.systemInfo.bAbused);
+        EngineLoop.RunSeconds(1f);
+        Assert.Contains(BlSingleton<StringDataTable>.Instance.Get("abp002"), UIPopupManager.oneButtonPopup.GetComponentsInChildren<UnityEngine.UI.Text>()[1].text);
     }
 }

@@ -340,6 +340,9 @@ public class SettingsAndMoreTests
         stats.battleSceneStatistics.SetKillZombies(25);
         stats.battleSceneStatistics.SetMaxReachedTier(12);
         stats.itemStatistics.SetAcquiredCrystal(40);
+        stats.npcInfoStatistics.SetNPCClickedCount(9);
+        stats.npcInfoStatistics.SetDroppedNPCGold(500);
+        stats.npcInfoStatistics.SetDroppedNPCEnzyme(70);
         double kills = stats.battleSceneStatistics.currentKillZombies, allKills = stats.battleSceneStatistics.totalKillZombies;
 
         UIAnalyticsContext page = Page<UIAnalyticsContext>(layer => layer.OnStasticsClicked());
@@ -356,6 +359,20 @@ public class SettingsAndMoreTests
         Assert.Equal(marks.ValueToStringWithExponent(allKills), totalValues[2]);
         Assert.Equal(marks.ValueToStringWithExponent(3), totalValues[3]);
         Assert.Equal("40", totalValues[totalValues.Length - 5]);
+
+        // Each row stands beside its own value: the all-time ones, and the tap damage, that of one tap of every hero.
+        string[] totalEntries = Lines(total, "m_entryText");
+        Func<string, string> totalOf = key => totalValues[Array.IndexOf(totalEntries, strings.Get(key))];
+        Assert.Equal("40", totalOf("stt035"));
+        Assert.Equal("9", totalOf("stt029"));
+        Assert.Equal(marks.ValueToStringWithExponent(500), totalOf("stt038"));
+        Assert.Equal(marks.ValueToStringWithExponent(70), totalOf("stt037"));
+        HeroManager heroes = TZSceneHelper.Scene().HeroManager_Get();
+        double tapDamage = 0;
+        for (int i = 0; i < heroes.HeroCount(); i++) tapDamage += heroes.Hero(i).weaponNew.GetDamageNormal();
+        Assert.True(tapDamage > 0);
+        Assert.Equal(strings.Get("stt013"), Lines(current, "m_entryText")[8]);
+        Assert.Equal(marks.ValueToStringWithExponent(tapDamage), currentValues[8]);
 
         // The cells stand one under the other, each as high as its lines.
         RectTransform currentRect = current.GetComponent<RectTransform>(), totalRect = total.GetComponent<RectTransform>();

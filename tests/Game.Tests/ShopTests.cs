@@ -107,10 +107,10 @@ public class ShopTests
     {
         GameSaveDataManager save = Battle();
         SystemDataTable system = BlSingleton<SystemDataTable>.Instance;
-        // The new save's first free tickets pay for the offline enzyme; the others take crystals.
+        // The new save's first free tickets pay for the reload time and the offline enzyme; the other takes crystals.
         var cases = new (ItemShopType item, HeroSkill.Type effect, double value, bool ticket)[]
         {
-            (ItemShopType.DecreaseReloadTime, HeroSkill.Type.Item_DecreaseReloadTime, system.Get(SystemDataTableRecord.Type.Item_DecreaseReloadTime_Value).value, false),
+            (ItemShopType.DecreaseReloadTime, HeroSkill.Type.Item_DecreaseReloadTime, system.Get(SystemDataTableRecord.Type.Item_DecreaseReloadTime_Value).value, true),
             (ItemShopType.IncreaseOfflineEnzyme, HeroSkill.Type.Item_IncreaseOfflineEnzyme, system.Get(SystemDataTableRecord.Type.Item_IncreaseOfflineEnzyme_Value).value, true),
             (ItemShopType.AwakenWarpLv1, HeroSkill.Type.Item_AwakenWarp_Level1, 0.0, false),
         };
@@ -223,6 +223,7 @@ public class ShopTests
     public void ThePointsShopRefusesWhileTheWalletHasNoPointsAndSellsWhenItHasThem()
     {
         GameSaveDataManager save = Battle();
+        save.gnb_itemShop.freeTicket.UsedTicket((int)ItemShopType.DecreaseReloadTime); // the new save's ticket would pay
         try
         {
             // The wallet answers no points: the item, priced in points, is refused.
