@@ -121,6 +121,24 @@ public class SaveDataTests
     }
 
     [Fact]
+    public void TheLoadingScreensClearButtonStartsANewGame()
+    {
+        TestWorld.Begin();
+        GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
+        save.stage.currentTier = 5;
+        save.tutorial.Complete(TutorialIdentifier.GuideBattle, true);
+        save.FileSave();
+
+        UnityEngine.SceneManagement.SceneManager.LoadNow("SceneLoading");
+        EngineLoop.RunFrame();
+        TestWorld.Tap(GameObject.Find("Canvas/ClearButton"));
+        Assert.Equal("SplashScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        save = BlSingleton<GameSaveDataManager>.Instance;
+        Assert.Equal(1, save.stage.currentTier);
+        Assert.False(save.tutorial.Complete(TutorialIdentifier.GuideBattle));
+    }
+
+    [Fact]
     public void ClearingTheAccountDeletesTheFilesAndTheNewGameFromTheSplashRunsItsBattleGuide()
     {
         string folder = TestWorld.Begin();
