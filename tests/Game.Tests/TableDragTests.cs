@@ -8,13 +8,6 @@ using Xunit;
 // table stays where it is.
 public class TableDragTests
 {
-    static Vector2 Centre(Component c)
-    {
-        var corners = new Vector3[4];
-        ((RectTransform)c.transform).GetWorldCorners(corners);
-        return new Vector2((corners[0].x + corners[2].x) / 2f, (corners[0].y + corners[2].y) / 2f);
-    }
-
     // The shown row of a crystal pack.
     static UIGemsCellData GemRow(BlTable table, CrystalType type)
     {
@@ -54,7 +47,7 @@ public class TableDragTests
         UIItemCellData start = null;
         foreach (BlTableCell cell in table.CellList)
             start = cell.DataTransform.GetComponent<UIItemCellData>() ?? start;
-        Vector2 from = Centre(start.m_cellButton);
+        Vector2 from = TestWorld.Centre(start.m_cellButton.gameObject);
         int crystals = save.resource.crystal.Get();
 
         table.SetScrollEnable(false);
@@ -75,7 +68,7 @@ public class TableDragTests
         UnityEngine.Purchasing.StoreController.PayForTests = true;
         for (int tap = 0; tap < 2 && save.resource.crystal.Get() == crystals; tap++)
         {
-            Input.SimulateTouch(Centre(pack.m_cellButton));
+            Input.SimulateTouch(TestWorld.Centre(pack.m_cellButton.gameObject));
             EngineLoop.RunFrames(3);
         }
         UnityEngine.Purchasing.StoreController.PayForTests = false;

@@ -71,15 +71,21 @@ public static class TestWorld
     // topmost there, which must be the object (or what takes its clicks).
     public static void Tap(GameObject target)
     {
-        var corners = new Vector3[4];
-        ((RectTransform)target.transform).GetWorldCorners(corners);
-        var centre = new Vector2((corners[0].x + corners[2].x) / 2f, (corners[0].y + corners[2].y) / 2f);
+        Vector2 centre = Centre(target);
         var hits = new List<RaycastResult>();
         EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = centre }, hits);
         GameObject top = hits.Count > 0 ? hits[0].gameObject : null;
         Assert.True(top != null && ExecuteEvents.GetEventHandler<IPointerClickHandler>(top) == target, target.name + " lies under " + (top == null ? "nothing" : top.name));
         Input.SimulateTouch(centre);
         EngineLoop.RunFrames(2);
+    }
+
+    // The screen point at the centre of a UI object.
+    public static Vector2 Centre(GameObject target)
+    {
+        var corners = new Vector3[4];
+        ((RectTransform)target.transform).GetWorldCorners(corners);
+        return new Vector2((corners[0].x + corners[2].x) / 2f, (corners[0].y + corners[2].y) / 2f);
     }
 
     // Pops out the bottom bar's extra or shop menu by its button (IconExtra, IconShop), waits for the icons to
