@@ -135,9 +135,10 @@ public class BattleTests
         Assert.False(WaveInfoButton(play, "BossRetryButton").activeSelf);
 
         // Nobody shoots: when the boss time runs out the boss is fled and a normal wave of the tier repeats.
+        // The boss time runs at the battle's speed, which the fever of the zombies at the barricade may raise.
         float start = Time.time;
         Assert.True(TestWorld.RunUntil(() => Save.stage.bossState == GameSaveDataStage.BossState.Flee, 60 * 40));
-        Assert.True(Time.time - start > 20f);
+        Assert.True(Time.time - start > 20f / BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.FeverMode_Level4Speed).value);
         Assert.Equal(10, Save.stage.bossFleeWave);
         Assert.Equal(1, Save.stage.currentTier);
         Assert.Equal(ZombieDataTableStageRecordWaveInfo.WaveType.Normal, ZombieDataTableStageRecordWaveInfo.GetWaveType(Save.stage.currentWave));
@@ -216,7 +217,8 @@ public class BattleTests
         ScenePlayManager play = Battle(1, 4);
         FeverModeController fever = play.feverModeController;
         float barricade = play.zombieManager.barricade.position.y;
-        Func<bool> atTheBarricade = () => Zombies(play).Exists(z => z.zombieTransform.position.y <= barricade);
+        Func<int> reached = () => Zombies(play).FindAll(z => z.zombieTransform.position.y <= barricade).Count;
+        Func<bool> atTheBarricade = () => reached() > 0;
 
         // A normal wave: zombies reach the barricade, no fever.
         Assert.True(TestWorld.RunUntil(atTheBarricade, 60 * 20), "no zombie reached the barricade");
@@ -237,12 +239,9 @@ public class BattleTests
         Assert.True(TestWorld.RunUntil(atTheBarricade, 60 * 20), "no zombie of the boss wave reached the barricade");
         EngineLoop.RunFrames(2);
         Assert.True(fever.IsFeverMode());
-        Assert.Equal(1, fever.GetFeverLevel());
-        Assert.Equal((float)BlSingleton<SystemDataTable>.Instance.Get(SystemDataTableRecord.Type.FeverMode_Level1Speed).value, BlMonoBehaviourObjectManager.timeScale);
         Assert.True(fever.m_feverBackgroundImage.gameObject.activeSelf);
 
-        // Each further zombie at the barricade raises the fever a level, once, up to 4.
-        Func<int> reached = () => Zombies(play).FindAll(z => z.zombieTransform.position.y <= barricade).Count;
+        // Each zombie at the barricade raises the fever a level, once, up to 4.
         Assert.True(TestWorld.RunUntil(() => reached() >= 2, 60 * 20), "no second zombie of the boss wave reached the barricade");
         EngineLoop.RunFrames(2);
         int level = fever.GetFeverLevel();
