@@ -10,11 +10,7 @@ public class PlayerRunTests
     public void ANewGamePlayedFor150SecondsGetsThroughTheTutorialAndAdvancesTheTier()
     {
         TestWorld.Begin();
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter output = System.Console.Out;
-        System.Console.SetOut(log);
-        try { Program.Play(150f); }
-        finally { System.Console.SetOut(output); }
+        string log = TestWorld.Logged(() => Program.Play(150f));
 
         GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
         Assert.True(EngineLoop.ExceptionCount == 0, EngineLoop.LastException == null ? "" : EngineLoop.LastException.ToString());
@@ -25,6 +21,6 @@ public class PlayerRunTests
         // The shots' and hits' sounds end when their clips have played, leaving channels for new sounds.
         Assert.Contains(BlSoundManager.Instance.AudioSources, channel => !channel.isPlaying);
         // Leaving the game at the end pauses it before it quits.
-        Assert.Contains("Offline Controller True", log.ToString());
+        Assert.Contains("Offline Controller True", log);
     }
 }

@@ -145,17 +145,13 @@ public class SettingsAndMoreTests
 
         // The leaderboard asks to sign in first (never signed in here); the social page opens in the browser and
         // its badge is put away for good.
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try
+        string log = TestWorld.Logged(() =>
         {
             TestWorld.TapPopOut("IconExtra", "LeaderBoard");
             TestWorld.TapPopOut("IconExtra", "Social");
-        }
-        finally { Console.SetOut(console); }
-        Assert.Contains("TZGameCenterManager.Authenticate : False", log.ToString());
-        Assert.Contains("OpenURL: https://www.facebook.com/", log.ToString());
+        });
+        Assert.Contains("TZGameCenterManager.Authenticate : False", log);
+        Assert.Contains("OpenURL: https://www.facebook.com/", log);
         Assert.Equal(1, PlayerPrefs.GetInt("FBLeaderboard", 0));
         NoExceptions();
     }

@@ -80,6 +80,17 @@ public static class TestWorld
         EngineLoop.RunFrames(2);
     }
 
+    // What the game logs (standard output) while act runs.
+    public static string Logged(Action act)
+    {
+        var log = new StringWriter();
+        TextWriter output = Console.Out;
+        Console.SetOut(log);
+        try { act(); }
+        finally { Console.SetOut(output); }
+        return log.ToString();
+    }
+
     // The screen point at the centre of a UI object.
     public static Vector2 Centre(GameObject target)
     {
