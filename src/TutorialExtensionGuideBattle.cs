@@ -74,7 +74,6 @@ public class TutorialExtensionGuideBattle : BlSingleton<TutorialExtensionGuideBa
         playTime = 0f;
         battleTutorialItem = null;
         processingSubTutorialItem = null;
-        guiComponentMoved = false;
 
         if (canvasPainter != null)
         {

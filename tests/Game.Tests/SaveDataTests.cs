@@ -136,6 +136,13 @@ public class SaveDataTests
         save = BlSingleton<GameSaveDataManager>.Instance;
         Assert.Equal(1, save.stage.currentTier);
         Assert.False(save.tutorial.Complete(TutorialIdentifier.GuideBattle));
+
+        // The new game's battle guide ends with the bottom bar back in its place, its buttons under the finger.
+        Assert.True(TestWorld.RunUntil(() => save.tutorial.Complete(TutorialIdentifier.GuideBattle), 60 * 120), "the guide did not finish");
+        Assert.Equal(-580f, GameObject.Find("GMB").transform.localPosition.y);
+        TestWorld.Tap(GameObject.Find("GMB").transform.Find("IconHero").gameObject);
+        EngineLoop.RunSeconds(0.6f);
+        Assert.True(BlSingleton<UILayerController>.Instance.CurrentLayer is UIHeroLayer, "the heroes are not open");
     }
 
     [Fact]

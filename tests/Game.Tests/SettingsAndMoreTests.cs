@@ -391,6 +391,8 @@ public class SettingsAndMoreTests
                 Assert.Equal(0, (double)save.resource.enzyme);
                 Assert.False(save.tutorial.Complete(TutorialIdentifier.GuideBattle));
                 Assert.Equal(0, BlSingleton<StatisticsDataManager>.Instance.battleSceneStatistics.totalKillZombies);
+                Assert.True(TestWorld.RunUntil(() => save.tutorial.Complete(TutorialIdentifier.GuideBattle), 60 * 120), "the guide did not finish");
+                Assert.Equal(-580f, GameObject.Find("GMB").transform.localPosition.y);
                 TestWorld.Restart();
                 Assert.Equal(1, (int)BlSingleton<GameSaveDataManager>.Instance.stage.currentTier);
                 break;
