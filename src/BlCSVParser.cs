@@ -63,8 +63,10 @@ public class BlCSVParser {
 
         var inputData = textReader.ReadLine();
         while (inputData.Count(wrapperBegin) % 2 == 1) {
+            var nextLine = textReader.ReadLine();
+            if (nextLine == null) { break; }
             inputData = inputData.Append(System.Environment.NewLine);
-            inputData = inputData.Append(textReader.ReadLine());
+            inputData = inputData.Append(nextLine);
         }
 
         int lastParsedLineCount = 0;
@@ -92,8 +94,10 @@ public class BlCSVParser {
                 inputData = textReader.ReadLine();
                 if (inputData == null) { break; }
                 while (inputData.Count(wrapperBegin) % 2 == 1) {
+                    var nextLine = textReader.ReadLine();
+                    if (nextLine == null) { break; }
                     inputData = inputData.Append(System.Environment.NewLine);
-                    inputData = inputData.Append(textReader.ReadLine());
+                    inputData = inputData.Append(nextLine);
                 }
 
                 ++lineCount;
