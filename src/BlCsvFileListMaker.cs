@@ -79,7 +79,10 @@ public class BlCsvFileListMaker {
             if (lastIndex > 0) {
                 directoryName = directoryName.Remove (lastIndex);
 
-                startIndex = directoryName.IndexOf (resourceFolderTag) + resourceFolderTag.Length;
+                startIndex = directoryName.IndexOf (resourceFolderTag);
+                if (startIndex >= 0) {
+                    startIndex += resourceFolderTag.Length;
+                }
             }
         } else if ((m_fileListOption & BlOption.Optimize_RootFolder) == BlOption.Optimize_RootFolder) {
             startIndex = directoryName.IndexOf (basePath) + basePath.Length;
