@@ -529,6 +529,10 @@ public class BlSoundManager : MonoBehaviour
 		}
 		
 		// 2回もいじるのやめてほしいけどClipだけ登録。
+		if( m_audioSources[audioSourceIndex].clip != null )
+		{
+			m_reserveSoundList.Remove( m_audioSources[audioSourceIndex].clip.name );
+		}
 		m_audioSources[audioSourceIndex].clip = m_audioClips[clipFileName];
 		m_audioSources[audioSourceIndex].SoundType = soundType;
 		m_audioSources[audioSourceIndex].pitch = pitch;
