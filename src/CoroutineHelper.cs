@@ -17,7 +17,11 @@ public class CoroutineHelper
 		}
 	}
 
-	private MonoBehaviour monobehavior = new GameObject("CoroutineManager").AddComponent(typeof(MonoBehaviour)) as MonoBehaviour;
+	private class CoroutineRunner : MonoBehaviour
+	{
+	}
+
+	private MonoBehaviour monobehavior = new GameObject("CoroutineManager").AddComponent<CoroutineRunner>();
 
 	public Coroutine StartCoroutine(string methodName)
 	{
