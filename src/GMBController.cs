@@ -121,9 +121,9 @@ public class GMBController : MonoBehaviour
 		yield return null;
 
 		float screenX = Screen.width;
-		// screenY equals currentHeight, so the height branch below can only fire when the bar is
-		// wider than tall in a way that grows its height past its own scaled height.
-		float screenY = m_rectTransform.sizeDelta.y * m_mainCanvas.scaleFactor;
+		// screenY is the screen height, so the height branch below only fires when the bar scaled
+		// to the screen width would be taller than the screen.
+		float screenY = Screen.height;
 		float currentWidth = m_rectTransform.sizeDelta.x * m_mainCanvas.scaleFactor;
 		float currentHeight = m_rectTransform.sizeDelta.y * m_mainCanvas.scaleFactor;
 
