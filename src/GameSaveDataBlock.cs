@@ -167,8 +167,8 @@ public class GameSaveDataBlock
             DataInitialize(false);
         }
 
-        // A version above 108 matches no case. All parts keep their defaults and the call still
-        // returns true.
+        // A version above 108 matches no case. All parts keep their defaults and the call
+        // returns false.
         switch (version)	// 3
         {
             case 101: readSuccess = ReadFromVer101(memoryStream); break;
@@ -179,6 +179,7 @@ public class GameSaveDataBlock
 			case 106: readSuccess = ReadFromVer106(memoryStream); break;
             case 107: readSuccess = ReadFromVer107(memoryStream); break;
             case 108: readSuccess = ReadFromVer108(memoryStream); break;
+            default: readSuccess = false; break;
 
         }
         // Re-stamped so the next save uses the latest layout.

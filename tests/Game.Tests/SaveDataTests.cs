@@ -62,7 +62,7 @@ public class SaveDataTests
     }
 
     [Fact]
-    public void ADamagedMainFileLoadsFromTheBackup()
+    public void ADamagedMainFileOrOneOfANewerBuildLoadsFromTheBackup()
     {
         TestWorld.Begin();
         GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
@@ -72,7 +72,15 @@ public class SaveDataTests
         Assert.True(save.FileBackUpExists());
 
         byte[] bytes = File.ReadAllBytes(save.FilePath());
-        bytes[bytes.Length / 2] ^= 0x5A;
+        byte[] damaged = (byte[])bytes.Clone();
+        damaged[damaged.Length / 2] ^= 0x5A;
+        File.WriteAllBytes(save.FilePath(), damaged);
+
+        save = Reopen();
+        Assert.Equal(12, save.stage.currentTier);
+
+        // A newer build's save: its block version is above the latest this build reads, 108.
+        BitConverter.GetBytes(109).CopyTo(bytes, 0);
         File.WriteAllBytes(save.FilePath(), bytes);
 
         save = Reopen();
