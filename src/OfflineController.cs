@@ -136,7 +136,7 @@ public class OfflineController : BlSingleton<OfflineController>
 			// 게임을 백그라운드로 이동하면, 스테이지차감 현상이 발생한다. 이로 인해 알림창을 띄우게 되었는데, 알림창은 영속성게임 시스템에서는 필수로
 			// 유저에게 안내되어야 할 수단이다.
 			CheckOfflineEnzyme();
-			StartCoroutine(GetNetWorkTime());
+			CheckNetWorkTime();
         }	
     }
 
@@ -312,7 +312,7 @@ public class OfflineController : BlSingleton<OfflineController>
         m_RemoveADBtn = GameObject.Find("Canvas/RemoveAD");
         Debug.Log(m_RemoveADBtn.name);
         Debug.Log("RemoveUIRemoveAdBtn");
-        if (m_UIEnzyme != null)
+        if (m_RemoveADBtn != null)
         {
             BlSingleton<InfoSideController>.Instance.Remove(m_RemoveADBtn);
         }
