@@ -346,7 +346,7 @@ namespace RENNOTIA
                 diag[count - 1] = coef[2] / fOrigDivisor;
                 BasisFuns(Knots_[count + 1], coef);
                 fOrigDivisor = (coef[1] - coef[0] * diag[count - 1]);
-                CtrlPoints[count - 1] = (DiscretePoints_[count - 2] - CtrlPoints[count + 1] * coef[2] -
+                CtrlPoints[count - 1] = (DiscretePoints_[count - 2] - CtrlPoints[count] * coef[2] -
                       CtrlPoints[count - 2] * coef[0]) * (1.0f / fOrigDivisor);
                 //Again (inverse order) for pass!
                 for (int i = count - 2; i >= 2; --i)
