@@ -70,7 +70,7 @@ namespace RENNOTIA
             for(int c = 0, cc = txt.Length; c < cc; c++)
             {
                 char ch = txt[c];
-                if(ch == '\r' || ch == '\n')
+                if((ch == '\r' || ch == '\n') && !quotation)
                 {
                     if(c+1 < cc)
                     {
