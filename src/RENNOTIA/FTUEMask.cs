@@ -135,7 +135,7 @@ public class FTUEMask : MonoBehaviour
 		}
 		if(clickRange.Contains(eventData.position))
 		{
-			if(clickGameObject != null)
+			if(clickGameObject == null)
 			{
 				results.Clear();
 				EventSystem.current.RaycastAll(eventData,results);
@@ -178,7 +178,7 @@ public class FTUEMask : MonoBehaviour
 		}
 		if(clickRange.Contains(eventData.position))
 		{
-			if(clickGameObject != null)
+			if(clickGameObject == null)
 			{
 				results.Clear();
 				EventSystem.current.RaycastAll(eventData,results);
@@ -208,7 +208,7 @@ public class FTUEMask : MonoBehaviour
 		{
 			return;
 		}
-		if(clickGameObject != null)
+		if(clickGameObject == null)
 		{
 			results.Clear();
 			EventSystem.current.RaycastAll(eventData,results);
