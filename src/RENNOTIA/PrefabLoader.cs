@@ -71,6 +71,8 @@ namespace RENNOTIA
             // The path must contain a '/'. The first segment, lowercased, picks the bundle:
             // "Env/Tree" uses bundle "env".
             int indexOfFirstSlash = prefabFullPath.IndexOf('/');
+            if (indexOfFirstSlash < 0)
+                return null;
             string assetFirstPath = prefabFullPath.Substring(0, indexOfFirstSlash).ToLower();
 
             AssetBundle assetBundle = AssetBundleManager.Instance.GetAssetBundle(assetFirstPath);
