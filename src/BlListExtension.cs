@@ -14,10 +14,6 @@ public static class BlListExtension {
         }
     }
 
-    public static void Add<T>(this List<T> thisList, T[] items) {
-        thisList.AddRange(items);
-    }
-
     // 비어 있으면 default(T)
     public static T FirstItem<T>(this List<T> thisList) {
         if (thisList.Count == 0) {

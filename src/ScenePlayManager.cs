@@ -481,7 +481,7 @@ public class ScenePlayManager : MonoBehaviour
         battleUnityUIRectTransformList.Add((GetZombieHealthBarController().rectTransform.Find("BossFleeButton")).GetComponent<RectTransform>());
         battleUnityUIRectTransformList.Add((GetZombieHealthBarController().rectTransform.Find("BossRetryButton")).GetComponent<RectTransform>());
 
-        if (upgradeHeroTags != null && upgradeHeroTags.Length > 0) { battleUnityUIRectTransformList.Add(upgradeHeroTags); }
+        if (upgradeHeroTags != null && upgradeHeroTags.Length > 0) { battleUnityUIRectTransformList.AddRange(upgradeHeroTags); }
     }
 
     public void BattleUnityUIRectTransformList_Add(RectTransform rectTransform)
