@@ -52,7 +52,7 @@ public class TutorialExtensionGuideEtcUnit_GuideGNB_GoldMine : TutorialExtension
         // of level 4.
         GNBDataTableFactoryGoldRecord factoryGoldRecord = BlSingleton<GNBDataTableFactoryGold>.Instance.Get((int)BlSingleton<GameSaveDataManager>.Instance.gnb_factory.gnb_factory_goldLevel + 1);
         subStep.result.AddResult (TutorialSubStepResult.Type.GetEnzyme, BlSingleton<ExpMarkDataTable>.Instance.GetValue(factoryGoldRecord.requiredEnzymeAmount, (int)factoryGoldRecord.requiredEnzymeAmountExponent));
-        subStep.userAction.AddUserAction (TutorialSubStepUserAction.Type.SubMenu_Upgrade, GMBController.GNBButtonOrder.Heroes);
+        subStep.userAction.AddUserAction (TutorialSubStepUserAction.Type.SubMenu_Upgrade, GMBController.GNBButtonOrder.MineFactory);
 
         subStep = new TutorialSubStep(TutorialIdentifier.GuideGNB_GoldMine);
         this.subStepList.Add (subStep);
