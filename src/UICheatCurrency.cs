@@ -68,9 +68,9 @@ public class UICheatCurrency : MonoBehaviour
         double value = System.Math.Pow(10, exponent);
         // 높은 단계를 이미 플레이했다가 지급받는경우 Currency값은 큰 값을 갖고있으므로 낮은 단계의 보상량을 Add시키면 효과가 없음
         // 따라서 Add 대신 사용
-        BlSingleton<GameSaveDataManager>.Instance.resource.enzyme += value;
+        BlSingleton<GameSaveDataManager>.Instance.resource.enzyme = value;
         // Gold and enzyme each receive the same amount.
-        BlSingleton<GameSaveDataManager>.Instance.resource.gold += value;
+        BlSingleton<GameSaveDataManager>.Instance.resource.gold = value;
     }
     #endregion
 }

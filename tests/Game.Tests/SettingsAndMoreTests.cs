@@ -328,11 +328,11 @@ public class SettingsAndMoreTests
         switch (cheat)
         {
             case "Currency":
-                // The exponent steps by 3: 10^6 enzyme and gold.
+                // The exponent steps by 3: enzyme and gold are set to 10^6.
                 tap("Currency/OnIncreaseExponentCount");
                 tap("Currency/OnGetCurrency");
-                Assert.Equal(100 + 1e6, (double)save.resource.enzyme);
-                Assert.Equal(100 + 1e6, (double)save.resource.gold);
+                Assert.Equal(1e6, (double)save.resource.enzyme);
+                Assert.Equal(1e6, (double)save.resource.gold);
                 break;
             case "Crystal":
                 int crystals = save.resource.crystal.Get();
