@@ -52,9 +52,9 @@ public class UIInfoMessage : MonoBehaviour {
 	}
 
 	private void Initalize() {
-		// The waiting timer starts at its limit and counts up, so the fade begins on the first
+		// The waiting timer starts at zero and counts up, so the fade begins on the first
 		// frame past the limit.
-		m_waitingTimer = m_waitingTimeValue;
+		m_waitingTimer = 0f;
 		m_alphaAnimationTimer = m_alphaAnimationTimeValue;
 		m_bAnimation = false;
 		SetAlphaAllComponent(1.0f);
