@@ -112,8 +112,6 @@ public class UIItemShopDataTableUser : MonoBehaviour, BlITableUser
 	/// </summary>
 	public void PreUpdateCellList()
 	{
-		int itemCount = m_itemCount;
-
 		for (int i = 0; i < m_itemData.Count; ++i)
 		{
 			if (m_itemData[i].CheckItemEnable() == false)
@@ -136,16 +134,9 @@ public class UIItemShopDataTableUser : MonoBehaviour, BlITableUser
 		}
 		m_itemCount = m_itemData.Count;
 
-		// Force update is set only when nothing was removed; after a removal, cells whose index
-		// still matches keep their old content.
-		if (itemCount == m_itemCount)
-		{
-			m_bForceUpdate = true;
-		}
-		else
-		{
-			m_bForceUpdate = false;
-		}
+		// Force update is set whether or not anything was removed, so cells whose index still
+		// matches are refreshed with their current content.
+		m_bForceUpdate = true;
 	}
 
 	public RectTransform CellDataAtIndex(BlTable table, BlTableCell cell, int index)
