@@ -12,7 +12,9 @@ public class UILayerBackgroundButton : MonoBehaviour {
 		if (!BlSingleton<TutorialExtensionGuideEtc>.Instance.UserActionValid(TutorialSubStepUserAction.Type.Etc))
 			return;
 
-		// CurrentLayer is null when no layer is open, which throws here.
-		BlSingleton<UILayerController>.Instance.CurrentLayer.Close();
+		// CurrentLayer is null when no layer is open; nothing to close then.
+		var layer = BlSingleton<UILayerController>.Instance.CurrentLayer;
+		if (layer != null)
+			layer.Close();
 	}
 }
