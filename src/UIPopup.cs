@@ -174,7 +174,8 @@ public abstract class UIPopup : MonoBehaviour
 
     protected IEnumerator ScaneSizeScaleAnimation(float time, bool bUpScale)
     {
-        m_bOpening = true;
+        if (bUpScale)
+            m_bOpening = true;
 
         float StartDegree = 0.0f;
         float EndDegree = 110f;
