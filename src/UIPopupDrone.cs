@@ -148,7 +148,9 @@ public class UIPopupDrone : UIPopup
 		if (Together.TGSDK.CouldShowAd("Ad_Unit_Id") == false)
         {
             Debug.Log("[TGSDK] Ad not ready");
-            yield return null;
+            BlSystemInfo.PauseOff();
+            RestoreSound();
+            yield break;
         }
 
 		string companyPath = Together.TGSDK.GetCPImagePath("Ad_Unit_Id");
@@ -170,6 +172,8 @@ public class UIPopupDrone : UIPopup
     void AdClose(string msg)
     {
         BlSoundManager.Instance.UnPauseAll();
+        BlSystemInfo.PauseOff();
+        RestoreSound();
         Screen.orientation = ScreenOrientation.Portrait;
         this.Close();
 	}
