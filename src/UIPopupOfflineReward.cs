@@ -127,7 +127,8 @@ public class UIPopupOfflineReward : UIPopup
                 else
                 {
                     FlyEnzyme(m_EnzymeNum);
-                    FlyCoin(m_GoldNum);
+                    double leftGold = VelmeTo.BlSingletonNoneObject<UIMineManager>.Instance.maxGoldNum - BlSingleton<GameSaveDataManager>.Instance.resource.gold;
+                    FlyCoin(m_GoldNum > leftGold ? leftGold : m_GoldNum);
                     Close();
                 }
             }
@@ -140,7 +141,8 @@ public class UIPopupOfflineReward : UIPopup
         {
             // Declining the video still pays the single reward.
             FlyEnzyme(m_EnzymeNum);
-            FlyCoin(m_GoldNum);
+            double leftGold = VelmeTo.BlSingletonNoneObject<UIMineManager>.Instance.maxGoldNum - BlSingleton<GameSaveDataManager>.Instance.resource.gold;
+            FlyCoin(m_GoldNum > leftGold ? leftGold : m_GoldNum);
             Close();
         }
     }
