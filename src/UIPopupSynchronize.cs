@@ -84,7 +84,7 @@ public class UIPopupSynchronize : UIPopup
 	//说明
 	private void RefreshExplainText(string stringTableId)
     {
-        m_explainText.text = LanguageFontSizeDataTable.SetFontSize(FontSizeType.Mid_B, BlSingleton<StringDataTable>.Instance.Get("cld002"));
+        m_explainText.text = LanguageFontSizeDataTable.SetFontSize(FontSizeType.Mid_B, BlSingleton<StringDataTable>.Instance.Get(stringTableId));
     }
 
 	//同步警告
