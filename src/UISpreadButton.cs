@@ -70,8 +70,8 @@ public class UISpreadButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
     #region EventSystems methods
     /// <summary>
-    /// A non-interactable target ignores both down and up, so a press that began while disabled is
-    /// never counted.
+    /// A non-interactable target ignores down, and its up only ends a held press, so a press that
+    /// began while disabled is never counted.
     /// </summary>
     public void OnPointerDown(PointerEventData eventData) {
         if (m_targetButton != null && m_targetButton.interactable == false) {
@@ -85,6 +85,7 @@ public class UISpreadButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
     public void OnPointerUp(PointerEventData eventData) {
         if (m_targetButton != null && m_targetButton.interactable == false) {
+            m_pressed = false;
             return;
         }
 
