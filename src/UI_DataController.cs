@@ -83,10 +83,11 @@ public class UI_DataController : BlMonoBehaviourObject {
                 if (runningTime >= getCoinAnimationTime) {
                     State(_State.Standby);
                 } else {
-                    // The glow image is never assigned here, so reaching this line with the
-                    // GetCoin state would fail.
+                    // The glow image is never assigned here, so it is only updated when present.
                     float opacityByAnimationTime = 1.0f - runningTime / getCoinAnimationTime;
-                    glowEffectImage.color = BlColorHelper.Create(1f, 1f, 1f, opacityByAnimationTime);
+                    if (glowEffectImage != null) {
+                        glowEffectImage.color = BlColorHelper.Create(1f, 1f, 1f, opacityByAnimationTime);
+                    }
                 }
                 break;
         }
@@ -146,13 +147,17 @@ public class UI_DataController : BlMonoBehaviourObject {
 
             case _State.Standby:
                 transform.localScale = BlVector3Helper.Create(0.5f, 0.5f, 1.0f);
-                // The event is raised with no null check.
-                Delegator(this, Event.Standby);
+                // The event is raised only when a handler is subscribed.
+                if (Delegator != null) {
+                    Delegator(this, Event.Standby);
+                }
                 break;
 
             case _State.GetCoin:
                 runningTime = 0.0f;
-                glowEffectImage.color = BlColorHelper.Create(1f, 1f, 1f, 0f);
+                if (glowEffectImage != null) {
+                    glowEffectImage.color = BlColorHelper.Create(1f, 1f, 1f, 0f);
+                }
                 break;
         }
 
