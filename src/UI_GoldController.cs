@@ -154,8 +154,10 @@ public class UI_GoldController : BlMonoBehaviourObject
 
 		case _State.Standby:
 			transform.localScale = BlVector3Helper.Create(0.5f, 0.5f, 1.0f);
-			// The event is raised with no null check.
-			Delegator(this, Event.Standby);
+			// The event is raised only when a handler is subscribed.
+			if (Delegator != null) {
+				Delegator(this, Event.Standby);
+			}
 			break;
 
 		case _State.GetCoin:
