@@ -33,7 +33,7 @@ namespace VelmeTo {
                 return null;
             }
 
-            string[] data = m_fileContext [m_currentLine].Split (m_seperateWord, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] data = m_fileContext [m_currentLine].Split (m_seperateWord, System.StringSplitOptions.None);
             m_currentLine++;
 
             return data;
