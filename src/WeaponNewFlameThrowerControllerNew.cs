@@ -679,7 +679,7 @@ public class WeaponNewFlameThrowerControllerNew : WeaponNewController
         // A capsule that belongs to a zombie other than the current target, such as a splash hit
         // or a Fadeout capsule whose zombie slot is null, only returns its tagged hit effects. The
         // firing chain is left untouched.
-        if (zombieController != targetZombie)
+        if ((object)zombieController == null || zombieController != targetZombie)
         {
             BlSingleton<BlGameObjectMemoryPoolManager>.Instance.Return(sender.CommandRelatedObjectListWithTag(EffectObjectTag()));
             return;
