@@ -53,9 +53,9 @@ public class ZombieDataTableStageRecordWaveInfo
 
     public double TotalRewardEnzyme()
     {
-        // Value and 10^exponent are added, not multiplied: a value of 2 with exponent 3 gives
-        // 1002.
-        return this.waveRewardEnzymeValue + System.Math.Pow(10, this.waveRewardEnzymeExponent);
+        // Value is scaled by 10^exponent: a value of 2 with exponent 3 gives
+        // 2000.
+        return this.waveRewardEnzymeValue * System.Math.Pow(10, this.waveRewardEnzymeExponent);
     }
 
     public static WaveType GetWaveType(int waveIdentifier)

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// 웨이브 하나의 좀비를 준비하고 (ZombieWaves + 일반/보스 패턴) 생성 간격에 맞춰 ZombieManager 로 내보낸다.
-/// 웨이브 체력 = ExpMarkDataTable.GetValue(값, 지수), 웨이브 보상 = 값 + 10^지수 (ZombieDataTableStage 그대로) 를 좀비 수나 체력 비율로 나눈다.
+/// 웨이브 체력 = ExpMarkDataTable.GetValue(값, 지수), 웨이브 보상 = 값 × 10^지수를 좀비 수나 체력 비율로 나눈다.
 /// 보스 웨이브 (5, 10) 는 BossEngagingPlayTime 안에 깨지 못하면 도망 (Flee) 상태가 된다.
 /// </summary>
 public class ZombieWaveManagerController : MonoBehaviour

@@ -263,7 +263,7 @@ public class BattleTests
         ScenePlayManager play = Battle(100, 1);
         ZombieDataTableStageRecord record = BlSingleton<ZombieDataTableStage>.Instance.Get(100);
         ZombieDataTableStageRecordWaveInfo normal = record.WaveInfo(ZombieDataTableStageRecordWaveInfo.WaveType.Normal);
-        // ZombieWaves.csv, tier 100: health 1.38 x 10^9, reward 2031255.17 + 10^7, 7 to 9 zombies.
+        // ZombieWaves.csv, tier 100: health 1.38 x 10^9, reward 1.203125517 x 10^7, 7 to 9 zombies.
         Assert.Equal(1.38e9, normal.TotalHealth(), 1e9 * 1e-6);
         Assert.Equal(12031255.17, normal.TotalRewardEnzyme(), 1.0);
 

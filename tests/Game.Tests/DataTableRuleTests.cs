@@ -87,7 +87,7 @@ public class DataTableRuleTests
         Assert.Equal(new List<int> { 1, 2 }, record.WaveInfo(ZombieDataTableStageRecordWaveInfo.WaveType.Normal).zombieIdentifierList);
         Assert.Equal(new List<int> { 4 }, record.WaveInfo(ZombieDataTableStageRecordWaveInfo.WaveType.Boss).zombieIdentifierList);
         Assert.Equal(new List<int> { 3 }, record.WaveInfo(ZombieDataTableStageRecordWaveInfo.WaveType.MiddleBoss).zombieIdentifierList);
-        // Rewards are value + 10^exponent: normal 4 + 1, middle boss (wave 5) 5 + 10, boss (wave 10) 30 + 10.
+        // Rewards are value x 10^exponent: normal 5 x 1, middle boss (wave 5) 1.5 x 10, boss (wave 10) 4 x 10.
         Assert.Equal(5d, stage.TotalEnzymeReward(1, 3));
         Assert.Equal(15d, stage.TotalEnzymeReward(1, 5));
         Assert.Equal(40d, stage.TotalEnzymeReward(1, 10));
