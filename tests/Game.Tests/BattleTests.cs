@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The battle (issue 7) through ScenePlayManager as the ScenePlay builder joins it: waves and stages, boss waves
+// The battle through ScenePlayManager as the ScenePlay builder joins it: waves and stages, boss waves
 // with flee and retry, coins and fever mode, and the stage table's values reaching the zombies. Each test
 // starts a player who has done the tutorials (they pause the battle for guides) at a given tier and wave.
 // Zombies are killed through their own damage method, as a weapon's hit does.

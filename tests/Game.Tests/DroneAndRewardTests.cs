@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 9 through the classes as the game joins them. In the battle (TestWorld.EnterBattle): the drone present
+// Drones and rewards through the classes as the game joins them. In the battle (TestWorld.EnterBattle): the drone present
 // on its timer behind the ad, the offline reward, the login spin and coupon gift drones. In a plain scene: the
 // daily check against the stand-in online clock and the month-card diamond, the daily drone challenge and the
 // popup prefabs.

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Heroes (issue 8): shooting on their own, firing on taps, active skills, critical and penetration chances
+// Heroes: shooting on their own, firing on taps, active skills, critical and penetration chances
 // and the weapons' damage rules, through HeroManager as the battle scene builds it.
 public class HeroTests
 {

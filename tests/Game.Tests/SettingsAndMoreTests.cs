@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 12 in the battle that TestWorld.EnterBattle starts: the settings layer and its pages reached by taps
+// Settings and more in the battle that TestWorld.EnterBattle starts: the settings layer and its pages reached by taps
 // from the bar's extra menu (statistics, cheats, language), the battle guide, local notifications, review
 // prompt and like reward, back button and sound.
 public class SettingsAndMoreTests
