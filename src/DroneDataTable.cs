@@ -131,8 +131,8 @@ public class DroneDataTable : DataTableBase<DroneDataTable>
     }
 
     /// <summary>
-    /// Picks only from identifiers 6, 7 and 8, using the same unlock rules; returns null when none
-    /// of them is unlocked.
+    /// Picks only from presents 6, 7 and 8, the ad rewards, using the same unlock rules; returns null
+    /// when none of them is unlocked.
     /// </summary>
     public DroneDataTableRecord GetRandomWithOnlyAvailableAd()
     {
@@ -141,9 +141,9 @@ public class DroneDataTable : DataTableBase<DroneDataTable>
 
         float totalProbability = 0f;
 
-        AddAvailableRewardList(ref availableRewardList, ref totalProbability, 6);
-        AddAvailableRewardList(ref availableRewardList, ref totalProbability, 7);
-        AddAvailableRewardList(ref availableRewardList, ref totalProbability, 8);
+        AddAvailableRewardList(ref availableRewardList, ref totalProbability, (int)DroneController.Present.EnzymeWithAd);
+        AddAvailableRewardList(ref availableRewardList, ref totalProbability, (int)DroneController.Present.GoldWithAd);
+        AddAvailableRewardList(ref availableRewardList, ref totalProbability, (int)DroneController.Present.CrystalWidthAd);
 
         float randomAddend = UnityEngine.Random.Range(0f, totalProbability);
 
@@ -162,9 +162,9 @@ public class DroneDataTable : DataTableBase<DroneDataTable>
     }
 
     private void AddAvailableRewardList(ref List<DroneDataTableRecord> list,
-            ref float totalProbability, int identifier)
+            ref float totalProbability, int present)
     {
-        DroneDataTableRecord rewardTable = GetWithCondition(identifier);
+        DroneDataTableRecord rewardTable = GetWithCondition(present);
         if (rewardTable != null)
         {
             list.Add(rewardTable);
