@@ -75,8 +75,8 @@ public class ItemEraserController : BlMonoBehaviourObject
       if (controller.AttackPossibleEraser())
       {
         EffectCapsule effectCapsule = EffectCapsuleManager.CurrentActiveEffectCapsuleManager.Generate(new EffectCapsule.SystemEventHandler(((WeaponNewMachinegunController) weaponNew).EffectCapsuleSystemEventHandler));
-        // Damage equals current health, so one hit always kills. One attack info object is shared
-        // by every zombie, with damage rewritten each loop.
+        // Damage equals current health, so one hit always kills. The attack info is a struct, so
+        // each zombie's capsule keeps its own copy with that zombie's damage.
         controllerAttackInfo.damage = controller.health;
         effectCapsule.UserData(new object[] { controllerAttackInfo });
         prefabInstance = BlSingleton<BlGameObjectMemoryPoolManager>.Instance.Request(this.TargetEffectNormalPrefabName());
