@@ -8,7 +8,7 @@ using static DroneAndRewardTests;
 // The menu jobs through the menu screens' own handlers. Each test loads the tables the menus read, builds the
 // screen as the battle scene holds it (SceneBuilders' layer) in a scene of its own, presses the screen's buttons
 // and checks the save data. Hero unlock and awaken go through ScenePlayManager, so they run in the battle, opened
-// from its bottom bar.
+// from its bottom bar, as does the bar's lock notice.
 public class MenuTests
 {
     #region building
@@ -428,6 +428,30 @@ public class MenuTests
         Assert.Equal(2, play.HeroManager_Get().HeroCount());
         Assert.Equal(HeroScriptData.Identifier.Amy, play.HeroManager_Get().Hero(1).scriptData.identifier);
         EngineLoop.RunSeconds(1f);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ALockedBarButtonShowsWhenItOpensHeldAMomentThenFadingAway()
+    {
+        Battle(s => s.stage.currentTier = 2);
+        Transform bar = GameObject.Find("GMB").transform;
+        GameObject notice = bar.Find("GNBLaboratoryRequireMessage").gameObject;
+        Assert.False(notice.activeSelf);
+
+        TestWorld.Tap(bar.Find("IconResearch").gameObject);
+        Assert.True(notice.activeSelf);
+        Assert.False(BlSingleton<UILayerController>.Instance.LayerArray[1].gameObject.activeSelf);
+        Text text = notice.GetComponentInChildren<Text>();
+        Assert.Contains("Opens at tier " + BlSingleton<GameSaveDataManager>.Instance.gnb_lab.GNB_Lab_MinimumTierIdentifierToOpen(), text.text);
+
+        // Held at full alpha for a second, then faded out over two.
+        EngineLoop.RunSeconds(0.9f);
+        Assert.Equal(1f, text.color.a);
+        EngineLoop.RunSeconds(1f);
+        Assert.InRange(text.color.a, 0.05f, 0.95f);
+        EngineLoop.RunSeconds(1.5f);
+        Assert.False(notice.activeSelf);
         NoExceptions();
     }
 
