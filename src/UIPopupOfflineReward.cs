@@ -107,13 +107,7 @@ public class UIPopupOfflineReward : UIPopup
             if (m_adShowSuccess)
             {
                 FlyEnzyme(m_EnzymeNum*2);
-                // Only gold is capped, to the room left under the mine maximum: with max 1000,
-                // held 900 and offline 80, the doubled 160 becomes 100. Enzyme stays uncapped.
-                double totalGold = m_GoldNum*2;
-                double leftGold = VelmeTo.BlSingletonNoneObject<UIMineManager>.Instance.maxGoldNum - BlSingleton<GameSaveDataManager>.Instance.resource.gold;
-                if (totalGold > leftGold)
-                    totalGold = leftGold;
-                FlyCoin(totalGold);
+                FlyCoin(m_GoldNum*2);
                 Close();
             }
             else
@@ -127,8 +121,7 @@ public class UIPopupOfflineReward : UIPopup
                 else
                 {
                     FlyEnzyme(m_EnzymeNum);
-                    double leftGold = VelmeTo.BlSingletonNoneObject<UIMineManager>.Instance.maxGoldNum - BlSingleton<GameSaveDataManager>.Instance.resource.gold;
-                    FlyCoin(m_GoldNum > leftGold ? leftGold : m_GoldNum);
+                    FlyCoin(m_GoldNum);
                     Close();
                 }
             }
@@ -141,8 +134,7 @@ public class UIPopupOfflineReward : UIPopup
         {
             // Declining the video still pays the single reward.
             FlyEnzyme(m_EnzymeNum);
-            double leftGold = VelmeTo.BlSingletonNoneObject<UIMineManager>.Instance.maxGoldNum - BlSingleton<GameSaveDataManager>.Instance.resource.gold;
-            FlyCoin(m_GoldNum > leftGold ? leftGold : m_GoldNum);
+            FlyCoin(m_GoldNum);
             Close();
         }
     }
@@ -180,6 +172,11 @@ public class UIPopupOfflineReward : UIPopup
 
     private void FlyCoin(double total)
     {
+        // Only gold is capped, to the room left under the mine maximum: with max 1000, held 900
+        // and a doubled offline 160, 100 is paid. Enzyme stays uncapped.
+        double leftGold = VelmeTo.BlSingletonNoneObject<UIMineManager>.Instance.maxGoldNum - BlSingleton<GameSaveDataManager>.Instance.resource.gold;
+        if (total > leftGold)
+            total = leftGold;
         if (total <= 0)
             return;
         //播飘字
