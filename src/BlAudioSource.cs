@@ -191,7 +191,7 @@ public class BlAudioSource
 	}
 
 	/// <summary>
-	/// Pause is a Stop that keeps the playback time, with m_bStop left false so UnPause can resume.
+	/// Pause keeps the playback time, with m_bStop left false so UnPause can resume.
 	/// </summary>
 	public void Pause()
 	{
@@ -199,7 +199,7 @@ public class BlAudioSource
 		{
 			float currentPlayingTime = m_audioSource.time;
 			m_audioSource.time = currentPlayingTime;
-			m_audioSource.Stop();
+			m_audioSource.Pause();
 		}
 	}
 

@@ -62,6 +62,14 @@ public class UIAnalyticsCurrent : UIAnalyticsCell
         strBuilder.AppendLine();
         strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt022")); // 연구 강화 수
         strBuilder.AppendLine();
+        strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("lab002")); // 좀비 연구
+        strBuilder.AppendLine();
+        strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("lab003")); // 사격술 연구
+        strBuilder.AppendLine();
+        strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("lab004")); // 총기 연구
+        strBuilder.AppendLine();
+        strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("lab005")); // 효소 연구
+        strBuilder.AppendLine();
         strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt025")); // 누적 기어 수익
         strBuilder.AppendLine();
         strBuilder.Append(BlSingleton<StringDataTable>.Instance.Get("stt023")); // 습득한 크리스탈
@@ -150,6 +158,14 @@ public class UIAnalyticsCurrent : UIAnalyticsCell
 
         strBuilder.AppendLine();
         strBuilder.Append(BlSingleton<ExpMarkDataTable>.Instance.ValueToStringWithExponent(manager.factoryStatistics.currentGainedGold));  // 누적 기어 수익
+        strBuilder.AppendLine();
+        strBuilder.Append(manager.itemStatistics.totalAcquiredCrystal);   // 습득한 크리스탈
+        strBuilder.AppendLine();
+        strBuilder.Append(manager.itemStatistics.totalUsedCrystal);   // 사용한 크리스탈
+        strBuilder.AppendLine();
+        strBuilder.Append(manager.implantStatistics.totalAwakenCount);   // 전직 횟수
+        strBuilder.AppendLine();
+        strBuilder.Append(manager.npcInfoStatistics.totalNPCClickedCount);   // 처리한 NPC 수
     }
     #endregion
 }

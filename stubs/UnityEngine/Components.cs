@@ -80,7 +80,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
         public void Pause() { if (isPlaying) { m_playing = false; m_paused = true; } }
         public void UnPause() { if (m_paused) Play(); }
-        public void Stop() { m_playing = false; m_paused = false; }
+        public void Stop() { m_playing = false; m_paused = false; m_time = 0f; }
 
         // The playback position moves with real time; a clip that does not loop stops when its length has
         // played (a blank clip, of no length, the frame after it started).

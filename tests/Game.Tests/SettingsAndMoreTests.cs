@@ -295,6 +295,11 @@ public class SettingsAndMoreTests
         Assert.Equal("9", totalOf("stt029"));
         Assert.Equal(marks.ValueToStringWithExponent(500), totalOf("stt038"));
         Assert.Equal(marks.ValueToStringWithExponent(70), totalOf("stt037"));
+        string[] currentEntries = Lines(current, "m_entryText");
+        Func<string, string> currentOf = key => currentValues[Array.IndexOf(currentEntries, strings.Get(key))];
+        Assert.Equal(marks.ValueToStringWithExponent(stats.factoryStatistics.currentGainedGold), currentOf("stt025"));
+        Assert.Equal("40", currentOf("stt023"));
+        Assert.Equal("9", currentOf("stt029"));
         HeroManager heroes = TZSceneHelper.Scene().HeroManager_Get();
         double tapDamage = 0;
         for (int i = 0; i < heroes.HeroCount(); i++) tapDamage += heroes.Hero(i).weaponNew.GetDamageNormal();
@@ -560,6 +565,16 @@ public class SettingsAndMoreTests
         Assert.True(effect >= 0 && sound.IsPlaying(effect));
         sound.Stop("UI_get_jewel(-6d).wav");
         Assert.False(sound.IsPlaying("UI_get_jewel(-6d).wav"));
+
+        // Music paused mid-clip, as around an ad, goes on from where it was.
+        BlAudioSource music = sound.GetAudioSource("BGM_ingame.wav");
+        music.clip.length = 100f;
+        EngineLoop.RunSeconds(2f);
+        sound.PauseAll();
+        EngineLoop.RunSeconds(1f);
+        sound.UnPauseAll();
+        Assert.True(music.isPlaying);
+        Assert.InRange(music.time, 1.9f, 2.1f);
 
         // Sound and music off in the saved settings: the next start is silent.
         GameSaveDataManager save = BlSingleton<GameSaveDataManager>.Instance;
